@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class EvtWaitForPortalEffect : CutSceneEvent {    
+	// Use this for initialization
+	public EvtWaitForPortalEffect() {
+	}
+	
+	public static EvtWaitForPortalEffect create() {
+		EvtWaitForPortalEffect evt = ScriptableObject.CreateInstance(typeof(EvtWaitForPortalEffect)) as EvtWaitForPortalEffect;
+		return evt;
+	}
+	
+	public override void onActivate(CutScene cs) {
+	}
+	
+	public override void onUpdate(CutScene cs) {
+        // Waits while no portal effect exists; the step never completes until an instance appears
+        // and finishes.
+        if (PortalEffect.instance != null && PortalEffect.instance.isCompleted) {
+            setComplete();
+        }
+	}
+}
