@@ -73,7 +73,7 @@ public class ActorDemonLordStateMgr : ActorMeleeEnemyStateMgr
 		// refund positive whatever sign the damage arrives with.
 		if (actorSource.isPlayer() && !actorSource.asPlayer().hasRavenswordEquipped())
 		{
-			m_actor.applyHealthChange(Mathf.Abs(damage));
+			m_actor.applyHealthChange(Mathf.Abs(damage), null);
 		}
 		if (m_actor.isDead())
 			return;

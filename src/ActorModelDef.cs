@@ -164,6 +164,7 @@ public class AnimSound
 
 public class AnimMove
 {
+	public static class Dir { public const float RIGHT = (float)AnimConfig.Direction.RIGHT, LEFT = (float)AnimConfig.Direction.LEFT, BACKWARD = (float)AnimConfig.Direction.BACK; }
 	public float speed;
 	public float duration;
 	public float dir;

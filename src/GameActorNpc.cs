@@ -108,12 +108,12 @@ public class GameActorNpc : GameActor
 			timerSpecial = new ActionTimer(this, 3.0f);
 	
 			// init attributes
-			for (Attribute.AttributeId i = Attribute.AttributeId.STRENGTH; i < Attribute.AttributeId.SPECIAL_1; ++i)
+			for (Attribute.AttributeId i = Attribute.AttributeId.STRENGTH; i < Attribute.AttributeId.CRITICAL_CHANCE; ++i)
 			{
 				attMgr.setAttribute(i, 0);
 			}
 			// Config the primary attributes
-			for (Attribute.AttributeId i = Attribute.AttributeId.STRENGTH; i <= Attribute.AttributeId.WISDOM; ++i)
+			for (Attribute.AttributeId i = Attribute.AttributeId.STRENGTH; i <= Attribute.AttributeId.SPIRIT; ++i)
 			{
 				// start a bit under player level
 				if (i == Attribute.AttributeId.STRENGTH)
@@ -122,7 +122,7 @@ public class GameActorNpc : GameActor
 					attMgr.setAttribute(i, level - 1);
 			}
 			// Config the skills
-			for (Attribute.AttributeId i = Attribute.AttributeId.AXE; i <= Attribute.AttributeId.VERBENA; ++i)
+			for (Attribute.AttributeId i = Attribute.AttributeId.AXE; i <= Attribute.AttributeId.NATURAL; ++i)
 			{
 				// start a bit under cap
 				attMgr.setAttribute(i, MyGameMgr.getMaxSkillLevel(level) - 5);

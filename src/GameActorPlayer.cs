@@ -373,13 +373,13 @@ public class GameActorPlayer : GameActor {
 		reputation = 350;
 		// This range and the two below zero the base attributes and weapon skills. Endurance,
 		// blade and defend are then raised to their starting values.
-		for (Attribute.AttributeId attId = Attribute.AttributeId.STRENGTH; attId <= Attribute.AttributeId.MARKSMAN; attId++) {
+		for (Attribute.AttributeId attId = Attribute.AttributeId.STRENGTH; attId <= Attribute.AttributeId.NATURAL; attId++) {
 			attMgr.setAttribute(attId,0);
 		}
-		for (Attribute.AttributeId attId = Attribute.AttributeId.STRENGTH; attId <= Attribute.AttributeId.RUNNING; attId++) {
+		for (Attribute.AttributeId attId = Attribute.AttributeId.STRENGTH; attId <= Attribute.AttributeId.SPIRIT; attId++) {
 			attMgr.setAttribute(attId,0);
 		}
-		for (Attribute.AttributeId attId = Attribute.AttributeId.AXE; attId <= Attribute.AttributeId.WANDS; attId++) {
+		for (Attribute.AttributeId attId = Attribute.AttributeId.AXE; attId <= Attribute.AttributeId.NATURAL; attId++) {
 			attMgr.setAttribute(attId,0);
 		}
 		attMgr.setAttribute(Attribute.AttributeId.ENDURANCE,2);
@@ -416,15 +416,15 @@ public class GameActorPlayer : GameActor {
 		level = GameConfig.DEBUG_GAME_START_LEVEL;
 		iapCurrency = 10000; //debug
 		reputation = 350;
-		for (Attribute.AttributeId attId = Attribute.AttributeId.STRENGTH; attId <= Attribute.AttributeId.MARKSMAN; attId++) {
+		for (Attribute.AttributeId attId = Attribute.AttributeId.STRENGTH; attId <= Attribute.AttributeId.NATURAL; attId++) {
 			attMgr.setAttribute(attId,0);
 		}
-		for (Attribute.AttributeId attId = Attribute.AttributeId.STRENGTH; attId <= Attribute.AttributeId.RUNNING; attId++) {
+		for (Attribute.AttributeId attId = Attribute.AttributeId.STRENGTH; attId <= Attribute.AttributeId.SPIRIT; attId++) {
 			// Debug characters get one point per level in each base attribute and weapon skills 5
 			// below the level's cap.
 			attMgr.setAttribute(attId,level - 1); //debugging
 		}
-		for (Attribute.AttributeId attId = Attribute.AttributeId.AXE; attId <= Attribute.AttributeId.WANDS; attId++) {
+		for (Attribute.AttributeId attId = Attribute.AttributeId.AXE; attId <= Attribute.AttributeId.NATURAL; attId++) {
 			attMgr.setAttribute(attId,MyGameMgr.getMaxSkillLevel(level) - 5f); //debugging
 		}
 		attMgr.setAttribute(Attribute.AttributeId.PICK_LOCK,0);
@@ -2202,7 +2202,7 @@ public class GameActorPlayer : GameActor {
 	public void startPickpocket(GameActor actorTarget) {
 		MyGameMgr.getInstance().pauseGame();
 		GuiInventoryLoot.instance.setInventory(actorTarget.inventory);
-		GuiInventoryLoot.instance.setFilterCategory(ItemDefMgr.ItemCategoryId.BASIC);
+		GuiInventoryLoot.instance.setFilterCategory((int)ItemDef.ItemCategory.OTHER);
 		GuiInventoryLoot.instance.configure(actorTarget.name + " [Pickpocket]", actorTarget, true);
 		SimpleGUI.instance.showOnlyElementsWithTag(MyGameMgr.TAG_GUI_LOOT);
 	}	

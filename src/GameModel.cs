@@ -511,7 +511,7 @@ public class GameModel : ActorModel
             return;
         if (currentChainGroup == null)
             return;
-        AnimChain ac = modelDef.getGroupChain(currentChainGroup);
+        AnimGroupChain ac = modelDef.getGroupChain(currentChainGroup);
         ac.reset();
     }
 
@@ -523,7 +523,7 @@ public class GameModel : ActorModel
         if (currentChainGroup == null)
             return;
 
-        AnimChain ac = modelDef.getGroupChain(currentChainGroup);
+        AnimGroupChain ac = modelDef.getGroupChain(currentChainGroup);
         ac.stopChain(modelAnimation);
     }
 
@@ -565,7 +565,7 @@ public class GameModel : ActorModel
             currentChainGroup = ItemDefWeapon.ANIM_CHAIN_DEFAULT;
         }
 
-        AnimChain chain = modelDef.getGroupChain(currentChainGroup);
+        AnimGroupChain chain = modelDef.getGroupChain(currentChainGroup);
 
         foreach (AnimGroup group in chain.groups)
         {
@@ -924,7 +924,7 @@ public class GameModel : ActorModel
         if (actor.isClimbing)
         {
             // Play Climbing animation
-            if (actor.moveStateBase == Actor.MoveState.MOVE_STOP)
+            if (actor.moveStateBase == Actor.MoveState.IDLE)
             {
                 queueAnimation(ANIM_CLIMB_IDLE);
             }
@@ -954,7 +954,7 @@ public class GameModel : ActorModel
         }
         else if (actor.isSwimming)
         {
-            if (actor.moveStateBase == Actor.MoveState.MOVE_STOP)
+            if (actor.moveStateBase == Actor.MoveState.IDLE)
             {
                 queueAnimation(ANIM_SWIM_IDLE);
             }

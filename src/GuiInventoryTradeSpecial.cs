@@ -147,6 +147,13 @@ public class GuiInventoryTradeSpecial : GuiInventory
 		GameState.saveGame(GameConfig.activeSlotIndex);
 	}
 	
+	public override void preShowContents(SimpleGUIContainer container)
+	{
+		init();
+		initProducts();
+		base.preShowContents(container);
+	}
+
 	public void initProducts()
 	{
 		GoogleIAB.queryInventory(products);

@@ -33,8 +33,9 @@ public class IconConfigMgr : MonoBehaviour {
 		
 	}
 	
-	public void configure(SimpleGUIMesh elem, int iconId)
+	public void configure(SimpleGUIElement guiElem, int iconId)
 	{
+		SimpleGUIMesh elem = (SimpleGUIMesh)guiElem;
 		elem.uvLL = calcUV(iconId);
 		elem.uvSize = new Vector2(uvSize,uvSize);
 		elem.updateUVs(elem.uvLL,elem.uvLL+elem.uvSize);

@@ -14,9 +14,8 @@ public class OptionsPanel : SimpleEventHandler
 	{
 		string[] values = { "Low", "Medium", "High", "Very High" };
 		int[] ids = { (int)GraphicsQuality.LOW, (int)GraphicsQuality.MEDIUM, (int)GraphicsQuality.HIGH, (int)GraphicsQuality.VERY_HIGH };
-		// Registered as "GraphicQuality" but cycled as "GraphicsQuality"; the default is
-		// VERY_HIGH.
-		GameVarMgr.registerOptionInt("GraphicQuality", values, ids, (int)GraphicsQuality.VERY_HIGH );
+		// The default is VERY_HIGH.
+		GameVarMgr.registerOptionInt("GraphicsQuality", values, ids, (int)GraphicsQuality.VERY_HIGH );
 	}
 
 	public override void onEvent(SimpleGUIElement elem)

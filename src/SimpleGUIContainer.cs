@@ -1379,19 +1379,19 @@ public class SimpleGUIContainer : SimpleGUIElement
 	/// </summary>
 	public override void processController()
 	{
-		if(controlAxis != InputHandler.ControllerInput.NONE) // only process if axis is specified
+		if(controlAxis != InputHandler.ControllerInput.None) // only process if axis is specified
 		{
 			// The second axis is read only when the first axis produced no step, so both sticks
 			// never move the selection in the same frame.
 			axisInput = processControllerAxis(controlAxis, false);
 
 			// check if we're processing a second axis and only if no input was on the first axis
-			if(! axisInput && controlAxis2 != InputHandler.ControllerInput.NONE)
+			if(! axisInput && controlAxis2 != InputHandler.ControllerInput.None)
 				processControllerAxis(controlAxis2, invertControlAxis2);
 		}
 
 		// process button press only if we're doing selection
-		if(controlBtnPress != InputHandler.ControllerInput.NONE && enableSelection
+		if(controlBtnPress != InputHandler.ControllerInput.None && enableSelection
 			&& InputHandler.instance.mapControllerInput[controlBtnPress].getButtonDown())
 		{
 			simulatePressSelection();

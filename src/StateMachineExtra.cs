@@ -57,7 +57,7 @@ public class StateWeightInfo
     public float fData;
     public float minStateInterval;
     
-    public StateWeightInfo(ActorState.StateId stateId, int weight, string sData, float fData)
+    public StateWeightInfo(ActorState.StateId stateId, int weight, string sData = null, float fData = 0)
     {
         this.stateId = stateId;
         this.weight = weight;

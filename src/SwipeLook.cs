@@ -832,7 +832,7 @@ public class SwipeLook : SimpleGUIElement
     public override bool isInBounds(Vector2 pos, int fingerId)
     {
         // In controller mode, touches never reach this element.
-        if (InputHandler.inputMode == InputHandler.InputMode.Controller)
+        if (InputHandler.inputMode == InputHandler.InputMode.CONTROLLER)
         {
             return false;
         }

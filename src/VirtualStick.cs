@@ -158,10 +158,10 @@ public class VirtualStick : SimpleQuad
 	public override void processController()
 	{
 		vDir = Vector2.zero;
-		if( controlAxisX != InputHandler.ControllerInput.NONE ) {
+		if( controlAxisX != InputHandler.ControllerInput.None ) {
 			vDir.x = InputHandler.instance.mapControllerInput[controlAxisX].getAxis();
 		}
-		if( controlAxisY != InputHandler.ControllerInput.NONE ) {
+		if( controlAxisY != InputHandler.ControllerInput.None ) {
 			vDir.y = InputHandler.instance.mapControllerInput[controlAxisY].getAxis();
 		}
 		// Power is the raw axis magnitude and is not clamped here; a diagonal can exceed 1.
