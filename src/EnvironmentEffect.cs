@@ -17,7 +17,7 @@ public class EnvironmentEffect : MonoBehaviour {
                 if (gameEffectId != null && gameEffectId != string.Empty) {
                     GameActor ga = other.gameObject.GetComponent<GameActor>() as GameActor;
                     if (ga != null) {
-                        ga.createEffect(gameEffectId);
+                        ga.createEffect(gameEffectId, 1);
                     }
                 }
     			// Stops at the first matching layer so one entry creates only one effect.

@@ -108,7 +108,7 @@ public class GameActorNpc : GameActor
 			timerSpecial = new ActionTimer(this, 3.0f);
 	
 			// init attributes
-			for (Attribute.AttributeId i = Attribute.AttributeId.STRENGTH; i < Attribute.AttributeId.CRITICAL_CHANCE; ++i)
+			for (Attribute.AttributeId i = Attribute.AttributeId.STRENGTH; i < Attribute.AttributeId.LAST; ++i)
 			{
 				attMgr.setAttribute(i, 0);
 			}

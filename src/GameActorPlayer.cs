@@ -373,7 +373,7 @@ public class GameActorPlayer : GameActor {
 		reputation = 350;
 		// This range and the two below zero the base attributes and weapon skills. Endurance,
 		// blade and defend are then raised to their starting values.
-		for (Attribute.AttributeId attId = Attribute.AttributeId.STRENGTH; attId <= Attribute.AttributeId.NATURAL; attId++) {
+		for (Attribute.AttributeId attId = Attribute.AttributeId.STRENGTH; attId <= Attribute.AttributeId.STEALTH_ACTION; attId++) {
 			attMgr.setAttribute(attId,0);
 		}
 		for (Attribute.AttributeId attId = Attribute.AttributeId.STRENGTH; attId <= Attribute.AttributeId.SPIRIT; attId++) {
@@ -416,7 +416,7 @@ public class GameActorPlayer : GameActor {
 		level = GameConfig.DEBUG_GAME_START_LEVEL;
 		iapCurrency = 10000; //debug
 		reputation = 350;
-		for (Attribute.AttributeId attId = Attribute.AttributeId.STRENGTH; attId <= Attribute.AttributeId.NATURAL; attId++) {
+		for (Attribute.AttributeId attId = Attribute.AttributeId.STRENGTH; attId <= Attribute.AttributeId.STEALTH_ACTION; attId++) {
 			attMgr.setAttribute(attId,0);
 		}
 		for (Attribute.AttributeId attId = Attribute.AttributeId.STRENGTH; attId <= Attribute.AttributeId.SPIRIT; attId++) {

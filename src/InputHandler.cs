@@ -15,6 +15,7 @@ public class InputHandler {
 		TOUCH=1, // for mobile devices
 		TOUCH_SIMULATE=2,
 		CONTROLLER=3,
+		NONE=4,
 	}
 
 	public static InputMode inputMode = InputMode.TOUCH;

@@ -77,8 +77,19 @@ public class SimpleGUI : MonoBehaviour
 
 	void Start()
 	{
-		initElements();
+		ensureInitialized();
+	}
+
+	/// <summary>
+	/// The first call (Start, or a tag call from another script's Start before it) initializes the
+	/// elements of the scene and tells the init callback.
+	/// </summary>
+	protected void ensureInitialized()
+	{
+		if (guiInitialized)
+			return;
 		guiInitialized = true;
+		initElements();
 		if (guiInitCallback != null)
 			guiInitCallback();
 	}
@@ -194,6 +205,7 @@ public class SimpleGUI : MonoBehaviour
 	/// </summary>
 	public void showOnlyElementsWithTags(List<string> guiTags)
 	{
+		ensureInitialized();
 		foreach (SimpleGUIElement elem in listElements.ToArray())
 		{
 			if (elem != null && elem.isEnabled && !guiTags.Contains(elem.gameObject.tag))
@@ -205,6 +217,7 @@ public class SimpleGUI : MonoBehaviour
 
 	public void showElementsWithTag(string guiTag)
 	{
+		ensureInitialized();
 		foreach (SimpleGUIElement elem in listElements.ToArray())
 		{
 			if (elem != null && elem.gameObject.tag == guiTag)
@@ -216,6 +229,7 @@ public class SimpleGUI : MonoBehaviour
 
 	public void hideElementsWithTag(string guiTag)
 	{
+		ensureInitialized();
 		foreach (SimpleGUIElement elem in listElements.ToArray())
 		{
 			if (elem != null && elem.isEnabled && elem.gameObject.tag == guiTag)
@@ -230,6 +244,7 @@ public class SimpleGUI : MonoBehaviour
 
 	public void hideAllElements(bool immediate)
 	{
+		ensureInitialized();
 		foreach (SimpleGUIElement elem in listElements.ToArray())
 		{
 			if (elem != null && elem.isEnabled)
@@ -262,11 +277,19 @@ public class SimpleGUI : MonoBehaviour
 
 	// input
 
-	/** Shown input elements allowed by the modal state, highest layer first. */
+	/** Shown input elements allowed by the modal state, highest layer first; in a layer children before their parents. */
 	protected List<SimpleGUIElement> getActiveInputElements()
 	{
 		return listInputElements.Where(e => e != null && e.isEnabled && (listModal.Count == 0 || listModal.Contains(e)))
-			.OrderByDescending(e => e.guiLayer).ToList();
+			.OrderByDescending(e => e.guiLayer).ThenByDescending(e => getDepth(e.transform)).ToList();
+	}
+
+	protected static int getDepth(Transform t)
+	{
+		int depth = 0;
+		for (; t.parent != null; t = t.parent)
+			depth++;
+		return depth;
 	}
 
 	/// <summary>

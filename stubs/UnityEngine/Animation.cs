@@ -9,14 +9,43 @@ namespace UnityEngine
 
 	public enum AnimationBlendMode { Blend = 0, Additive = 1 }
 
+	public struct Keyframe
+	{
+		public float time { get; set; }
+		public float value { get; set; }
+		public float inTangent { get; set; }
+		public float outTangent { get; set; }
+
+		public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
+		public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+	}
+
+	public class AnimationCurve
+	{
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+		public Keyframe[] keys { get; set; }
+		public int length { get { return keys.Length; } }
+	}
+
 	public class AnimationClip : Object
 	{
+		readonly Dictionary<string, AnimationCurve> curves = new Dictionary<string, AnimationCurve>();
+
 		public AnimationClip() { name = ""; }
 		internal AnimationClip(string name) { this.name = name; }
 
-		// Clips are blank placeholders of one second.
-		public float length { get; internal set; } = 1f;
+		// Clips from missing art are blank placeholders of one second; a clip built from curves lasts until its last key.
+		public float length { get; private set; } = 1f;
 		public WrapMode wrapMode { get; set; }
+
+		// Curves are held, not applied to transforms.
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+		{
+			string key = relativePath + "|" + type.FullName + "|" + propertyName;
+			if (curve == null) curves.Remove(key); else curves[key] = curve;
+			length = 0f;
+			foreach (AnimationCurve c in curves.Values) foreach (Keyframe k in c.keys) length = Math.Max(length, k.time);
+		}
 	}
 
 	public class AnimationState

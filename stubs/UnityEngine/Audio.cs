@@ -48,7 +48,7 @@ namespace UnityEngine
 
 		public float time
 		{
-			get { return !playing || clip == null || clip.length <= 0f ? 0f : (loop ? elapsed % clip.length : System.Math.Min(elapsed, clip.length)); }
+			get { return (isPlaying || (playing && paused && clip != null)) && clip.length > 0f ? elapsed % clip.length : 0f; }
 			set { started = (paused ? pausedAt : now) - value / System.Math.Max(System.Math.Abs(pitch), 1e-6f); }
 		}
 

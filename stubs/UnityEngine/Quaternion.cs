@@ -146,8 +146,10 @@ namespace UnityEngine
 			Quaternion q = (Quaternion)o; return x == q.x && y == q.y && z == q.z && w == q.w;
 		}
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
-		public override string ToString() {
-			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
+		public override string ToString() { return ToString("F1"); }
+		public string ToString(string format) {
+			System.IFormatProvider c = System.Globalization.CultureInfo.InvariantCulture;
+			return "(" + x.ToString(format, c) + ", " + y.ToString(format, c) + ", " + z.ToString(format, c) + ", " + w.ToString(format, c) + ")";
 		}
 	}
 }
