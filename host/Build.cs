@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -19,9 +21,28 @@ public static class Build
 
 	public static void activate()
 	{
-		GameObject[] roots = pendingRoots.ToArray();
+		// A builder that failed half way leaves roots that a reset has destroyed since.
+		List<GameObject> roots = pendingRoots.FindAll(go => go != null);
 		pendingRoots.Clear();
+		foreach (GameObject go in roots) serialized(go);
 		foreach (GameObject go in roots) go.SetActive(true);
+	}
+
+	/// As an object saved by the editor: the scripts' unset public strings, arrays, lists and serializable
+	/// classes are empty or new, not null.
+	public static GameObject serialized(GameObject go)
+	{
+		foreach (MonoBehaviour mb in go.GetComponentsInChildren<MonoBehaviour>(true))
+			foreach (FieldInfo f in mb.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)) {
+				if (f.IsInitOnly || f.GetValue(mb) != null) continue;
+				Type t = f.FieldType;
+				if (t == typeof(string)) f.SetValue(mb, "");
+				else if (t.IsArray) f.SetValue(mb, Array.CreateInstance(t.GetElementType(), 0));
+				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(mb, Activator.CreateInstance(t));
+				else if (t.Assembly == typeof(GameMgr).Assembly && t.IsClass && t.IsDefined(typeof(SerializableAttribute), false)
+						&& t.GetConstructor(Type.EmptyTypes) != null) f.SetValue(mb, Activator.CreateInstance(t));
+			}
+		return go;
 	}
 
 	public static GameObject obj(string name, GameObject parent)
@@ -43,6 +64,7 @@ public static class Build
 		go.tag = tag;
 		go.layer = MyGameMgr.LAYER_GUI0;
 		T e = go.AddComponent<T>();
+		e.isEnabled = false;
 		e.relPos = new Vector2(x, y);
 		e.anchorPoint = SimpleGUIElement.AnchorPoint.CENTER;
 		SimpleGUIMesh mesh = e as SimpleGUIMesh;
@@ -57,6 +79,37 @@ public static class Build
 		b.elemData1 = data1;
 		b.objHandler = objHandler;
 		return b;
+	}
+
+	/// A panel script on a tagged container; its unset GUI element, GameObject, material and texture fields get
+	/// parts under a sibling holder (so they are not the container's list entries), buttons reporting to the panel.
+	public static T panel<T>(GameObject parent, string name, string tag, Type poolEntry = null) where T : Component
+	{
+		SimpleGUIContainer container = elem<SimpleGUIContainer>(parent, name, tag, 0.5f, 0.5f);
+		if (poolEntry != null) container.prefabPoolGuiElement = Prefabs.guiEntry(poolEntry, tag);
+		GameObject go = container.gameObject;
+		T p = go.AddComponent<T>();
+		GameObject parts = obj(name + "Parts", parent);
+		int n = 0;
+		foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance)) {
+			Type t = f.FieldType;
+			if (f.GetValue(p) != null) continue;
+			if (typeof(SimpleGUIElement).IsAssignableFrom(t)) {
+				// A plain element field gets a quad with a text label, which serves every use of one.
+				SimpleGUIElement e = (SimpleGUIElement)obj(f.Name, parts).AddComponent(t == typeof(SimpleGUIElement) ? typeof(SimpleQuad) : t);
+				if (t == typeof(SimpleGUIElement)) e.textLabel = text(e.gameObject, f.Name + "Label", tag, 0f, 0f);
+				e.isEnabled = false;
+				e.relPos = new Vector2(0.2f + 0.15f * (n % 5), 0.2f + 0.15f * (n++ / 5));
+				e.gameObject.tag = tag;
+				e.gameObject.layer = MyGameMgr.LAYER_GUI0;
+				if (e is SimplePushButton) ((SimplePushButton)e).objHandler = go;
+				f.SetValue(p, e);
+			}
+			else if (t == typeof(GameObject)) f.SetValue(p, obj(f.Name, parts));
+			else if (t == typeof(Material)) f.SetValue(p, material(f.Name, 64));
+			else if (t == typeof(Texture)) f.SetValue(p, new Texture2D(64, 64));
+		}
+		return p;
 	}
 
 	public static SimpleText text(GameObject parent, string name, string tag, float x, float y)

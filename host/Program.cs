@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// The start: registers the scenes and prefabs, builds the first scene and runs frames until Ctrl+C
 /// (or until the frame count given as an argument). Arguments: [frames] [dataDir]; the save folder
-/// may also come from GAME_DATA_DIR, else it is ~/.rpg-host.
+/// may also come from GAME_DATA_DIR, else it is ~/.rpg-game-data.
 /// </summary>
 public static class Program
 {
@@ -20,7 +20,7 @@ public static class Program
 			else dataDir = arg;
 		}
 		if (string.IsNullOrEmpty(dataDir))
-			dataDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".rpg-host");
+			dataDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".rpg-game-data");
 		Directory.CreateDirectory(dataDir);
 		EngineRunner.persistentDataPath = Path.GetFullPath(dataDir);
 		EngineRunner.resourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");

@@ -390,6 +390,7 @@ public class GameModel : ActorModel
 
     public virtual void initGameModel(GameActor actor)
     {
+        init();
         // Get all active model renderers
         listRenderers.Add(getSkinnedMeshRenderer());
         for (int i = 0; i < modelRenderers.Length; i++)

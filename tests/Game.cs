@@ -1,0 +1,76 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in and the game keep static state: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Drives the game as the player does, through the host's scene builders: boot from the first scene,
+/// taps on GUI elements, frames.
+/// </summary>
+public static class Game
+{
+	/// A fresh engine with an empty save folder and every scene registered.
+	public static void reset()
+	{
+		EngineRunner.reset();
+		EngineRunner.exceptions.Clear();
+		EngineRunner.setEditorForTest(false);
+		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		EngineRunner.persistentDataPath = dir;
+		EngineRunner.resourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
+		Scenes.registerAll();
+	}
+
+	/// Boots from the logo scene to the main menu, as the program starts.
+	public static void boot()
+	{
+		reset();
+		Scenes.startFirstScene();
+		Assert.True(runUntil(() => Application.loadedLevelName == "MainMenu"), "main menu not reached");
+		EngineRunner.step(3);
+		noExceptions();
+	}
+
+	/// Runs frames until the condition holds; false if it never does within maxFrames.
+	public static bool runUntil(Func<bool> condition, int maxFrames = 600)
+	{
+		for (int i = 0; i < maxFrames; i++) {
+			if (condition()) return true;
+			EngineRunner.step();
+		}
+		return condition();
+	}
+
+	/// A player's tap (mouse press and release) on the middle of a GUI element.
+	public static void tap(SimpleGUIElement elem)
+	{
+		Input.mousePosition = elem.r.getCenter();
+		Input.setMouseButton(0, true);
+		EngineRunner.step();
+		Input.setMouseButton(0, false);
+		EngineRunner.step();
+	}
+
+	public static T find<T>(string objectName) where T : Component
+	{
+		GameObject go = GameObject.Find(objectName);
+		Assert.True(go != null, objectName + " not found");
+		return go.GetComponent<T>();
+	}
+
+	public static T any<T>() where T : UnityEngine.Object
+	{
+		T obj = (T)UnityEngine.Object.FindObjectOfType(typeof(T));
+		Assert.True(obj != null, typeof(T).Name + " not found");
+		return obj;
+	}
+
+	public static void noExceptions()
+	{
+		Assert.True(EngineRunner.exceptions.Count == 0, string.Join("\n", EngineRunner.exceptions));
+	}
+}
