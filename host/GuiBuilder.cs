@@ -101,6 +101,8 @@ public static class GuiBuilder
 		buildPanels(gui);
 		buildOptions(gui);
 		buildGameMenu(gui);
+		ScenePlayCombat.buildHud(gui);
+		GuiOptionsCharacter.buildGui(gui);
 	}
 
 	/// The paused menus: tabs, the game menu (save, options, return to the main menu) and game over.
@@ -155,7 +157,7 @@ public static class GuiBuilder
 		Build.button(gui, "BtnCutSkip", CutScene.TAG_GUI_CUT_SKIP, 0.9f, 0.9f, "Skip", cut);
 		Build.panel<InfoPanel>(gui, "InfoPanel", "GuiInfo").elemBtnOK.elemData1 = "OK";
 		Build.panel<RewardPanel>(gui, "RewardPanel", MyGameMgr.TAG_GUI_REWARD).elemBtnOK.elemData1 = "OK";
-		Build.panel<GuiDialogOptionPanel>(gui, "GuiDialogOptionPanel", MyGameMgr.TAG_GUI_DIALOG_OPTIONS);
+		SceneStoryProgress.buildPanels(gui);
 		Build.panel<GuiInventoryEquip>(gui, "GuiInventoryEquip", "GuiInventory", typeof(SimpleObject));
 		Build.panel<GuiInventoryLoot>(gui, "GuiInventoryLoot", MyGameMgr.TAG_GUI_LOOT, typeof(SimpleObject));
 		Build.panel<GuiInventoryTrade>(gui, "GuiInventoryTrade", MyGameMgr.TAG_GUI_TRADE, typeof(SimpleObject));
@@ -169,6 +171,7 @@ public static class GuiBuilder
 		lp.objLock = Build.elem<SimpleObject>(lockpick, "Lock", MyGameMgr.TAG_GUI_LOCKPICK, 0f, 0f);
 		lp.objLockpick1 = Build.elem<SimpleObject>(lockpick, "Lockpick", MyGameMgr.TAG_GUI_LOCKPICK, 0f, 0f);
 		lp.txtTitle = Build.text(lockpick, "TxtLockpick", MyGameMgr.TAG_GUI_LOCKPICK, 0f, -0.3f);
+		GuiItemsTrade.buildPanels(gui);
 
 		GameObject reticule = Build.obj("GuiReticule", gui);
 		reticule.AddComponent<MeshRenderer>();
@@ -205,6 +208,7 @@ public static class GuiBuilder
 		GameObject games = Build.obj("SelectGame", root);
 		SimpleGUIContainer list = Build.elem<SimpleGUIContainer>(games, "GameList", "GuiSelectGame", 0.5f, 0.2f);
 		list.enableSelection = true;
+		list.relSize = new Vector2(0.5f, 0.5f);
 		panel.containerLoadGameDetails = list;
 		panel.elemLoadGameDetails = new SimpleGUIElement[5];
 		for (int i = 0; i < panel.elemLoadGameDetails.Length; i++)
@@ -212,6 +216,7 @@ public static class GuiBuilder
 		GuiGameList gameList = list.gameObject.AddComponent<GuiGameList>();
 		gameList.txtInfo = Build.text(games, "TxtGameInfo", "GuiSelectGame", 0.5f, 0.8f);
 		gameList.elemLoadButton = Build.button(games, "BtnSelectGame", "GuiSelectGame", 0.4f, 0.9f, "SelectGame", root);
+		gameList.elemLoadButton.textLabel = Build.text(games, "TxtSelectGame", "GuiSelectGame", 0.4f, 0.9f);
 		Build.button(games, "BtnEmailGame", "GuiSelectGame", 0.5f, 0.9f, "EmailGame", root);
 		Build.button(games, "BtnGameCancel", "GuiSelectGame", 0.6f, 0.9f, "Cancel", root);
 	}

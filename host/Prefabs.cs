@@ -141,6 +141,7 @@ public static class Prefabs
 	public static void buildPlayer(GameObject player, GuiBuilder.Hud hud)
 	{
 		player.layer = MyGameMgr.LAYER_PLAYER;
+		player.AddComponent<AudioSource>();
 		CharacterController cc = player.AddComponent<CharacterController>();
 		cc.radius = 0.4f;
 		cc.height = 1.8f;

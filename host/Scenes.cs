@@ -21,6 +21,8 @@ public static class Scenes
 			EngineRunner.registerScene(name, () => buildLevel(name));
 		}
 		Prefabs.registerAll();
+		ScenePlayCombat.registerPrefabs();
+		GuiOptionsCharacter.registerPrefabs();
 	}
 
 	/// Builds the first scene (the logo), as the player starts it; its LogoInit loads the rest.
@@ -47,6 +49,7 @@ public static class Scenes
 		cc.objNo = Build.obj("No", logo);
 		cc.objText = Build.obj("Text", logo);
 		foreach (GameObject go in new[] { cc.objYes, cc.objNo, cc.objText }) go.AddComponent<GUITexture>();
+		SceneBootMenuSave.controllerChoice(cc);
 		Build.activate();
 	}
 
@@ -112,6 +115,7 @@ public static class Scenes
 			target.AddComponent<WorldLocation>().locationId = def.id;
 		}
 		Build.root("RestoreNpcs").AddComponent<RestoreNpcs>();
+		GuiOptionsCharacter.buildLevel(sceneName);
 		Build.activate();
 	}
 }

@@ -110,6 +110,7 @@ public class GuiInventoryLoot : GuiInventory
 				// source enhancements and their current charges.
 				for(int i = 0; i < iiTarget.currentQuantity; i++) {
 					ItemInstance newItem = GameActorPlayer.instance.inventory.addItemInstance(iiTarget.def);
+					newItem.isStolen |= itemsTakenAreStolen;
 					foreach(ItemEnhancement iEnhance in iiTarget.listEnhancements) {
 						string msgFail = null;
 						newItem.addEnhancement(new ItemEnhancement(iEnhance.defSrc, iEnhance.currentCharges), out msgFail);
@@ -174,6 +175,7 @@ public class GuiInventoryLoot : GuiInventory
 					
 					for(int i = 0; i < iiTarget.currentQuantity; i++) {
 						ItemInstance newItem = GameActorPlayer.instance.inventory.addItemInstance(iiTarget.def);
+						newItem.isStolen |= itemsTakenAreStolen;
 						foreach(ItemEnhancement iEnhance in iiTarget.listEnhancements) {
 							string msgFail = null;
 							newItem.addEnhancement(new ItemEnhancement(iEnhance.defSrc, iEnhance.currentCharges), out msgFail);

@@ -103,7 +103,7 @@ public class TalentMgr : MonoBehaviour, AttributeModifier
 	
 	/// <summary>
 	/// A talent not yet learned counts as rank -1, so its first purchase targets rank 0; a
-	/// definition with three levels allows ranks 0 to 2 only.
+	/// definition with three levels allows ranks 0 to 2 only, each once its level's requirements are met.
 	/// </summary>
 	public bool canIncreaseTalentRank(string id)
 	{
@@ -115,6 +115,9 @@ public class TalentMgr : MonoBehaviour, AttributeModifier
 		int newRank = curRank + 1; 
 		if (newRank >= TalentDefMgr.getTalentDef(id).talentLevels.Count)
 			return false;
+		foreach (CharacterRequirement req in TalentDefMgr.getTalentDef(id).talentLevels[newRank].listRequirements)
+			if (!req.verify())
+				return false;
 		return true; 
 	}
 

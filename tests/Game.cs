@@ -18,6 +18,10 @@ public static class Game
 		EngineRunner.reset();
 		EngineRunner.exceptions.Clear();
 		EngineRunner.setEditorForTest(false);
+		// The game's own statics outlive a test, as they would not outlive a program run.
+		MyGameMgr.globalState = MyGameMgr.GlobalState.MAIN_MENU;
+		CutScene.cutSceneIsRunning = false;
+		CutScene.currentCutScene = null;
 		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		EngineRunner.persistentDataPath = dir;

@@ -78,10 +78,11 @@ namespace UnityEngine
 			PlayerPrefs.Save();
 		}
 
-		/// Clears every object (no OnDestroy), time, loaded level, PlayerPrefs memory, input, screen and the recorded exceptions.
-		/// Registered scenes and prefabs stay (prefabs are rebuilt on their next load).
+		/// Destroys every object (OnDestroy runs, so scripts leave the game's static lists), clears time, loaded level,
+		/// PlayerPrefs memory, input, screen and the recorded exceptions. Registered scenes and prefabs stay (prefabs are rebuilt on their next load).
 		public static void reset()
 		{
+			foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.awoken && !mb.destroyed) Magic.call(mb, "OnDestroy", null);
 			foreach (GameObject go in objects) {
 				go.destroyed = true;
 				foreach (Component c in go.components) c.destroyed = true;

@@ -1,0 +1,105 @@
+using UnityEngine;
+
+/// <summary>
+/// The parts of the inventory, loot, trade, shop, training and lockpick screens that the panels built by
+/// GuiBuilder leave open: button commands, the inventories they hold, list entry pools, the gem picker,
+/// the category filters and the quick slots that link items.
+/// </summary>
+public static class GuiItemsTrade
+{
+	const string TABS = "GuiMenuTabs";
+
+	public static void buildPanels(GameObject gui)
+	{
+		GuiInventoryEquip equip = get<GuiInventoryEquip>(gui);
+		string[][] commands = { new[] { "btnEquip", "EquipItem" }, new[] { "btnUnequip", "UnequipItem" }, new[] { "btnLink", "LinkItem" },
+			new[] { "btnEnchant", "EnchantItem" }, new[] { "btnRead", "ReadItem" }, new[] { "btnDrop", "DropItem" } };
+		foreach (string[] c in commands)
+			button(equip, c[0], c[1]);
+		// Category filters (all, weapons, armour, other); their icons are the buttons' own.
+		for (int i = -1; i <= (int)ItemDef.ItemCategory.OTHER; i++) {
+			SimplePushButton filter = Build.button(equip.filterContainer.gameObject, "BtnFilter" + i, "GuiInventory", 0.1f + 0.1f * i, 0f, "Filter");
+			filter.elemInt = i;
+			filter.gameObject.AddComponent<BtnInventoryFilter>().iconId = -1;
+		}
+		// The quick slots: pressed in the inventory they link the selected item, in play they use it.
+		foreach (SimpleGUIElement slot in GuiBuilder.hud.actionPanel.actionButtons) {
+			((SimplePushButton)slot).sendActivateEvent = true;
+			((SimplePushButton)slot).objHandler = equip.gameObject;
+		}
+		equip.inventoryEnhance = buildEnhance(gui);
+
+		GuiInventoryLoot loot = get<GuiInventoryLoot>(gui);
+		Build.button(loot.actionContainer.gameObject, "BtnTakeItem", MyGameMgr.TAG_GUI_LOOT, 0f, 0f, "TakeItem", loot.gameObject);
+		Build.button(loot.actionContainer.gameObject, "BtnTakeAll", MyGameMgr.TAG_GUI_LOOT, 0.1f, 0f, "TakeAll", loot.gameObject);
+
+		GuiInventoryTrade trade = get<GuiInventoryTrade>(gui);
+		trade.shopInventory = Build.add<Inventory>(gui, "ShopInventory");
+		button(trade, "btnBuy", DialogOption.CMD_BUY);
+		button(trade, "btnSell", DialogOption.CMD_SELL);
+		string[] modes = { DialogOption.CMD_TRADE_MODE_BUY, DialogOption.CMD_TRADE_MODE_SELL, DialogOption.CMD_TRADE_DONE };
+		for (int i = 0; i < modes.Length; i++)
+			Build.button(gui, "BtnTrade" + modes[i], MyGameMgr.TAG_GUI_TRADE, 0.3f + 0.2f * i, 0.1f, modes[i], trade.gameObject);
+
+		GuiInventoryTradeSpecial shop = get<GuiInventoryTradeSpecial>(gui);
+		shop.shopInventory = Build.add<Inventory>(gui, "ShopSpecialInventory");
+		button(shop, "btnBuy", DialogOption.CMD_BUY);
+		Build.button(gui, "BtnShopDone", MyGameMgr.TAG_GUI_TRADE_SPECIAL, 0.9f, 0.1f, DialogOption.CMD_TRADE_DONE, shop.gameObject);
+		Build.elem<SimplePushButton>(gui, "TabShop", TABS, 0.8f, 0.05f).gameObject.AddComponent<BtnManageTaggedElements>().tagsToShow =
+			new string[] { TABS, MyGameMgr.TAG_GUI_TRADE_SPECIAL };
+
+		GuiTrainSkillList train = get<GuiTrainSkillList>(gui);
+		train.GetComponent<SimpleGUIContainer>().prefabPoolGuiElement = Prefabs.guiEntry(typeof(SimpleQuad), MyGameMgr.TAG_GUI_TRAINING);
+		Build.button(gui, "BtnTrainSkill", MyGameMgr.TAG_GUI_TRAINING, 0.5f, 0.8f, "Train", train.gameObject);
+		Build.button(gui, "BtnTrainSkillDone", MyGameMgr.TAG_GUI_TRAINING, 0.8f, 0.8f, "trainDone", train.gameObject);
+
+		// A book's page text sits in a box that the reader lays out (read from the inventory).
+		GuiReadPanel read = get<GuiReadPanel>(gui);
+		if (read.txt.transform.parent.GetComponent<SimpleGUIContainer>() == null)
+			read.txt.transform.parent = Build.elem<SimpleGUIContainer>(gui, "ReadTextBox", "GuiRead", 0.5f, 0.5f).transform;
+
+		// The lock and the pick play their sounds; the pick is a model the screen moves.
+		GuiLockpick lockpick = get<GuiLockpick>(gui);
+		lockpick.gameObject.AddComponent<AudioSource>();
+		lockpick.objLock.gameObject.AddComponent<AudioSource>();
+		lockpick.objLockpick1.gameObject.AddComponent<AudioSource>();
+		lockpick.objLockpick1.myObject = Build.obj("LockpickModel", lockpick.objLockpick1.gameObject);
+	}
+
+	/// The gem picker (tag "GuiSelectGem") with its copy of the player's gems and the enhancement slots.
+	static GuiInventoryEnhance buildEnhance(GameObject gui)
+	{
+		const string GEM = "GuiSelectGem";
+		GuiInventoryEnhance enhance = Build.panel<GuiInventoryEnhance>(gui, "GuiInventoryEnhance", GEM, typeof(SimpleObject));
+		enhance.gemInventory = enhance.gameObject.AddComponent<Inventory>();
+		button(enhance, "btnOK", "EnchantItem");
+		Build.button(gui, "BtnEnhanceDone", GEM, 0.9f, 0.9f, "Done", enhance.gameObject);
+		EnhancementPanel slots = Build.panel<EnhancementPanel>(gui, "EnhancementPanel", GEM);
+		SimpleGUIContainer container = slots.GetComponent<SimpleGUIContainer>();
+		container.enableSelection = true;
+		slots.guiEnhance = enhance;
+		enhance.enhancementPanel = slots;
+		slots.objEnhanceSlots = new SimpleObject[3];
+		for (int i = 0; i < slots.objEnhanceSlots.Length; i++) {
+			slots.objEnhanceSlots[i] = Build.elem<SimpleObject>(container.gameObject, "EnhanceSlot" + i, GEM, 0.1f * i, 0f);
+			slots.objEnhanceSlots[i].elemInt = i;
+		}
+		return enhance;
+	}
+
+	/// A panel's plain element field that is a command button: a push button in place of the quad.
+	static void button(Component panel, string field, string data1)
+	{
+		System.Reflection.FieldInfo f = panel.GetType().GetField(field);
+		SimpleGUIElement old = (SimpleGUIElement)f.GetValue(panel);
+		SimplePushButton b = Build.button(old.transform.parent.gameObject, field + "Button", old.gameObject.tag, old.relPos.x, old.relPos.y, data1, panel.gameObject);
+		b.textLabel = old.textLabel;
+		f.SetValue(panel, b);
+		Object.Destroy(old);
+	}
+
+	static T get<T>(GameObject gui) where T : Component
+	{
+		return gui.GetComponentsInChildren<T>(true)[0];
+	}
+}

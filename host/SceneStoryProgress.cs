@@ -1,0 +1,49 @@
+using UnityEngine;
+
+/// <summary>
+/// The story and progress screens of the StartGame GUI: the dialog options (pooled option buttons with their
+/// handler, bye/trade/train buttons), the quest list, the attribute-point and talent panels.
+/// </summary>
+public static class SceneStoryProgress
+{
+	public static void buildPanels(GameObject gui)
+	{
+		string tag = MyGameMgr.TAG_GUI_DIALOG_OPTIONS;
+		SimpleGUIContainer options = Build.elem<SimpleGUIContainer>(gui, "GuiDialogOptionPanel", tag, 0.5f, 0.7f);
+		EngineRunner.registerPrefab("gui/DialogOptionButton", () => {
+			GameObject go = new GameObject("DialogOption");
+			go.tag = tag;
+			go.layer = MyGameMgr.LAYER_GUI0;
+			go.AddComponent<SimplePushButton>().isEnabled = false;
+			go.AddComponent<GuiDialogOptionButton>();
+			return go;
+		});
+		options.prefabPoolGuiElement = (GameObject)Resources.Load("gui/DialogOptionButton");
+		GuiDialogOptionPanel panel = options.gameObject.AddComponent<GuiDialogOptionPanel>();
+		panel.panelDialogActions = Build.elem<SimpleGUIContainer>(gui, "DialogActions", tag, 0.5f, 0.9f);
+		panel.elemBye = Build.button(panel.panelDialogActions.gameObject, "BtnBye", tag, 0.2f, 0f, "Bye", options.gameObject);
+		panel.elemTrade = Build.button(panel.panelDialogActions.gameObject, "BtnTrade", tag, 0.5f, 0f, "Trade", options.gameObject);
+		panel.elemTrain = Build.button(panel.panelDialogActions.gameObject, "BtnTrain", tag, 0.8f, 0f, "Train", options.gameObject);
+
+		GuiQuestList quests = Build.panel<GuiQuestList>(gui, "GuiQuestList", "GuiQuests", typeof(SimpleQuad));
+		quests.GetComponent<SimpleGUIContainer>().enableSelection = true;
+		SimpleGUIContainer steps = Build.elem<SimpleGUIContainer>(gui, "QuestSteps", "GuiQuests", 0.7f, 0.3f);
+		quests.txtQuestSteps.transform.parent = steps.transform;
+		foreach (string cmd in new[] { "TrackQuest", "AbandonQuest" })
+			Build.button(gui, "Btn" + cmd, "GuiQuests", cmd == "TrackQuest" ? 0.6f : 0.8f, 0.9f, cmd, quests.gameObject);
+
+		GuiIncreaseAttsPanel atts = Build.panel<GuiIncreaseAttsPanel>(gui, "GuiIncreaseAttsPanel", "GuiIncreaseAtts");
+		atts.GetComponent<SimpleGUIContainer>().enableSelection = true;
+		string[] attIds = { "STRENGTH", "AGILITY", "ENDURANCE", "INTELLECT", "SPIRIT" };
+		for (int i = 0; i < attIds.Length; i++)
+			Build.text(atts.gameObject, "TxtAtt" + attIds[i], "GuiIncreaseAtts", 0.3f, 0.2f + 0.1f * i).elemData1 = attIds[i];
+		Build.button(gui, "BtnIncreaseAtt", "GuiIncreaseAtts", 0.7f, 0.8f, "IncreaseAtt", atts.gameObject);
+		Build.button(gui, "BtnStats", "GuiMenuTabs", 0.35f, 0.12f, "Stats").gameObject.AddComponent<BtnStats>();
+
+		GuiTalentsPanel talents = Build.panel<GuiTalentsPanel>(gui, "GuiTalentsPanel", "GuiTalents", typeof(SimpleQuad));
+		talents.GetComponent<SimpleGUIContainer>().enableSelection = true;
+		for (int i = 0; i < GuiTalentsPanel.TALENT_TAGS.Length; i++)
+			Build.button(gui, "BtnTalentTag" + i, "GuiTalents", 0.2f + 0.15f * i, 0.15f, "TalentTag", talents.gameObject).elemInt = i;
+		Build.button(gui, "BtnIncreaseTalent", "GuiTalents", 0.7f, 0.8f, "IncreaseTalent", talents.gameObject);
+	}
+}

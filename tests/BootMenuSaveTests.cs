@@ -1,0 +1,463 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// Boot, main menu, saves, scene travel and streaming (J1-J19), and the save rules they rest on.
+public class BootMenuSaveTests
+{
+	static string dataPath(string rel) { return Path.Combine(Application.persistentDataPath, rel); }
+
+	static string[] saves(int slot)
+	{
+		string dir = dataPath("Slot" + slot);
+		return Directory.Exists(dir) ? Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(n => n).ToArray() : new string[0];
+	}
+
+	static void tapNamed(string name) { Game.tap(Game.find<SimpleGUIElement>(name)); }
+
+	/// The player's new game from the menu without saves: New, slot 0, into the intro level.
+	static void newGame()
+	{
+		Game.boot();
+		mark();
+		tapNamed("BtnSimpleNew");
+		tapNamed("BtnSlot0");
+		enterLevel(GameConfig.INTRO_SCENE);
+	}
+
+	static GameObject marker;
+
+	/// Marks the scene now loaded: enterLevel then waits for a load that replaces it.
+	static void mark() { marker = new GameObject("BootMenuSaveMarker"); }
+
+	static void enterLevel(string level)
+	{
+		Assert.True(Game.runUntil(() => marker == null && Application.loadedLevelName == level && Time.timeScale == 1f), "level " + level + " not entered, in " + Application.loadedLevelName);
+		EngineRunner.step(5);
+		Game.noExceptions();
+	}
+
+	/// Boots to the menu with the given save files already in the slots (as left by an earlier run).
+	static void bootWithSaves(params string[] files)
+	{
+		Game.reset();
+		foreach (string f in files) {
+			Directory.CreateDirectory(Path.GetDirectoryName(dataPath(f)));
+			File.WriteAllBytes(dataPath(f), new byte[32]);
+		}
+		Scenes.startFirstScene();
+		Assert.True(Game.runUntil(() => Application.loadedLevelName == "MainMenu"), "main menu not reached");
+		EngineRunner.step(3);
+	}
+
+	static void press(string handlerObject)
+	{
+		GameObject go = GameObject.Find(handlerObject);
+		go.GetComponent<SimpleEventHandler>().onEvent(go.GetComponent<SimpleGUIElement>());
+	}
+
+	[Fact]
+	public void J1_Boot()
+	{
+		Game.boot();
+		Assert.NotNull(ItemDefMgr.getItemDef("Lockpick"));
+		Assert.NotNull(QuestDefMgr.getQuestDef("Main"));
+		Assert.NotNull(GameActorPlayer.instance);
+		Assert.NotNull(MyGameMgr.getInstance());
+		Assert.NotNull(MainMenuInit.instance);
+		for (int i = 0; i < FileMgr.NUM_SLOTS; i++) {
+			Assert.True(Directory.Exists(dataPath("Slot" + i)));
+			Assert.True(Directory.Exists(FileMgr.getTempDirName(i)));
+		}
+	}
+
+	[Fact]
+	public void J2_ControllerChoice()
+	{
+		Game.reset();
+		Input.setJoystickNames("Gamepad");
+		Scenes.startFirstScene();
+		EngineRunner.step(10);
+		Assert.NotNull(GameObject.Find(Scenes.LOGO));
+		ControllerConfigure cc = Game.any<ControllerConfigure>();
+		Assert.True(cc.objYes.activeSelf);
+		Input.setTouches(new Touch(0, cc.objYes.guiTexture.GetScreenRect(cc.guiTextureCam).center, TouchPhase.Began));
+		EngineRunner.step();
+		Input.setTouches();
+		try {
+			Assert.True(InputHandler.enableControllers);
+			Assert.True(Game.runUntil(() => Application.loadedLevelName == "StartGame_controller", 20));
+		}
+		finally { InputHandler.enableControllers = false; }
+	}
+
+	[Fact]
+	public void J4_MainMenu()
+	{
+		bootWithSaves("Slot1/Save_638000000000000000_5400_2");
+		Assert.True(MainMenuInit.instance.hasSaves);
+		Assert.True(Game.find<SimpleGUIElement>("BtnContinue").isEnabled);
+		Assert.False(Game.find<SimpleGUIElement>("BtnSimpleNew").isEnabled);
+	}
+
+	[Fact]
+	public void J5_NewGame()
+	{
+		bootWithSaves("Slot0/Save_638000000000000000_5400_2");
+		mark();
+		tapNamed("BtnNew");
+		tapNamed("BtnSlot0");
+		GuiConfirmDialog confirm = GuiConfirmDialog.instance;
+		Assert.Equal("Overwrite existing game?", confirm.txtConfirmMsg.text);
+		Game.tap(confirm.btnOK);
+		enterLevel(GameConfig.INTRO_SCENE);
+		string[] files = saves(0);
+		Assert.Single(files);
+		Assert.EndsWith("_20", files[0]);
+		GameActorPlayer p = GameActorPlayer.instance;
+		Assert.Equal("GemSwordIntro", p.inventory.getEquippedItem(Inventory.EquipSlot.PRIMARY).def.id);
+		Assert.Equal(75, p.inventory.getGold());
+		Assert.Equal(GameConfig.INTRO_SCENE, p.currentScene);
+	}
+
+	[Fact]
+	public void J6_Quickstart()
+	{
+		bootWithSaves("Slot0/Save_638000000000000000_5400_2");
+		mark();
+		tapNamed("BtnQuickstart");
+		enterLevel(GameConfig.DEBUG_GAME_START_SCENE);
+		GameActorPlayer p = GameActorPlayer.instance;
+		Assert.Equal(GameConfig.DEBUG_GAME_START_LEVEL, p.level);
+		Assert.Equal(10000, p.getIapCurrency());
+		Assert.Equal(5000, p.inventory.getGold());
+		Assert.NotNull(p.inventory.findItembyId("Rune1"));
+		Assert.Equal("IronLongsword", p.inventory.getEquippedItem(Inventory.EquipSlot.PRIMARY).def.id);
+		Assert.True(p.questMgr.isStarted("TroubleInAven"));
+		Assert.Single(saves(0));
+	}
+
+	/// After a new game in slot 0: a second save with 1234 gold (the first holds the starting 75), then back to the menu.
+	static void menuWithTwoSaves(System.Action beforeReturn = null)
+	{
+		newGame();
+		GameActorPlayer.instance.inventory.setGold(1234);
+		press("BtnSaveGame");
+		if (beforeReturn != null) beforeReturn();
+		press("BtnReturnToMainMenu");
+		Game.tap(GuiConfirmDialog.instance.btnOK);
+		Assert.True(Game.runUntil(() => Application.loadedLevelName == "MainMenu" && Game.find<SimpleGUIElement>("BtnContinue").isEnabled), "menu not shown");
+	}
+
+	[Fact]
+	public void J7_Continue()
+	{
+		// The newest save moves to slot 2, so only the newest across slots has 1234 gold.
+		menuWithTwoSaves(() => {
+			string newest = saves(0).Last();
+			File.Move(dataPath("Slot0/" + newest), dataPath("Slot2/" + newest));
+		});
+		mark();
+		tapNamed("BtnContinue");
+		enterLevel(GameConfig.INTRO_SCENE);
+		Assert.Equal(2, GameConfig.activeSlotIndex);
+		Assert.Equal(1234, GameActorPlayer.instance.inventory.getGold());
+	}
+
+	[Fact]
+	public void J8_LoadChosenSave()
+	{
+		menuWithTwoSaves();
+		tapNamed("BtnLoad");
+		Assert.EndsWith(" minutes\nHeronmar", Game.find<SimpleGUIElement>("BtnSlot0").textLabel.text);
+		Assert.Equal("Empty", Game.find<SimpleGUIElement>("BtnSlot1").textLabel.text);
+		tapNamed("BtnSlot0");
+		Assert.Null(Game.find<SimpleGUIElement>("GameEntry2").elemData2);
+		// The list rows overlap at their edges: the tap goes to the part only the second row covers.
+		SimpleGUIElement row = Game.find<SimpleGUIElement>("GameEntry1");
+		Input.mousePosition = new Vector2(row.r.getCenter().x, row.r.bottom + (row.r.top - row.r.bottom) * 0.2f);
+		Input.setMouseButton(0, true);
+		EngineRunner.step();
+		Input.setMouseButton(0, false);
+		EngineRunner.step();
+		Assert.Same(row, Game.find<SimpleGUIContainer>("GameList").getSelection());
+		mark();
+		tapNamed("BtnSelectGame");
+		enterLevel(GameConfig.INTRO_SCENE);
+		Assert.Equal(75, GameActorPlayer.instance.inventory.getGold());
+	}
+
+	[Fact]
+	public void J9_ExportSave()
+	{
+		menuWithTwoSaves();
+		tapNamed("BtnLoad");
+		tapNamed("BtnSlot0");
+		tapNamed("GameEntry0");
+		tapNamed("BtnEmailGame");
+		Assert.Equal(File.ReadAllBytes(dataPath("Slot0/" + saves(0).Last())), File.ReadAllBytes(dataPath("save.bin")));
+	}
+
+	[Fact]
+	public void J11_ManualSave()
+	{
+		newGame();
+		press("BtnSaveGame");
+		Assert.Equal(2, saves(0).Length);
+		Assert.Equal(2, Directory.GetFiles(FileMgr.getTempDirName(0)).Length);
+		Assert.Equal("Game Saved", MyGameMgr.getInstance().txtGameMessage.text);
+		Assert.True(MyGameMgr.getInstance().txtGameMessage.isEnabled);
+	}
+
+	[Fact]
+	public void SaveLoad_RoundTrip()
+	{
+		newGame();
+		GameActorPlayer p = GameActorPlayer.instance;
+		p.level = 7;
+		p.setReputation(123);
+		p.inventory.setGold(321);
+		p.equipItem(p.inventory.addItemInstance(ItemDefMgr.getItemDef("ElvenDagger")));
+		p.attMgr.setAttribute(Attribute.AttributeId.BOW, 12f);
+		p.attMgr.attributePointsToSpend = 3;
+		p.talentMgr.talentPointsToSpend = 4;
+		p.talentMgr.increaseTalentRank("Toughness");
+		p.achievementMgr.ensureAchievement("TestAch");
+		p.questMgr.addQuest("TroubleInAven");
+		p.questMgr.setComplete("TroubleInAven");
+		p.transform.position = new Vector3(5f, p.transform.position.y, 6f);
+		spawnNpc("Perdis");
+		EngineRunner.step(2);
+		GameState.saveGame(0);
+
+		GameConfig.loadGame(0, null);
+		Assert.Equal(7, p.level);
+		Assert.Equal(123, p.getReputation());
+		Assert.Equal(321, p.inventory.getGold());
+		Assert.Equal("ElvenDagger", p.inventory.getEquippedItem(Inventory.EquipSlot.PRIMARY).def.id);
+		Assert.NotNull(p.inventory.findItembyId("GemSwordIntro"));
+		Assert.Equal(12f, p.attMgr.getAttributeValue(Attribute.AttributeId.BOW));
+		Assert.Equal(3, p.attMgr.attributePointsToSpend);
+		Assert.Equal(4, p.talentMgr.talentPointsToSpend);
+		Assert.True(p.talentMgr.hasTalent("Toughness"));
+		Assert.True(p.achievementMgr.verifyAchievement("TestAch"));
+		Assert.True(p.questMgr.getQuestInstance("TroubleInAven").isComplete);
+		Assert.Equal(GameConfig.INTRO_SCENE, p.currentScene);
+		Assert.Equal(new Vector3(5f, p.transform.position.y, 6f), p.transform.position);
+		DataTable npcs = GameDataMgr.dataMgr.getDataTable("GameMgrDataTable", false);
+		Assert.Equal(1, npcs.getInt("NpcCount", 0));
+		Assert.Equal("Perdis", npcs.getString("Npc.0.prefab", null));
+	}
+
+	/// As SpawnNpc does: the instance is named after its prefab.
+	static void spawnNpc(string id)
+	{
+		Object.Instantiate(Resources.Load(GameActorNpc.RESOURCE_BASE + id)).name = id;
+	}
+
+	[Fact]
+	public void J12_Autosave()
+	{
+		newGame();
+		CutScene.cutSceneIsRunning = true;
+		try { EngineRunner.pause(true); }
+		finally { CutScene.cutSceneIsRunning = false; }
+		Assert.Single(saves(0));
+		EngineRunner.pause(true);
+		Assert.Equal(2, saves(0).Length);
+	}
+
+	[Fact]
+	public void J13_ZoneTransition()
+	{
+		newGame();
+		GameActorPlayer p = GameActorPlayer.instance;
+		Vector3 start = p.transform.position;
+		GameObject door = new GameObject("ZoneDoor");
+		door.transform.position = start + new Vector3(30f, 0f, 30f);
+		BoxCollider box = door.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = new Vector3(4f, 4f, 4f);
+		KeyLock keyLock = door.AddComponent<KeyLock>();
+		keyLock.keyItemId = "JailCellKey";
+		keyLock.lockLevel = KeyLock.LockLevel.Impossible;
+		ZoneConnection zone = door.AddComponent<ZoneConnection>();
+		zone.targetSceneName = "aven_city_scaled";
+		zone.targetObjectName = "LocSouthAven";
+		EngineRunner.step(70);
+
+		// Locked, no key: the player is told and stays.
+		p.transform.position = door.transform.position;
+		EngineRunner.step(40);
+		Assert.Equal("You need a key.", MyGameMgr.getInstance().txtGameMessage.text);
+		Assert.Equal(GameConfig.INTRO_SCENE, Application.loadedLevelName);
+		Assert.Single(saves(0));
+
+		p.transform.position = start;
+		EngineRunner.step(2);
+		p.inventory.addItemInstance(ItemDefMgr.getItemDef("JailCellKey"));
+		mark();
+		p.transform.position = door.transform.position;
+		enterLevel("aven_city_scaled");
+		Assert.Equal(2, saves(0).Length);
+		Assert.Equal("aven_city_scaled", p.currentScene);
+		Vector3 target = GameObject.Find("LocSouthAven").transform.position;
+		Assert.True(Vector3.Distance(target, p.transform.position) < 1f);
+	}
+
+	[Fact]
+	public void J15_GameLoader()
+	{
+		newGame();
+		spawnNpc("Perdis");
+		EngineRunner.step(2);
+		press("BtnSaveGame");
+		mark();
+		GameConfig.loadGame(0, null);
+		GameConfig.launchGameLoader();
+		bool barShown = Game.runUntil(() => MyGameMgr.getInstance().progress.gameObject.activeSelf && Time.timeScale == 0f, 30);
+		Assert.True(barShown, "no progress bar while loading");
+		enterLevel(GameConfig.INTRO_SCENE);
+		Assert.False(MyGameMgr.getInstance().progress.gameObject.activeSelf);
+		Assert.Single(GameActorNpc.listAllNpc);
+		Assert.Equal("Perdis", GameActorNpc.listAllNpc[0].getSavedPrefabName());
+	}
+
+	[Fact]
+	public void J16_ReturnToMainMenu()
+	{
+		newGame();
+		press("BtnReturnToMainMenu");
+		Assert.Equal("Quit without saving?", GuiConfirmDialog.instance.txtConfirmMsg.text);
+		Game.tap(GuiConfirmDialog.instance.btnOK);
+		Assert.True(Game.runUntil(() => Application.loadedLevelName == "MainMenu" && Game.find<SimpleGUIElement>("BtnContinue").isEnabled), "menu not shown");
+		Assert.Equal(MyGameMgr.GlobalState.MAIN_MENU, MyGameMgr.globalState);
+		Assert.Single(saves(0));
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J17_GameOverContinue()
+	{
+		newGame();
+		GameActorPlayer p = GameActorPlayer.instance;
+		p.inventory.setGold(5);
+		p.setCurrentHealth(0);
+		SimpleGUIElement cont = Game.find<SimpleGUIElement>("BtnGameOverContinue");
+		Assert.True(Game.runUntil(() => cont.isEnabled, 120), "game over not shown");
+		mark();
+		Game.tap(cont);
+		enterLevel(GameConfig.INTRO_SCENE);
+		Assert.False(p.isDead());
+		Assert.Equal(75, p.inventory.getGold());
+	}
+
+	[Fact]
+	public void J18_LevelLoadButtonAndTrigger()
+	{
+		newGame();
+		GameObject btn = new GameObject("BtnLoadMeadow");
+		btn.AddComponent<SimplePushButton>();
+		btn.AddComponent<BtnLoadLevel>().levelName = "meadow";
+		press("BtnLoadMeadow");
+		Assert.True(Game.runUntil(() => Application.loadedLevelName == "meadow", 60), "button did not load");
+
+		GameObject trigger = new GameObject("LevelTrigger");
+		trigger.transform.position = GameActorPlayer.instance.transform.position;
+		BoxCollider box = trigger.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = new Vector3(4f, 4f, 4f);
+		trigger.AddComponent<LevelTrigger>().levelToLoad = "snow_level";
+		Assert.True(Game.runUntil(() => Application.loadedLevelName == "snow_level", 10), "trigger did not load");
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J19_WorldStreaming()
+	{
+		Game.boot();
+		Vector3 at = GameActorPlayer.instance.transform.position;
+
+		// A streamed node: its content is the additive scene NodeStreamRoot_<node name>.
+		EngineRunner.registerScene("NodeStreamRoot_Node1", () => {
+			GameObject root = new GameObject("NodeStreamRoot_Node1");
+			Build.obj("Rock", root).AddComponent<MeshRenderer>();
+		});
+		GameObject nodeObj = new GameObject("Node1");
+		nodeObj.transform.position = at;
+		nodeObj.AddComponent<BoxCollider>().size = new Vector3(10f, 10f, 10f);
+		NodeStream node = nodeObj.AddComponent<NodeStream>();
+		node.distActivate = 10f;
+		Assert.True(Game.runUntil(() => node.nodeState == NodeStream.NodeState.ACTIVE, 200), "node state " + node.nodeState);
+		GameObject rock = GameObject.Find("Rock");
+		Assert.Same(nodeObj.transform, rock.transform.parent.parent);
+		Assert.Equal(MyGameMgr.LAYER_WORLD, rock.layer);
+
+		// A detail pack made by the editor tool (four quads), then streamed in around the player.
+		string dir = Path.Combine(EngineRunner.resourcesPath, "DetailPacks");
+		string pack = "pack" + System.Guid.NewGuid().ToString("N");
+		Directory.CreateDirectory(dir);
+		Material mat = Build.material("grass", 4);
+		var quads = new System.Collections.Generic.List<GameObject>();
+		for (int i = 0; i < 10; i++) {
+			GameObject q = new GameObject("Grass" + i);
+			q.transform.position = at + new Vector3(i, 0f, 0f);
+			Mesh m = new Mesh();
+			m.vertices = new[] { Vector3.zero, Vector3.right, Vector3.up, new Vector3(1f, 1f, 0f) };
+			m.uv = new[] { Vector2.zero, Vector2.right, Vector2.up, Vector2.one };
+			m.triangles = new[] { 0, 2, 1, 2, 3, 1 };
+			q.AddComponent<MeshFilter>().sharedMesh = m;
+			q.AddComponent<MeshRenderer>().sharedMaterial = mat;
+			quads.Add(q);
+		}
+		QuadTreeStream built = new QuadTreeStream();
+		built.build(10, quads);
+		built.saveToResourceFile(pack + ".bytes");
+		try {
+			DetailPack dp = new GameObject("DetailPack").AddComponent<DetailPack>();
+			dp.packName = pack;
+			dp.mat = new[] { mat };
+			EngineRunner.step(2);
+			Mesh shown = dp.getObjectPool().Single(d => d.obj.active).mesh;
+			int kept = (int)(10 * dp.detailLevel);
+			Assert.Equal(4 * kept, shown.vertexCount);
+			Assert.Equal(at + Vector3.up, shown.vertices[2]);
+			Game.noExceptions();
+		}
+		finally { File.Delete(Path.Combine(dir, pack + ".bytes")); }
+	}
+
+	[Fact]
+	public void NewestSave_AcrossSlotsAndFiles()
+	{
+		Game.reset();
+		FileMgr.initDirectories();
+		foreach (string f in new[] { "Slot0/Save_638000000000000001_0_20", "Slot0/Save_638000000000000005_0_20", "Slot1/Save_638000000000000003_0_2", "Slot2/Save_638000000000000002_0_2" })
+			JCloudDocument.FileWriteAllBytes(f, new byte[32]);
+		Assert.Equal(0, FileMgr.getNewestSaveGameSlot());
+		Assert.Equal("Slot0/Save_638000000000000005_0_20", FileMgr.getNewestSaveGameFilename(0));
+		Assert.Equal(new[] { "Slot0/Save_638000000000000005_0_20", "Slot0/Save_638000000000000001_0_20" }, FileMgr.getSaveGameFilenameAll(0));
+
+		JCloudDocument.FileWriteAllBytes("Slot2/Save_638000000000000009_0_2", new byte[32]);
+		Assert.Equal(2, FileMgr.getNewestSaveGameSlot());
+		FileMgr.trimDirectoryFiles(2, 1);
+		Assert.Equal(new[] { "Save_638000000000000009_0_2" }, saves(2));
+		FileMgr.clearDirectoryFiles(0);
+		FileMgr.clearDirectoryFiles(1);
+		FileMgr.clearDirectoryFiles(2);
+		Assert.Equal(-1, FileMgr.getNewestSaveGameSlot());
+		Assert.Null(FileMgr.getSaveGameFilenameAll(0));
+	}
+
+	[Theory]
+	[InlineData(null, "Empty")]
+	[InlineData("Slot0/Save_638000000000000000_5400_2", "180 minutes\nSouth Aven")]
+	[InlineData("Slot1/Save_638000000000000000_95_20", "3 minutes\nHeronmar")]
+	[InlineData("Slot2/Save_638000000000000000_60_999", "2 minutes\nUnknown")]
+	[InlineData("Slot0/Save_638000000000000000", "Unknown")]
+	public void SaveDesc_FromFileName(string file, string desc)
+	{
+		Assert.Equal(desc, GameConfig.getSaveDesc(file));
+	}
+}

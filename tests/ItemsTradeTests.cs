@@ -1,0 +1,373 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Items, trade and loot (J47-J58): a new game is started from the menu and the player travels from the
+/// intro to South Aven, where the inventory is allowed; the screens are driven by taps on their buttons.
+/// </summary>
+public class ItemsTradeTests
+{
+	static GameActorPlayer player { get { return GameActorPlayer.instance; } }
+	static Inventory inv { get { return GameActorPlayer.instance.inventory; } }
+
+	/// New game from the main menu; returns once the intro level runs.
+	static void intro()
+	{
+		Game.boot();
+		Game.tap(Game.find<SimplePushButton>("BtnSimpleNew"));
+		Game.tap(Game.find<SimplePushButton>("BtnSlot0"));
+		Assert.True(Game.runUntil(() => Application.loadedLevelName == "wasteland_intro2" && !CutScene.cutSceneIsRunning, 1000), "intro not reached");
+	}
+
+	static void travel()
+	{
+		MyGameMgr.getInstance().travelToLocation(LocationDefMgr.getLocationDef("SouthAven"), 0f);
+		Assert.True(Game.runUntil(() => Application.loadedLevelName == "aven_city_scaled", 600), "South Aven not reached");
+		EngineRunner.step(10);
+	}
+
+	static void play()
+	{
+		intro();
+		travel();
+	}
+
+	static void give(params string[] ids)
+	{
+		foreach (string id in ids) inv.addItemInstance(ItemDefMgr.getItemDef(id));
+	}
+
+	static SimplePushButton btn(string name) { return Game.find<SimplePushButton>(name); }
+
+	/// The list entries of an inventory screen (the moneybag holds no item).
+	static List<ItemInstance> listed(GuiInventory gui)
+	{
+		List<ItemInstance> l = new List<ItemInstance>();
+		foreach (SimpleGUIElement e in gui.GetComponent<SimpleGUIContainer>().getChildren())
+			if (e.isEnabled && e.getDataObject() != null) l.Add((ItemInstance)e.getDataObject());
+		return l;
+	}
+
+	/// The player's tap on a list entry.
+	static void select(GuiInventory gui, ItemInstance item)
+	{
+		SimpleGUIContainer c = gui.GetComponent<SimpleGUIContainer>();
+		int index = gui.getItemIndex(item);
+		Assert.True(index >= 0, item.def.id + " not listed");
+		c.setSelection(index);
+		EngineRunner.step();
+	}
+
+	/// A touch on the element itself (press and release); the host's panels overlap, so no hit test.
+	static void press(SimpleGUIElement e)
+	{
+		Assert.True(e.isEnabled, e.name + " not shown");
+		e.processActivated(e.r.getCenter(), 0);
+		e.processReleased(e.r.getCenter(), 0);
+		EngineRunner.step();
+	}
+
+	static void confirm()
+	{
+		Assert.True(GuiConfirmDialog.instance.isDialogEnabled(), "no confirm dialog");
+		press(GuiConfirmDialog.instance.btnOK);
+	}
+
+	static void openInventory()
+	{
+		Game.tap(btn("BtnInventory"));
+		Assert.True(GameMgr.instance.isGamePaused());
+	}
+
+	/// An object of the level as the editor saves it: inspector fields set, then woken.
+	static GameObject place(string name, Vector3 pos, System.Action<GameObject> setup)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		go.transform.position = pos;
+		setup(go);
+		Build.serialized(go).SetActive(true);
+		EngineRunner.step(5);
+		return go;
+	}
+
+	static GameActorNpc npc(string id, Vector3 pos)
+	{
+		GameObject go = (GameObject)Object.Instantiate(Resources.Load(GameActorNpc.RESOURCE_BASE + id));
+		go.transform.position = pos;
+		EngineRunner.step(5);
+		return go.GetComponent<GameActorNpc>();
+	}
+
+	static LootChest chest(bool stolen, KeyLock.LockLevel lockLevel)
+	{
+		GameObject go = place("Chest", player.transform.position + Vector3.forward, c => {
+			c.AddComponent<BoxCollider>();
+			c.AddComponent<LootChest>().itemsTakenAreStolen = stolen;
+			if (lockLevel != KeyLock.LockLevel.Unlocked) c.AddComponent<KeyLock>().lockLevel = lockLevel;
+		});
+		Inventory content = go.GetComponent<Inventory>();
+		content.clear();
+		content.setGold(30);
+		content.addItemInstances(ItemDefMgr.getItemDef("HealthPotion"), 2);
+		content.addItemInstance(ItemDefMgr.getItemDef("AvenHistory"));
+		return go.GetComponent<LootChest>();
+	}
+
+	static string message() { return MyGameMgr.getInstance().txtGameMessage.text; }
+
+	[Fact]
+	public void J47_ShowInventoryAndFilter()
+	{
+		intro();
+		Game.tap(btn("BtnInventory"));
+		Assert.False(GameMgr.instance.isGamePaused());
+		travel();
+		openInventory();
+		GuiInventoryEquip equip = Game.any<GuiInventoryEquip>();
+		Assert.Equal(inv.getItemCount(), listed(equip).Count);
+		press(btn("BtnFilter" + (int)ItemDef.ItemCategory.ARMOR));
+		Assert.Equal(4, listed(equip).Count);
+		Assert.All(listed(equip), ii => Assert.Equal(ItemDef.ItemCategory.ARMOR, ii.def.getCategory()));
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J48_EquipUnequipDropReadLink()
+	{
+		play();
+		give("IronLongsword", "AvenHistory");
+		openInventory();
+		GuiInventoryEquip equip = Game.any<GuiInventoryEquip>();
+		ItemInstance sword = inv.findItembyId("IronLongsword"), intro = inv.getEquippedItem(Inventory.EquipSlot.PRIMARY);
+		select(equip, sword);
+		press(equip.btnEquip);
+		Assert.Same(sword, inv.getEquippedItem(Inventory.EquipSlot.PRIMARY));
+		Assert.False(inv.isEquipped(intro));
+		press(equip.btnUnequip);
+		Assert.Null(inv.getEquippedItem(Inventory.EquipSlot.PRIMARY));
+
+		press(equip.btnLink);
+		SimplePushButton slot = (SimplePushButton)player.actionPanel.actionButtons[0];
+		press(slot);
+		Assert.Equal("IronLongsword", slot.elemData2);
+
+		select(equip, inv.findItembyId("AvenHistory"));
+		press(equip.btnRead);
+		Assert.True(player.achievementMgr.verifyAchievement("Read_AvenHistory"));
+		Assert.True(Game.any<GuiReadPanel>().GetComponent<SimpleGUIContainer>().isEnabled);
+
+		press(btn("TabInventory"));
+		ItemInstance bread = inv.findItembyId("Bread");
+		select(equip, bread);
+		press(equip.btnDrop);
+		confirm();
+		Assert.False(inv.containsItemInstance(bread));
+		Assert.NotNull(GameObject.Find("Bread"));
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J49_UseConsumable()
+	{
+		play();
+		give("HealthPotion", "HealthPotion");
+		player.setCurrentHealth(10);
+		SimplePushButton slot = (SimplePushButton)player.actionPanel.actionButtons[1];
+		slot.elemData2 = "HealthPotion";
+		slot.show(true);
+		press(slot);
+		Assert.Single(inv.getItemsByType(ItemDef.ItemType.POTION));
+		Assert.True(player.currentHealth >= 10 + player.getMaxHealth() / 2);
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J50_EnhanceWeaponAndDestroyEnhancement()
+	{
+		play();
+		give("FireGem", "FireGem");
+		openInventory();
+		GuiInventoryEquip equip = Game.any<GuiInventoryEquip>();
+		ItemInstance sword = inv.findItembyId("GemSwordIntro");
+		select(equip, sword);
+		press(equip.btnEnchant);
+		GuiInventoryEnhance enhance = equip.inventoryEnhance;
+		select(enhance, listed(enhance)[0]);
+		press(enhance.btnOK);
+		Assert.Single(sword.listEnhancements);
+		Assert.Equal("FireGem", sword.listEnhancements[0].defSrc.id);
+		Assert.Equal(1, inv.findItembyId("FireGem").currentQuantity);
+
+		enhance.enhancementPanel.GetComponent<SimpleGUIContainer>().setSelection(0);
+		confirm();
+		Assert.Empty(sword.listEnhancements);
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J51_PickUpWorldItem()
+	{
+		play();
+		GameObject item = MyGameMgr.createWorldItem(ItemDefMgr.getItemDef("Lockpick"), player.transform.position + Vector3.forward, Quaternion.identity);
+		EngineRunner.step();
+		item.SendMessage("onActivate");
+		EngineRunner.step();
+		Assert.Equal(1, inv.findItembyId("Lockpick").currentQuantity);
+		Assert.True(item == null);
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J52_TradeBuySellNotEnoughGold()
+	{
+		play();
+		GameActorNpc perdis = npc("Perdis", player.transform.position + 2f * Vector3.forward);
+		perdis.merchantLootDefId = "MerchantPerdis";
+		EvtNpcTrade.create(perdis).onActivate(CutSceneDialog.instance);
+		EngineRunner.step();
+		GuiInventoryTrade trade = GuiInventoryTrade.instance;
+		Assert.Equal(8, listed(trade).Count);
+		int gold = inv.getGold();
+		select(trade, trade.shopInventory.findItembyId("IronLongsword"));
+		press(trade.btnBuy);
+		confirm();
+		Assert.Equal(gold - 60, inv.getGold());
+		Assert.NotNull(inv.findItembyId("IronLongsword"));
+
+		select(trade, trade.shopInventory.findItembyId("FireRune"));
+		press(trade.btnBuy);
+		confirm();
+		Assert.Equal("Not enough gold", message());
+		Assert.Null(inv.findItembyId("FireRune"));
+
+		press(btn("BtnTrade" + DialogOption.CMD_TRADE_MODE_SELL));
+		select(trade, inv.findItembyId("IronLongsword"));
+		press(trade.btnSell);
+		confirm();
+		Assert.Equal(gold - 60 + 6, inv.getGold());
+		Assert.Null(inv.findItembyId("IronLongsword"));
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J53_TrainSkillForGold()
+	{
+		play();
+		GameActorNpc lamil = npc("Lamil", player.transform.position + 2f * Vector3.forward);
+		EvtNpcTrain.create(lamil).onActivate(CutSceneDialog.instance);
+		EngineRunner.step();
+		int blade = player.attMgr.getAttributeValueInt(Attribute.AttributeId.BLADE), gold = inv.getGold();
+		// At level 1 the skill is at its cap (5 per level).
+		press(btn("BtnTrainSkill"));
+		confirm();
+		Assert.Equal("You cannot increase this skill.", message());
+		Assert.Equal(gold, inv.getGold());
+		while (player.level < 2) player.addXP(1f);
+		press(btn("BtnTrainSkill"));
+		confirm();
+		Assert.Equal(blade + 1, player.attMgr.getAttributeValueInt(Attribute.AttributeId.BLADE));
+		Assert.Equal(gold - 5 * (blade + 1), inv.getGold());
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J54_InAppShopUnpaidGrantsNothing()
+	{
+		play();
+		openInventory();
+		press(btn("TabShop"));
+		GuiInventoryTradeSpecial shop = GuiInventoryTradeSpecial.instance;
+		Assert.Equal(new[] { "GoldChest", "TalentScroll", "LockpickBundle" }, listed(shop).ConvertAll(ii => ii.def.id));
+		List<string> failed = new List<string>();
+		System.Action<string> onFail = failed.Add;
+		GoogleIAB.purchaseFailedEvent += onFail;
+		try {
+			int gold = inv.getGold(), items = inv.getItemCount(), talents = player.talentMgr.talentPointsToSpend;
+			select(shop, listed(shop)[0]);
+			press(shop.btnBuy);
+			EngineRunner.step(10);
+			Assert.Single(failed);
+			Assert.Equal(gold, inv.getGold());
+			Assert.Equal(items, inv.getItemCount());
+			Assert.Equal(talents, player.talentMgr.talentPointsToSpend);
+		}
+		finally {
+			GoogleIAB.purchaseFailedEvent -= onFail;
+		}
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J55_LootChestTakeOneTakeAllStolen()
+	{
+		play();
+		LootChest box = chest(true, KeyLock.LockLevel.Unlocked);
+		int gold = inv.getGold();
+		box.SendMessage("onActivate");
+		EngineRunner.step(3);
+		GuiInventoryLoot loot = GuiInventoryLoot.instance;
+		Assert.True(GameMgr.instance.isGamePaused());
+		Assert.Equal(3, listed(loot).Count);
+		select(loot, box.GetComponent<Inventory>().findItembyId("AvenHistory"));
+		press(btn("BtnTakeItem"));
+		Assert.True(inv.findItembyId("AvenHistory").isStolen);
+		press(btn("BtnTakeAll"));
+		Assert.Equal(gold + 30, inv.getGold());
+		Assert.Equal(2, inv.getItemsByType(ItemDef.ItemType.POTION).Count);
+		Assert.True(inv.findItembyId("HealthPotion").isStolen);
+		Assert.False(GameMgr.instance.isGamePaused());
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J56_LockpickWithoutAndWithPick()
+	{
+		play();
+		LootChest box = chest(false, KeyLock.LockLevel.Average);
+		KeyLock keyLock = box.GetComponent<KeyLock>();
+		box.SendMessage("onActivate");
+		EngineRunner.step();
+		Assert.Equal("You need a lockpick.", message());
+		Assert.False(GuiLockpick.instance.isEnabled);
+
+		give("Lockpick");
+		box.SendMessage("onActivate");
+		EngineRunner.step();
+		Assert.True(GuiLockpick.instance.isEnabled);
+		// Two fingers: one holds the lock, the other circles the pick until it finds the opening.
+		InputHandler.inputMode = InputHandler.InputMode.TOUCH;
+		Vector2 center = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f), hold = center + new Vector2(50f, -50f);
+		for (int i = 0; i < 32 && keyLock.isLocked(); i++) {
+			float a = i * Mathf.PI / 8f;
+			Vector2 pick = center + 100f * new Vector2(Mathf.Cos(a), Mathf.Sin(a));
+			TouchPhase phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved;
+			Input.setTouches(new Touch(0, pick, phase), new Touch(1, hold, phase == TouchPhase.Began ? phase : TouchPhase.Stationary));
+			EngineRunner.step();
+		}
+		Input.setTouches();
+		Assert.False(keyLock.isLocked());
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J57_Pickpocket()
+	{
+		play();
+		// Out of sight range, so the take is not seen.
+		GameActorNpc perdis = npc("Perdis", player.transform.position + 30f * Vector3.forward);
+		perdis.inventory.setGold(12);
+		perdis.inventory.addItemInstance(ItemDefMgr.getItemDef("Lockpick"));
+		int gold = inv.getGold(), reputation = player.getReputation();
+		player.isSneaking = true;
+		perdis.SendMessage("onActivate");
+		EngineRunner.step();
+		Assert.EndsWith("[Pickpocket]", GuiInventoryLoot.instance.txtTitle.text);
+		press(btn("BtnTakeAll"));
+		Assert.Equal(gold + 12, inv.getGold());
+		Assert.True(inv.findItembyId("Lockpick").isStolen);
+		Assert.Equal(reputation, player.getReputation());
+		Game.noExceptions();
+	}
+}

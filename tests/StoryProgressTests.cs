@@ -1,0 +1,292 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// Story and progress jobs (J59-J77, J14): dialog, quests, journal, progression, maps, mounts, cut scenes,
+/// music, environment, gamepads and the pathfinding utilities.
+public class StoryProgressTests
+{
+	/// A new game in the intro level, as the main menu's New and slot buttons start it.
+	static GameActorPlayer play()
+	{
+		Game.boot();
+		Game.tap(Game.find<SimplePushButton>("BtnSimpleNew"));
+		Game.tap(Game.find<SimplePushButton>("BtnSlot0"));
+		Assert.True(Game.runUntil(() => Application.loadedLevelName == GameConfig.INTRO_SCENE && !CutScene.cutSceneIsRunning));
+		EngineRunner.step(10);
+		return GameActorPlayer.instance;
+	}
+
+	/// An NPC from its prefab (as a level or a spawner places it), two metres in front of the player.
+	static GameActorNpc npc(string id)
+	{
+		GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(GameActorNpc.RESOURCE_BASE + id));
+		go.name = id;
+		if (id == "Perdis") go.GetComponent<GameActorNpc>().merchantLootDefId = "MerchantPerdis"; // the level's inspector value
+		Transform p = GameActorPlayer.instance.transform;
+		go.transform.position = p.position + p.forward * 2f;
+		EngineRunner.step(5);
+		return go.GetComponent<GameActorNpc>();
+	}
+
+	static bool shown(Component panel)
+	{
+		return panel.GetComponent<SimpleGUIElement>().isEnabled;
+	}
+
+	/// The option buttons the dialog panel shows now, by their label.
+	static SimplePushButton option(string text)
+	{
+		Assert.True(Game.runUntil(() => shown(GuiDialogOptionPanel.instance) && !GuiDialogOptionPanel.instance.isDone, 900), "no dialog options");
+		return GuiDialogOptionPanel.instance.GetComponentsInChildren<SimplePushButton>()
+			.FirstOrDefault(b => ((DialogOption)b.getDataObject()).getText() == text);
+	}
+
+	static void killed(GameActorNpc enemy)
+	{
+		enemy.onHitAbility(GameActorPlayer.instance, -10000, 0f);
+		EngineRunner.step(2);
+	}
+
+	static void travel(string locationId)
+	{
+		MyGameMgr.getInstance().travelToLocation(LocationDefMgr.getLocationDef(locationId));
+		string scene = LocationDefMgr.getLocationDef(locationId).sceneName;
+		Assert.True(Game.runUntil(() => Application.loadedLevelName == scene && Time.timeScale > 0f, 900), "not in " + scene);
+		EngineRunner.step(10);
+	}
+
+	[Fact]
+	public void J59_TalkToNpc()
+	{
+		play();
+		GameActorNpc perdis = npc("Perdis");
+		perdis.GetComponent<ActorFriendlyStateMgr>().onActivate();
+		SimplePushButton wares = option("Show me your wares.");
+		Assert.True(CutScene.cutSceneIsRunning);
+		Assert.NotNull(option("Is there any work?"));
+		Game.tap(wares);
+		Assert.True(Game.runUntil(() => GuiInventoryTrade.instance.shopInventory.getAllItems().Count > 0, 300), "no trade");
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J60_Quests()
+	{
+		GameActorPlayer player = play();
+		GameActorNpc perdis = npc("Perdis");
+		perdis.GetComponent<ActorFriendlyStateMgr>().onActivate();
+		Game.tap(option("Is there any work?"));
+		Assert.True(player.questMgr.isStepActive("Main", "GetReady"));
+		Assert.Equal("Main", player.questMgr.getTrackedQuestId());
+		option("Is there any work?");
+		Game.tap(Game.find<SimplePushButton>("BtnBye"));
+		Assert.True(Game.runUntil(() => !CutScene.cutSceneIsRunning, 600), "dialog not ended");
+		// automatic advance: the kill meets the step's condition on the next game tick
+		killed(npc("GoblinGrunt"));
+		Assert.True(Game.runUntil(() => player.questMgr.isStepActive("Main", "FindLamil"), 200));
+		player.questMgr.addQuest("Bread");
+		// the quest list: track, then abandon (Main cannot be abandoned)
+		SimpleGUI.instance.showOnlyElementsWithTag("GuiQuests");
+		EngineRunner.step();
+		GuiQuestList list = Game.any<GuiQuestList>();
+		SimpleGUIContainer c = list.GetComponent<SimpleGUIContainer>();
+		Action selectBread = () => c.setSelection(c.getChildren().FindIndex(e => e.elemData1 == "Bread"));
+		selectBread();
+		Game.tap(Game.find<SimplePushButton>("BtnTrackQuest"));
+		Assert.Equal("Bread", player.questMgr.getTrackedQuestId());
+		Game.tap(Game.find<SimplePushButton>("BtnAbandonQuest"));
+		Assert.Equal("You cannot abandon this quest.", MyGameMgr.getInstance().txtGameMessage.text); // Main is first now
+		selectBread();
+		Game.tap(Game.find<SimplePushButton>("BtnAbandonQuest"));
+		GuiConfirmDialog.instance.onEvent(GuiConfirmDialog.instance.btnOK);
+		EngineRunner.step();
+		Assert.False(player.questMgr.isStarted("Bread"));
+		// the marker of the tracked step, in the scene it names
+		player.questMgr.trackQuest("Main");
+		player.currentScene = "aven_city_scaled";
+		GameObject lamil = npc("Lamil").gameObject;
+		Assert.Same(lamil, player.questMgr.getTrackedQuestMarker());
+		// complete: Lamil's option (shown only on step FindLamil) completes and rewards
+		lamil.GetComponent<ActorFriendlyStateMgr>().onActivate();
+		Game.tap(option("The goblin is dead."));
+		Assert.True(player.questMgr.isComplete("Main"));
+		Assert.True(Game.runUntil(() => player.inventory.findItembyId("Lockpick") != null, 600));
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J62_XpAndLevelUp()
+	{
+		GameActorPlayer player = play();
+		player.applyHealthChange(-5, null);
+		GameActorNpc goblin = npc("GoblinGrunt");
+		killed(goblin);
+		float xp = MyGameMgr.calcXpNpcKill(1, goblin.level, 50f);
+		Assert.Equal(xp, player.xp);
+		player.createEffect("Xp", 1); // an XP potion: 100 more
+		EngineRunner.step(2);
+		Assert.Equal(2, player.level);
+		Assert.Equal(xp, player.xp, 3);
+		Assert.Equal(1, player.attMgr.attributePointsToSpend);
+		Assert.Equal(1, player.talentMgr.talentPointsToSpend);
+		Assert.Equal(player.getMaxHealth(), player.currentHealth);
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J63_SpendAttributePoints()
+	{
+		GameActorPlayer player = play();
+		player.addXP(100);
+		float str = player.attMgr.getAttribute(Attribute.AttributeId.STRENGTH).getBaseValue();
+		SimpleGUI.instance.showOnlyElementsWithTag("GuiMenuTabs"); // the paused menu
+		EngineRunner.step();
+		Game.tap(Game.find<SimplePushButton>("BtnStats"));
+		Game.tap(Game.find<SimplePushButton>("BtnIncreaseAtt"));
+		Assert.Equal(str + 1, player.attMgr.getAttribute(Attribute.AttributeId.STRENGTH).getBaseValue());
+		Assert.Equal(0, player.attMgr.attributePointsToSpend);
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J64_SkillsImproveThroughUse()
+	{
+		GameActorPlayer player = play();
+		GameActorNpc goblin = npc("GoblinGrunt");
+		int magic = player.attMgr.getAttributeValueInt(Attribute.AttributeId.MAGIC);
+		for (int i = 0; i < 200 && player.attMgr.getAttributeValueInt(Attribute.AttributeId.MAGIC) == magic; i++)
+			goblin.onHitAbility(player, 0, 0f);
+		Assert.Equal(magic + 1, player.attMgr.getAttributeValueInt(Attribute.AttributeId.MAGIC));
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J65_Talents()
+	{
+		GameActorPlayer player = play();
+		player.addXP(100);
+		SimpleGUI.instance.showOnlyElementsWithTag("GuiTalents");
+		EngineRunner.step();
+		SimpleGUIContainer list = Game.any<GuiTalentsPanel>().GetComponent<SimpleGUIContainer>();
+		list.setSelection(0);
+		Game.tap(Game.find<SimplePushButton>("BtnIncreaseTalent"));
+		Assert.Equal(0, player.talentMgr.getTalentInstance("Toughness").rank);
+		Assert.Equal(0, player.talentMgr.talentPointsToSpend);
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J66_Reputation()
+	{
+		GameActorPlayer player = play();
+		player.modifyReputation(5000);
+		Assert.Equal(1000, player.getReputation());
+		player.modifyReputationWithMax(-100, 299); // a witnessed crime
+		Assert.Equal(299, player.getReputation());
+		player.modifyReputation(-5000);
+		Assert.Equal(0, player.getReputation());
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J67_Achievements()
+	{
+		GameActorPlayer player = play();
+		Assert.False(AchievementMgr.isSocialActive); // the stand-in never signs in
+		killed(npc("GoblinGrunt"));
+		Assert.Equal(1, player.achievementMgr.getAchievementQuantity("KILL_GoblinGrunt"));
+		player.setReputation(900);
+		Assert.False(player.achievementMgr.verifyAchievement("SOCIAL_Legendary"));
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J75_ObjExporter()
+	{
+		Mesh m = new Mesh();
+		m.name = "tri";
+		m.vertices = new[] { Vector3.zero, Vector3.right, Vector3.up };
+		m.normals = new[] { Vector3.back, Vector3.back, Vector3.back };
+		m.uv = new[] { Vector2.zero, Vector2.right, Vector2.up };
+		m.triangles = new[] { 0, 1, 2 };
+		string file = Path.Combine(Path.GetTempPath(), "t5-" + Guid.NewGuid().ToString("N") + ".obj");
+		Pathfinding.Serialize.ObjExporter.MeshToFile(m, file);
+		string[] lines = File.ReadAllLines(file).Where(l => l != "").ToArray();
+		File.Delete(file);
+		Assert.Equal(new[] { "g tri", "v 0 0 0", "v 1 0 0", "v 0 1 0", "vn 0 0 -1", "vn 0 0 -1", "vn 0 0 -1", "vt 0 0", "vt 1 0", "vt 0 1", "f 1/1/1 2/2/2 3/3/3" }, lines);
+	}
+
+	[Fact]
+	public void J76_ParallelFor()
+	{
+		int[] hits = new int[1003];
+		Pathfinding.Threading.Parallel.For(0, 1003, i => System.Threading.Interlocked.Increment(ref hits[i]));
+		Assert.All(hits, h => Assert.Equal(1, h));
+		int[] stepped = new int[100];
+		Pathfinding.Threading.Parallel.For(1, 100, 3, i => System.Threading.Interlocked.Increment(ref stepped[i]));
+		for (int i = 0; i < 100; i++) Assert.Equal(i % 3 == 1 ? 1 : 0, stepped[i]);
+	}
+
+	[Fact]
+	public void J77_LockFreeStack()
+	{
+		var stack = new Pathfinding.Util.LockFreeStack();
+		Pathfinding.Path[] paths = Enumerable.Range(0, 400).Select(i => new Pathfinding.Path()).ToArray();
+		System.Threading.Tasks.Parallel.ForEach(paths, stack.Push);
+		var popped = new List<Pathfinding.Path>();
+		for (Pathfinding.Path p = stack.PopAll(); p != null; p = p.next) popped.Add(p);
+		Assert.Equal(paths.Length, popped.Distinct().Count());
+		Assert.Null(stack.PopAll());
+	}
+
+	[Fact]
+	public void StoryProgressRules_DialogQuestXpTalents()
+	{
+		GameActorPlayer player = play();
+		// dialog links and conditions
+		DialogOption reward = DialogDefMgr.getDialogDef("LamilGreet").dialogOptions[1];
+		Assert.Same(DialogDefMgr.getDialogDef("LamilReward"), reward.getChildDialogDef());
+		Assert.False(reward.isConditionsMet());
+		DialogOption work = DialogDefMgr.getDialogDef("PerdisGreet").dialogOptions[1];
+		Assert.True(work.isConditionsMet());
+		Assert.Equal("GoblinThreat", NpcDefMgr.getNpcDef("GoblinGrunt").getCurrentDialogId());
+		player.achievementMgr.ensureAchievement("GoblinPaid");
+		Assert.Equal("GoblinPaid", NpcDefMgr.getNpcDef("GoblinGrunt").getCurrentDialogId());
+		// quest steps: Bread advances on its item condition, once per tick, and stops at the last step
+		player.questMgr.addQuest("Main");
+		player.questMgr.addQuest("Bread");
+		Assert.False(work.isConditionsMet());
+		player.questMgr.onUpdateQuests();
+		Assert.True(player.questMgr.isStepActive("Bread", "Fetch"));
+		player.inventory.addItemInstance(ItemDefMgr.getItemDef("Bread"));
+		player.questMgr.onUpdateQuests();
+		player.questMgr.onUpdateQuests();
+		Assert.True(player.questMgr.isStepActive("Bread", "Eat"));
+		Assert.True(player.questMgr.isEnded("Bread"));
+		player.questMgr.getQuestInstance("Main").setActiveStep("FindLamil");
+		Assert.True(reward.isConditionsMet());
+		// XP formulas
+		Assert.Equal(50f, MyGameMgr.getBaseKillXpValue(2));
+		Assert.Equal(100f / 6f, MyGameMgr.getBaseKillXpValue(10), 3);
+		Assert.Equal(2f * 50f, MyGameMgr.calcXpNpcKill(1, 9, 50f));
+		Assert.Equal(1.3f * 50f, MyGameMgr.calcXpNpcKill(1, 2, 50f), 3);
+		Assert.Equal(0.1f * 50f, MyGameMgr.calcXpNpcKill(20, 1, 50f), 3);
+		player.addXP(90);
+		player.addXP(230);
+		Assert.Equal(4, player.level);
+		Assert.Equal(20f, player.xp, 3);
+		// talent requirements: character level and attribute base
+		Assert.True(player.talentMgr.canIncreaseTalentRank("Toughness"));
+		player.talentMgr.increaseTalentRank("Toughness");
+		Assert.True(player.talentMgr.canIncreaseTalentRank("Toughness"));
+		player.talentMgr.increaseTalentRank("Toughness");
+		Assert.False(player.talentMgr.canIncreaseTalentRank("Toughness"));
+		Assert.False(player.talentMgr.canIncreaseTalentRank("BladeMaster"));
+		player.attMgr.getAttribute(Attribute.AttributeId.BLADE).modifyBase(10f);
+		Assert.True(player.talentMgr.canIncreaseTalentRank("BladeMaster"));
+	}
+}
