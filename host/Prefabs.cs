@@ -124,6 +124,7 @@ public static class Prefabs
 				GameActorNpc npc = go.AddComponent<GameActorNpc>();
 				npc.npcId = id;
 				npc.prefabGameModel = Build.serialized(model<GameModel>("model_" + id, "Npc", SoundPoolCombatSource.PoolId.HUMAN, SoundPoolCombatTarget.PoolId.FLESH));
+				Build.obj("Hips", npc.prefabGameModel).AddComponent<Rigidbody>().isKinematic = true; // the ragdoll root of modelNpc's ragdollDeath
 				go.AddComponent(stateMgr);
 				return go;
 			});

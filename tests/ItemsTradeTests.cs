@@ -370,4 +370,28 @@ public class ItemsTradeTests
 		Assert.Equal(reputation, player.getReputation());
 		Game.noExceptions();
 	}
+
+	[Fact]
+	public void J58_JailAndRelease()
+	{
+		play();
+		LootChest box = chest(false, KeyLock.LockLevel.Unlocked);
+		box.GetComponent<Inventory>().clear();
+		KeyLock cell = place("CellDoor", Vector3.zero, d => d.AddComponent<KeyLock>().lockLevel = KeyLock.LockLevel.Unlocked).GetComponent<KeyLock>();
+		place("Jail", Vector3.zero, j => { Jail jail = j.AddComponent<Jail>(); jail.chest = box; jail.cellLock = cell; });
+		give("Lockpick", "JailCellKey", "IronLongsword");
+		inv.findItembyId("IronLongsword").isStolen = true;
+		int items = inv.getItemCount();
+		// The arrest cut scene ends with this event.
+		EvtSendToJail.create().onActivate(CutSceneArrest.instance);
+		Assert.Equal(KeyLock.LockLevel.Impossible, cell.lockLevel);
+		Assert.Equal(0, inv.getItemCount());
+		Inventory kept = box.GetComponent<Inventory>();
+		Assert.Equal(items - 3, kept.getItemCount());
+		Assert.Null(kept.findItembyId("Lockpick"));
+		Assert.Null(kept.findItembyId("IronLongsword"));
+		Jail.instance.onReleaseJail();
+		Assert.False(cell.isLocked());
+		Game.noExceptions();
+	}
 }

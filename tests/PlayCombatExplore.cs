@@ -20,10 +20,11 @@ public class PlayCombatExplore
 		GameObject g = (GameObject)Object.Instantiate(Resources.Load(GameActorNpc.RESOURCE_BASE + "GoblinGrunt"), p.transform.position + p.transform.forward * 1.2f, Quaternion.identity);
 		EngineRunner.step(1);
 		GameActorNpc n = g.GetComponent<GameActorNpc>();
-		SimplePushButton attack = Game.find<SimplePushButton>("BtnAttack");
+		n.inventory.addItemInstance(ItemDefMgr.getItemDef("RustyAxe"));
 		var w = new System.IO.StringWriter(); var old = System.Console.Out; System.Console.SetOut(w);
-		Game.tap(attack);
-		for (int i = 0; i < 30; i++) { EngineRunner.step(2); output.WriteLine("f" + i*2 + " state=" + p.combatState + " sheathed=" + p.sheathedWeapons + " weapon=" + p.currentWeapon + " nhp=" + n.currentHealth + " btn=" + p.attackBtnState + " npos=" + g.transform.position + " dist=" + Vector3.Distance(g.transform.position, p.transform.position)); }
+		SimplePushButton attack = Game.find<SimplePushButton>("BtnAttack");
+		Game.tap(attack); EngineRunner.step(5); Game.tap(attack);
+		for (int i = 0; i < 30; i++) { EngineRunner.step(2); output.WriteLine("f" + i*2 + " state=" + p.combatState + " nhp=" + n.currentHealth + " php=" + p.currentHealth + " nstate=" + n.getStateMgr().getCurrentStateId() + " range=" + p.maxAttackRange + " dist=" + Vector3.Distance(g.transform.position, p.transform.position)); }
 		System.Console.SetOut(old);
 		output.WriteLine(w.ToString());
 		output.WriteLine(string.Join("\n", EngineRunner.exceptions));

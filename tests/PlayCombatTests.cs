@@ -161,9 +161,11 @@ public class PlayCombatTests
 		GameActorNpc npc = goblin(p, 1.2f, false);
 		int hp = npc.currentHealth;
 		SimplePushButton attack = Game.find<SimplePushButton>("BtnAttack");
-		Game.tap(attack);
+		Game.tap(attack); // the first press draws the weapon and takes the nearest foe in view as the target
 		Assert.False(p.sheathedWeapons);
 		Assert.Same(npc, p.actorTarget);
+		EngineRunner.step(5);
+		Game.tap(attack);
 		Assert.True(Game.runUntil(() => npc.currentHealth < hp, 60), "the swing did not hurt the goblin");
 		Game.noExceptions();
 	}
