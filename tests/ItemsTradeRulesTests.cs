@@ -24,7 +24,7 @@ public class ItemsTradeRulesTests
 	[Fact]
 	public void LootGenerationAndVerification()
 	{
-		Game.boot();
+		ItemsTradeTests.intro();
 		Assert.True(LootDefMgr.verifyLootItems());
 
 		LootDef def = new LootDef("TestLoot", 3, 5);

@@ -12,7 +12,7 @@ public class ItemsTradeTests
 	static Inventory inv { get { return GameActorPlayer.instance.inventory; } }
 
 	/// New game from the main menu; returns once the intro level runs.
-	static void intro()
+	internal static void intro()
 	{
 		Game.boot();
 		Game.tap(Game.find<SimplePushButton>("BtnSimpleNew"));

@@ -23,7 +23,7 @@ public class PlayCombatExplore
 		n.inventory.addItemInstance(ItemDefMgr.getItemDef("RustyAxe"));
 		var w = new System.IO.StringWriter(); var old = System.Console.Out; System.Console.SetOut(w);
 		SimplePushButton attack = Game.find<SimplePushButton>("BtnAttack");
-		Game.tap(attack); EngineRunner.step(5); Game.tap(attack);
+		Game.tap(attack); Game.runUntil(() => p.timerAttack.isReady(), 60); output.WriteLine("ready t=" + Time.time); Game.tap(attack);
 		for (int i = 0; i < 30; i++) { EngineRunner.step(2); output.WriteLine("f" + i*2 + " state=" + p.combatState + " nhp=" + n.currentHealth + " php=" + p.currentHealth + " nstate=" + n.getStateMgr().getCurrentStateId() + " range=" + p.maxAttackRange + " dist=" + Vector3.Distance(g.transform.position, p.transform.position)); }
 		System.Console.SetOut(old);
 		output.WriteLine(w.ToString());

@@ -158,13 +158,13 @@ public class PlayCombatTests
 	public void J41_MeleeAttack()
 	{
 		GameActorPlayer p = newGame();
-		GameActorNpc npc = goblin(p, 1.2f, false);
+		GameActorNpc npc = goblin(p, 1.2f, true);
 		int hp = npc.currentHealth;
 		SimplePushButton attack = Game.find<SimplePushButton>("BtnAttack");
 		Game.tap(attack); // the first press draws the weapon and takes the nearest foe in view as the target
 		Assert.False(p.sheathedWeapons);
 		Assert.Same(npc, p.actorTarget);
-		EngineRunner.step(5);
+		Assert.True(Game.runUntil(() => p.timerAttack.isReady(), 60));
 		Game.tap(attack);
 		Assert.True(Game.runUntil(() => npc.currentHealth < hp, 60), "the swing did not hurt the goblin");
 		Game.noExceptions();
@@ -202,7 +202,7 @@ public class PlayCombatTests
 	public void J43_CastFireball()
 	{
 		GameActorPlayer p = newGame();
-		GameActorNpc npc = goblin(p, 4f, false);
+		GameActorNpc npc = goblin(p, 4f, true); // armed, it closes in instead of fleeing
 		int hp = npc.currentHealth;
 		p.inventory.addItemInstance(ItemDefMgr.getItemDef("FireRune"));
 		p.equipItem(p.inventory.findItembyId("FireRune"));
@@ -214,5 +214,169 @@ public class PlayCombatTests
 		Assert.True(Game.runUntil(() => Object.FindObjectOfType(typeof(GameEffectProjectileTrigger)) != null, 60), "no fireball");
 		Assert.True(Game.runUntil(() => npc.currentHealth < hp, 90), "the fireball did not burn the goblin");
 		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J44_StealthAndCrime()
+	{
+		GameActorPlayer p = newGame();
+		SimplePushButton stealth = Game.find<SimplePushButton>("BtnStealth");
+		Game.tap(stealth);
+		Assert.True(p.isSneaking);
+		Assert.False(MyGameMgr.getInstance().isCrimeWitnessed());
+		Game.tap(stealth);
+		Assert.False(p.isSneaking);
+
+		// a townsman within 10 m sees a crime, unless the player sneaks
+		Object.Instantiate(Resources.Load(GameActorNpc.RESOURCE_BASE + "Perdis"), p.transform.position - p.transform.forward * 5f, Quaternion.identity);
+		EngineRunner.step();
+		Assert.True(MyGameMgr.getInstance().isCrimeWitnessed());
+
+		// in a fight there is no hiding
+		GameActorNpc npc = goblin(p, 1.2f, true);
+		Assert.True(Game.runUntil(() => p.isInCombat(), 150));
+		Game.tap(stealth);
+		Assert.False(p.isSneaking);
+		Assert.Equal("You can't hide right now.", MyGameMgr.getInstance().txtGameMessage.text);
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J45_EnemyAiFights()
+	{
+		GameActorPlayer p = newGame();
+		GameActorNpc npc = goblin(p, 6f, true);
+		ActorStateMgr ai = npc.getStateMgr();
+		var seen = new System.Collections.Generic.List<ActorState.StateId>();
+		int hp = p.currentHealth;
+		Game.runUntil(() => {
+			if (!seen.Contains(ai.getCurrentStateId())) seen.Add(ai.getCurrentStateId());
+			return p.currentHealth < hp;
+		}, 300);
+		// on game ticks: guard, take up the axe, close in, strike
+		Assert.Equal(ActorState.StateId.GUARD, seen[0]);
+		Assert.Contains(ActorState.StateId.READY_MELEE, seen);
+		Assert.Contains(ActorState.StateId.CLOSE_MELEE, seen);
+		Assert.True(npc.hasMeleeWeaponEquipped());
+		Assert.True(p.currentHealth < hp, "the goblin never hit the player: " + string.Join(",", seen));
+		Game.noExceptions();
+	}
+
+	/// The AI's state choice: an unarmed foe flees, one with a weapon in its pack takes it up, a sneaking player goes unnoticed.
+	[Fact]
+	public void AiStateSelection()
+	{
+		GameActorPlayer p = newGame();
+		p.isSneaking = true;
+		GameActorNpc unseen = goblin(p, 4f, true);
+		EngineRunner.step(60);
+		Assert.Equal(ActorState.StateId.GUARD, unseen.getStateMgr().getCurrentStateId());
+		p.isSneaking = false;
+		Object.Destroy(unseen.gameObject);
+		GameActorNpc unarmed = goblin(p, 3f, false);
+		float d0 = Vector3.Distance(unarmed.transform.position, p.transform.position);
+		Assert.True(Game.runUntil(() => unarmed.getStateMgr().getCurrentStateId() == ActorState.StateId.FLEE, 90));
+		EngineRunner.step(30);
+		Assert.True(Vector3.Distance(unarmed.transform.position, p.transform.position) > d0 + 1f, "fleeing goblin did not run off");
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J46_SpawnAreaSavesItsSpawns()
+	{
+		GameActorPlayer p = newGame();
+		SpawnArea area = spawnArea(p);
+		Assert.True(Game.runUntil(() => Object.FindObjectOfType(typeof(GameActorNpc)) != null, 120), "nothing spawned");
+		GameActorNpc spawned = Game.any<GameActorNpc>();
+		EngineRunner.step(90);
+		Assert.Single(Object.FindObjectsOfType(typeof(GameActorNpc))); // at most maxActiveSpawns
+		area.onGameSave();
+		DataTable data = area.getDataTable();
+		Assert.Equal(1, data.getInt("SpawnCount", 0));
+		Assert.Equal(spawned.ID, data.getString("Spawn.0.id"));
+
+		// the area met again (same place) brings back the saved spawn under its id
+		Object.Destroy(area.gameObject);
+		Object.Destroy(spawned.gameObject);
+		EngineRunner.step();
+		spawnArea(p);
+		EngineRunner.step();
+		GameActorNpc back = Game.any<GameActorNpc>();
+		Assert.Equal(spawned.ID, back.ID);
+		Game.noExceptions();
+	}
+
+	/// A spawn area as a level holds it: a trigger box on the ground ahead with the goblin prefab.
+	static SpawnArea spawnArea(GameActorPlayer p)
+	{
+		GameObject go = new GameObject("SpawnAreaGoblins");
+		go.SetActive(false);
+		go.transform.position = new Vector3(-60f, p.transform.position.y, 28f);
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = new Vector3(4f, 2f, 4f);
+		SpawnArea area = go.AddComponent<SpawnArea>();
+		area.spawns = new GameObject[] { (GameObject)Resources.Load(GameActorNpc.RESOURCE_BASE + "GoblinGrunt") };
+		area.spawnIntervalSeconds = 1f;
+		area.spawnConditions = new ConditionDef[0];
+		area.basicStateData = new BasicStateData[0];
+		area.tSpawnPositions = new Transform[0];
+		go.SetActive(true);
+		return area;
+	}
+
+	/// Damage: weapon roll x bonus attribute + skill + 2 x core attribute, x stealth attack when sneaking,
+	/// x (0.5 + 1.5 difficulty) when the player is hit, less defence and armour, at least 1.
+	[Fact]
+	public void DamageFormula()
+	{
+		GameActorPlayer p = newGame();
+		GameActorNpc npc = goblin(p, 3f, true);
+		npc.equipItem(npc.inventory.findItembyId("RustyAxe"));
+		ItemDef sword = p.currentWeapon.getItemDefWeapon(), axe = npc.currentWeapon.getItemDefWeapon();
+		float difficulty = MyGameMgr.difficulty;
+		sword.variance = axe.variance = 0f; // rolls give the weapon's power: sword 6, axe 5
+		try {
+			p.attMgr.setAttribute(Attribute.AttributeId.MELEE_DAMAGE_BONUS, 50f);
+			p.attMgr.setAttribute(Attribute.AttributeId.BLADE, 4f);
+			p.attMgr.setAttribute(Attribute.AttributeId.STRENGTH, 3f);
+			p.attMgr.setAttribute(Attribute.AttributeId.STEALTH_ATTACK, 100f);
+			p.attMgr.setAttribute(Attribute.AttributeId.DEFEND, 5f);
+			p.attMgr.setAttribute(Attribute.AttributeId.DEFEND_BONUS, 20f);
+			npc.attMgr.setAttribute(Attribute.AttributeId.DEFEND, 2f);
+			npc.attMgr.setAttribute(Attribute.AttributeId.DEFEND_BONUS, 0f);
+			npc.attMgr.setAttribute(Attribute.AttributeId.MELEE_DAMAGE_BONUS, 0f);
+			npc.attMgr.setAttribute(Attribute.AttributeId.AXE, 5f);
+			npc.attMgr.setAttribute(Attribute.AttributeId.STRENGTH, 4f);
+			MyGameMgr mgr = MyGameMgr.getInstance();
+			Assert.Equal(6 * 1.5f + 4 + 6 - 2, mgr.calcWeaponDamage(npc, p.currentWeapon));
+			p.isSneaking = true;
+			Assert.Equal((6 * 1.5f + 4 + 6) * 2 - 2, mgr.calcWeaponDamage(npc, p.currentWeapon));
+			p.isSneaking = false;
+			int armour = p.getPassiveArmorRating();
+			Assert.Equal(12, armour); // helm, pauldrons and chest of the intro; the shield does not count
+			MyGameMgr.difficulty = 1f;
+			Assert.Equal((int)((5 + 5 + 8) * 2f - 5 * 1.2f - armour), mgr.calcWeaponDamage(p, npc.currentWeapon));
+			MyGameMgr.difficulty = 0f;
+			Assert.Equal(1, mgr.calcWeaponDamage(p, npc.currentWeapon));
+		} finally {
+			MyGameMgr.difficulty = difficulty;
+			sword.variance = 2f;
+			axe.variance = 3f;
+		}
+	}
+
+	/// Kill XP: a flat 50 base below level 3, then 100 / (4 + level/5); +30% a level above the player up to
+	/// double, divided by 1 + levels below, never under a tenth.
+	[Fact]
+	public void XpFormulas()
+	{
+		Assert.Equal(50f, MyGameMgr.getBaseKillXpValue(2));
+		Assert.Equal(100f / 6f, MyGameMgr.getBaseKillXpValue(10), 3);
+		Assert.Equal(30f, MyGameMgr.calcXpNpcKill(5, 5, 30f), 3);
+		Assert.Equal(48f, MyGameMgr.calcXpNpcKill(5, 7, 30f), 3);
+		Assert.Equal(60f, MyGameMgr.calcXpNpcKill(5, 12, 30f), 3);
+		Assert.Equal(10f, MyGameMgr.calcXpNpcKill(5, 3, 30f), 3);
+		Assert.Equal(3f, MyGameMgr.calcXpNpcKill(20, 1, 30f), 3);
 	}
 }
