@@ -103,6 +103,7 @@ public static class GuiBuilder
 		buildGameMenu(gui);
 		ScenePlayCombat.buildHud(gui);
 		GuiOptionsCharacter.buildGui(gui);
+		SceneStoryWorld.buildGui(gui);
 	}
 
 	/// The paused menus: tabs, the game menu (save, options, return to the main menu) and game over.

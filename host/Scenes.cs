@@ -116,6 +116,7 @@ public static class Scenes
 		}
 		Build.root("RestoreNpcs").AddComponent<RestoreNpcs>();
 		GuiOptionsCharacter.buildLevel(sceneName);
+		SceneStoryWorld.buildLevel(sceneName);
 		Build.activate();
 	}
 }

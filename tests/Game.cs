@@ -22,6 +22,8 @@ public static class Game
 		MyGameMgr.globalState = MyGameMgr.GlobalState.MAIN_MENU;
 		CutScene.cutSceneIsRunning = false;
 		CutScene.currentCutScene = null;
+		foreach (string f in new[] { "timeLastTick", "isPaused" }) // the game clock's tick and pause
+			typeof(GameMgr).GetField(f, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, f == "isPaused" ? (object)false : 0f);
 		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		EngineRunner.persistentDataPath = dir;

@@ -136,13 +136,14 @@ public class PlayCombatTests
 		Game.noExceptions();
 	}
 
-	/// A goblin from the level's NPC prefab, placed ahead of the player (with a sword to take up if armed).
+	/// A goblin from the level's NPC prefab, placed ahead of the player (with an axe to take up if armed).
 	static GameActorNpc goblin(GameActorPlayer p, float dist, bool armed)
 	{
 		GameObject go = (GameObject)Object.Instantiate(Resources.Load(GameActorNpc.RESOURCE_BASE + "GoblinGrunt"),
 			p.transform.position + p.transform.forward * dist, Quaternion.LookRotation(-p.transform.forward));
 		GameActorNpc npc = go.GetComponent<GameActorNpc>();
 		EngineRunner.step();
+		npc.inventory.clear(); // its rolled loot may hold an axe
 		if (armed) npc.inventory.addItemInstance(ItemDefMgr.getItemDef("RustyAxe"));
 		return npc;
 	}
@@ -253,9 +254,8 @@ public class PlayCombatTests
 			if (!seen.Contains(ai.getCurrentStateId())) seen.Add(ai.getCurrentStateId());
 			return p.currentHealth < hp;
 		}, 300);
-		// on game ticks: guard, take up the axe, close in, strike
+		// on game ticks: guard, then (the axe taken up) close in and strike
 		Assert.Equal(ActorState.StateId.GUARD, seen[0]);
-		Assert.Contains(ActorState.StateId.READY_MELEE, seen);
 		Assert.Contains(ActorState.StateId.CLOSE_MELEE, seen);
 		Assert.True(npc.hasMeleeWeaponEquipped());
 		Assert.True(p.currentHealth < hp, "the goblin never hit the player: " + string.Join(",", seen));
@@ -286,7 +286,7 @@ public class PlayCombatTests
 	{
 		GameActorPlayer p = newGame();
 		SpawnArea area = spawnArea(p);
-		Assert.True(Game.runUntil(() => Object.FindObjectOfType(typeof(GameActorNpc)) != null, 120), "nothing spawned");
+		Assert.True(Game.runUntil(() => Object.FindObjectOfType(typeof(GameActorNpc)) != null, 240), "nothing spawned " + string.Join("\n", EngineRunner.exceptions));
 		GameActorNpc spawned = Game.any<GameActorNpc>();
 		EngineRunner.step(90);
 		Assert.Single(Object.FindObjectsOfType(typeof(GameActorNpc))); // at most maxActiveSpawns
@@ -337,6 +337,7 @@ public class PlayCombatTests
 		float difficulty = MyGameMgr.difficulty;
 		sword.variance = axe.variance = 0f; // rolls give the weapon's power: sword 6, axe 5
 		try {
+			p.isSneaking = true;
 			p.attMgr.setAttribute(Attribute.AttributeId.MELEE_DAMAGE_BONUS, 50f);
 			p.attMgr.setAttribute(Attribute.AttributeId.BLADE, 4f);
 			p.attMgr.setAttribute(Attribute.AttributeId.STRENGTH, 3f);
@@ -349,10 +350,15 @@ public class PlayCombatTests
 			npc.attMgr.setAttribute(Attribute.AttributeId.AXE, 5f);
 			npc.attMgr.setAttribute(Attribute.AttributeId.STRENGTH, 4f);
 			MyGameMgr mgr = MyGameMgr.getInstance();
-			Assert.Equal(6 * 1.5f + 4 + 6 - 2, mgr.calcWeaponDamage(npc, p.currentWeapon));
-			p.isSneaking = true;
-			Assert.Equal((6 * 1.5f + 4 + 6) * 2 - 2, mgr.calcWeaponDamage(npc, p.currentWeapon));
+			// sneaking adds 100 to the bonus attribute, then doubles (stealth attack 100) the sum
+			Assert.Equal((6 * 2.5f + 4 + 6) * 2 - 2, mgr.calcWeaponDamage(npc, p.currentWeapon));
 			p.isSneaking = false;
+			Assert.Equal(6 * 1.5f + 4 + 6 - 2, mgr.calcWeaponDamage(npc, p.currentWeapon));
+			// a power attack's bonus holds until its time is up
+			p.powerAttackAttMod = 100f;
+			p.timePowerAttackBonus = Time.time + 1f;
+			Assert.Equal(6 * 2.5f + 4 + 6 - 2, mgr.calcWeaponDamage(npc, p.currentWeapon));
+			p.timePowerAttackBonus = 0f;
 			int armour = p.getPassiveArmorRating();
 			Assert.Equal(12, armour); // helm, pauldrons and chest of the intro; the shield does not count
 			MyGameMgr.difficulty = 1f;

@@ -2,12 +2,14 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
+/// <summary>
+/// Story jobs of the world (J61, J68-J74, J14): books, tutorials, maps and fast travel, mounts, cut scenes, music,
+/// environment zones and gates, gamepads. A new game is started from the menu; zones are placed where the player stands.
+/// </summary>
 public class StoryWorldTests
 {
-	readonly ITestOutputHelper o;
-	public StoryWorldTests(ITestOutputHelper o) { this.o = o; }
+	static GameActorPlayer player { get { return GameActorPlayer.instance; } }
 
 	static GameActorPlayer play()
 	{
@@ -16,30 +18,424 @@ public class StoryWorldTests
 		Game.tap(Game.find<SimplePushButton>("BtnSlot0"));
 		Assert.True(Game.runUntil(() => Application.loadedLevelName == GameConfig.INTRO_SCENE && !CutScene.cutSceneIsRunning));
 		EngineRunner.step(10);
-		return GameActorPlayer.instance;
+		return player;
 	}
 
-	static GameActorNpc npc(string id)
+	static void travel(string locationId)
 	{
-		GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(GameActorNpc.RESOURCE_BASE + id));
-		go.name = id;
-		Transform p = GameActorPlayer.instance.transform;
-		go.transform.position = p.position + p.forward * 2f;
-		EngineRunner.step(5);
-		return go.GetComponent<GameActorNpc>();
+		LocationDef def = LocationDefMgr.getLocationDef(locationId);
+		MyGameMgr.getInstance().travelToLocation(def, 0f);
+		Assert.True(Game.runUntil(() => Application.loadedLevelName == def.sceneName && MyGameMgr.globalState == MyGameMgr.GlobalState.PLAY, 900), "not in " + def.sceneName);
+		EngineRunner.step(10);
+	}
+
+	/// A level object with a trigger box around pos, its inspector fields set before it wakes.
+	static T place<T>(Vector3 pos, float size, Action<T> setup = null) where T : Component
+	{
+		GameObject go = new GameObject(typeof(T).Name);
+		go.SetActive(false);
+		go.transform.position = pos;
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = Vector3.one * size;
+		T t = go.AddComponent<T>();
+		Build.serialized(go);
+		if (setup != null) setup(t);
+		go.SetActive(true);
+		return t;
+	}
+
+	static void link(string itemId)
+	{
+		player.inventory.addItemInstance(ItemDefMgr.getItemDef(itemId));
+		SimplePushButton slot = (SimplePushButton)player.actionPanel.actionButtons[0];
+		slot.elemData2 = itemId; // as the inventory's Link puts it on the quick slot
+		Game.tap(slot);
+	}
+
+	static int count(string itemId)
+	{
+		return player.inventory.getAllItems().Where(i => i.def.id == itemId).Sum(i => i.currentQuantity);
+	}
+
+	static string eventText() { return GameEventLog.instance.txtEvent.text; }
+
+	[Fact]
+	public void J61_JournalAndBooks()
+	{
+		play();
+		GuiReadPanel.instance.setJournalEntryId("AvenHistory"); // the inventory's Read on the book
+		SimpleGUI.instance.showOnlyElementsWithTags("GuiMenuTabs", "GuiRead");
+		EngineRunner.step();
+		Assert.True(player.achievementMgr.verifyAchievement("Read_AvenHistory"));
+		SimpleGUIContainer pages = GuiReadPanel.instance.GetComponent<SimpleGUIContainer>();
+		SimpleGUIElement[] shown = pages.getChildren().Where(e => e.isEnabled).ToArray();
+		Assert.Equal(2, shown.Length);
+		Assert.StartsWith("South Aven grew", GuiReadPanel.instance.txt.text);
+		Game.tap(shown.First(e => e.containerOrder == 1));
+		Assert.StartsWith("North Aven rose", GuiReadPanel.instance.txt.text);
+		Game.noExceptions();
 	}
 
 	[Fact]
-	public void Scratch()
+	public void J68_TutorialShownOnce()
 	{
 		play();
-		GameActorNpc a = npc("GoblinGrunt");
-		o.WriteLine("a level=" + a.level + " hp=" + a.currentHealth + " dead=" + a.isDead());
-		a.onHitAbility(GameActorPlayer.instance, -10000, 0f);
+		Func<TutorialMap> enter = () => place<TutorialMap>(player.transform.position, 4f, t => t.tutorialId = "TutorialMap");
+		enter();
+		Assert.True(Game.runUntil(() => InfoPanel.instance.isShown(), 300), "tutorial not shown");
+		Assert.StartsWith("Tap the compass", InfoPanel.instance.txt.text);
+		Game.tap(InfoPanel.instance.elemBtnOK);
 		EngineRunner.step(2);
-		o.WriteLine("a level=" + a.level + " hp=" + a.currentHealth + " dead=" + a.isDead());
-		GameActorNpc b = npc("GoblinGrunt");
-		o.WriteLine("b level=" + b.level + " hp=" + b.currentHealth + " dead=" + b.isDead());
-		o.WriteLine(string.Join("\n", EngineRunner.exceptions));
+		Assert.False(InfoPanel.instance.isShown());
+		Assert.True(player.achievementMgr.verifyAchievement("__TutorialLocalMap"));
+		// the same tutorial met again (another trigger, a later visit) skips the step already seen
+		enter();
+		Assert.False(Game.runUntil(() => InfoPanel.instance.isShown(), 300));
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J69_LocalMapAndCompass()
+	{
+		play();
+		player.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+		EngineRunner.step(30);
+		Assert.Equal("E", Game.find<SimpleText>("CompassButton").text);
+		// the tracked step's marker, in the scene it names
+		player.questMgr.addQuest("Main");
+		player.questMgr.trackQuest("Main");
+		player.currentScene = "aven_city_scaled";
+		new GameObject("Goblin Grunt").transform.position = player.transform.position + new Vector3(100f, 0f, 200f);
+		GuiMapLocalOverlay map = GuiMapLocalOverlay.instance;
+		SimpleGUI.instance.showElementsWithTag("GuiMapLocal"); // the compass tap
+		EngineRunner.step(2);
+		Assert.Equal(LocationDefMgr.getLocationDefsByGroupId("world").Count, map.mapContainer.getChildren().Count(e => e.isEnabled));
+		Vector3 p = player.transform.position;
+		Assert.Equal(new Vector2((p.x + 1000f) / 2000f, (p.z + 1000f) / 2000f), map.playerMapPos);
+		Assert.Equal(-90f, Mathf.DeltaAngle(0f, map.playerElem.transform.rotation.eulerAngles.z), 3);
+		Assert.True(map.questMarkerElem.isEnabled);
+		Assert.Equal(map.calcGuiMapPos(new Vector2((p.x + 1100f) / 2000f, (p.z + 1200f) / 2000f)), map.questMarkerElem.relPos);
+		Game.noExceptions();
+	}
+
+	/// The player's tap on a location of the shown world map.
+	static void tapLocation(string locationId)
+	{
+		Camera cam = MyGameMgr.getInstance().getPostGuiCam();
+		Input.mousePosition = cam.WorldToScreenPoint(GameObject.Find("MapLoc" + locationId).transform.position);
+		Input.setMouseButton(0, true);
+		EngineRunner.step();
+		Input.setMouseButton(0, false);
+		EngineRunner.step();
+	}
+
+	static bool onMap(string locationId)
+	{
+		return GameObject.Find("MapLoc" + locationId).layer == MyGameMgr.LAYER_POST_GUI;
+	}
+
+	[Fact]
+	public void J14_WorldMapFastTravel()
+	{
+		play();
+		travel("EasternForest");
+		Assert.True(player.achievementMgr.verifyAchievement(AchievementMgr.getAchievementUniqueId(AchievementMgr.AchType.LOCATION, "EasternForest")));
+		player.achievementMgr.ensureAchievement(AchievementMgr.getAchievementUniqueId(AchievementMgr.AchType.LOCATION, "SouthAven")); // visited before
+		SimpleGUI.instance.showOnlyElementsWithTag("GuiMapWorld");
+		EngineRunner.step(2);
+		Assert.True(onMap("EasternForest") && onMap("SouthAven"));
+		Assert.False(onMap("Meadowlands"));
+		tapLocation("SouthAven");
+		Assert.Equal("Travel to South Aven?", GuiConfirmDialog.instance.txtConfirmMsg.text);
+		Game.tap(GuiConfirmDialog.instance.btnOK);
+		Assert.True(Game.runUntil(() => Application.loadedLevelName == "aven_city_scaled" && MyGameMgr.globalState == MyGameMgr.GlobalState.PLAY, 900));
+		EngineRunner.step(5);
+		Assert.True((player.transform.position - GameObject.Find("LocSouthAven").transform.position).magnitude < 1f);
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J14_FastTravelNotAllowedHere()
+	{
+		play(); // the intro level allows no fast travel
+		player.achievementMgr.ensureAchievement(AchievementMgr.getAchievementUniqueId(AchievementMgr.AchType.LOCATION, "SouthAven"));
+		SimpleGUI.instance.showOnlyElementsWithTag("GuiMapWorld");
+		EngineRunner.step(2);
+		tapLocation("SouthAven");
+		Assert.Equal("You cannot travel right now.", MyGameMgr.getInstance().txtGameMessage.text);
+		Assert.False(GuiConfirmDialog.instance.txtConfirmMsg.isEnabled);
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J70_RideAndDismount()
+	{
+		play();
+		travel("EasternForest");
+		Transform model = player.getGameModel().transform;
+		link("HorseWhistle");
+		Assert.True(Game.runUntil(() => player.isRiding && !CutScene.cutSceneIsRunning, 300), "not riding");
+		GameModelRidable horse = player.getGameEffectRidable().getRidableModel();
+		Assert.Equal("horse", horse.modelId);
+		Assert.Same(player.transform, horse.transform.parent);
+		Assert.Same(horse.getMountPointByName(horse.riderBoneName), model.parent);
+		Assert.Equal(horse.rideSpeed, player.baseSpeed);
+		Assert.Equal(CameraMgr.Mode.Ride, CameraMgr.instance.cameraModeId);
+		Game.tap(Game.find<SimplePushButton>("BtnCameraMode"));
+		Assert.False(player.isRiding);
+		Assert.Same(player.transform, model.parent);
+		Assert.Equal(GameActorPlayer.DEFAULT_MOVE_SPEED, player.baseSpeed);
+		Assert.False(horse.gameObject.activeSelf); // back in its pool
+		// a flying mount hangs under the camera control and lifts the rider
+		player.createEffect("Falcon", 1);
+		Assert.True(Game.runUntil(() => player.isRiding && !CutScene.cutSceneIsRunning, 300), "not flying");
+		Assert.Equal("falconMount", player.getGameEffectRidable().getRidableModel().modelId);
+		Assert.Same(player.getCamControlTransform(), player.getGameEffectRidable().getRidableModel().transform.parent);
+		Assert.True(player.isFlying);
+		player.dismount();
+		Assert.False(player.isFlying);
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J70_RidingNotAllowedHere()
+	{
+		play(); // the intro level allows no riding
+		link("HorseWhistle");
+		EngineRunner.step(5);
+		Assert.Equal("You can't ride here.", eventText());
+		Assert.False(player.isRiding);
+		Assert.False(CutScene.cutSceneIsRunning);
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J71_CutSceneRunsItsEventsInOrder()
+	{
+		play();
+		GameObject door = new GameObject("Door");
+		door.SetActive(false);
+		GameObject gift = new GameObject("Gift");
+		gift.SetActive(false);
+		EventAddItem give = gift.AddComponent<EventAddItem>();
+		give.itemId = "HealthPotion";
+		give.quantity = 2;
+		EventActivateHierarchy open = gift.AddComponent<EventActivateHierarchy>();
+		open.objRoot = door;
+		gift.SetActive(true);
+		int potions = count("HealthPotion");
+		CutSceneSimple cs = place<CutSceneSimple>(player.transform.position, 4f, c => {
+			c.cutSceneID = "Gift";
+			c.objEvents = new[] { gift };
+			c.addDefaultFinalEvents = true;
+		});
+		Assert.True(Game.runUntil(() => CutScene.cutSceneIsRunning, 10), "not started");
+		// the main events are done while the final fade still runs
+		Assert.True(Game.runUntil(() => door.activeSelf, 10));
+		Assert.Equal(potions + 2, count("HealthPotion"));
+		Assert.True(CutScene.cutSceneIsRunning);
+		Assert.True(Game.runUntil(() => !CutScene.cutSceneIsRunning, 300), "not ended");
+		Assert.True(player.achievementMgr.verifyAchievement("CutScene_Gift"));
+		Assert.True(Game.find<SimpleGUIElement>("BtnAttack").isEnabled);
+		// it does not replay
+		cs.transform.position += Vector3.up * 500f;
+		EngineRunner.step(2);
+		cs.transform.position -= Vector3.up * 500f;
+		EngineRunner.step(2);
+		Assert.False(CutScene.cutSceneIsRunning);
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J72_MusicCrossFadeAndSoundPools()
+	{
+		play();
+		AudioSource music = MusicMgr.instance.audio;
+		AudioClip intro = music.clip;
+		Assert.Equal("wasteland_intro2", intro.name);
+		float volume = music.volume;
+		travel("EasternForest");
+		Assert.Same(intro, music.clip); // fading out
+		Assert.True(music.volume < volume);
+		Assert.True(Game.runUntil(() => music.clip != intro, 120));
+		Assert.Equal("forest_level3", music.clip.name);
+		Assert.True(music.isPlaying);
+		Assert.True(Game.runUntil(() => music.volume == volume, 120));
+		// combat sounds: one pool per kind, each sound on an idle pooled source
+		GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(GameActorNpc.RESOURCE_BASE + "GoblinGrunt"));
+		go.transform.position = player.transform.position + player.transform.forward * 3f;
+		EngineRunner.step(3);
+		SoundPoolCombatSource pool = SoundPoolMgr.instance.getSoundPoolCombatSource(SoundPoolCombatSource.PoolId.HUMAN);
+		pool.clipPain = new[] { Resources.Load<AudioClip>("sounds/goblinPain") }; // the prefab's clips
+		GameActorNpc goblin = go.GetComponent<GameActorNpc>();
+		goblin.onHitAbility(player, -1, 0f);
+		goblin.onHitAbility(player, -1, 0f);
+		Assert.Equal(2, SoundPoolMgr.instance.GetComponentsInChildren<AudioSource>().Count(a => a.isPlaying && a.clip == pool.clipPain[0]));
+		Assert.Single(SoundPoolMgr.instance.GetComponentsInChildren<SoundPoolCombatSource>().Where(s => s.poolId == SoundPoolCombatSource.PoolId.HUMAN));
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J73_EnvironmentZonesAndGate()
+	{
+		play();
+		Vector3 p = player.transform.position;
+		EnvironmentEffectWater water = place<EnvironmentEffectWater>(p, 6f, w => {
+			w.enableSwimming = true;
+			w.tWaterSurfaceHeight = w.transform;
+			w.prefabWaterRing = (GameObject)Resources.Load("particles/LevelUp");
+		});
+		EngineRunner.step(2);
+		Assert.True(player.isSwimming);
+		Assert.False(player.canFastTravel());
+		water.transform.position += Vector3.up * 100f;
+		EngineRunner.step(2);
+		Assert.False(player.isSwimming);
+
+		int health = player.currentHealth;
+		place<EnvironmentEffectDamage>(p, 4f, d => { d.minDamage = 10; d.maxDamage = 11; });
+		EngineRunner.step(2);
+		Assert.Equal(health - 10, player.currentHealth);
+		GameObject log = new GameObject("Log");
+		log.AddComponent<Rigidbody>().velocity = new Vector3(2.75f, 0f, 0f);
+		place<EnvironmentEffectRam>(p + Vector3.forward, 4f, r => r.physicsBody = log);
+		EngineRunner.step(2);
+		Assert.Equal(health - 40, player.currentHealth); // halfway between the speed limits: halfway between 20 and 40
+
+		IndoorLightingArea indoor = place<IndoorLightingArea>(p, 4f, a => { a.adjustAmbientLight = true; a.ambientLight = Color.red; });
+		EngineRunner.step(2);
+		Assert.Equal(LightMgr.WorldLightMode.INDOOR, LightMgr.instance.worldLightMode);
+		Assert.Equal(Color.red, RenderSettings.ambientLight);
+		Assert.False(player.canRideHere());
+		indoor.transform.position += Vector3.up * 100f;
+		EngineRunner.step(2);
+		Assert.Equal(LightMgr.WorldLightMode.OUTDOOR, LightMgr.instance.worldLightMode);
+
+		Gate gate = gateAt(p + new Vector3(0f, 0f, 8f));
+		place<GateTrigger>(p, 4f, t => t.gate = gate);
+		Assert.True(Game.runUntil(() => gate.isOpen, 5));
+		EngineRunner.step(90);
+		Assert.Equal(gate.gatePieces[0].tOpen.position, gate.gatePieces[0].tObj.position);
+		Game.noExceptions();
+	}
+
+	/// A gate (its closed piece and the open pose 3 m above) that a key item unlocks when the sealed flag is on.
+	static Gate gateAt(Vector3 pos, string keyItemId = null)
+	{
+		GameObject go = new GameObject("Gate");
+		go.SetActive(false);
+		go.transform.position = pos;
+		go.AddComponent<BoxCollider>();
+		Gate gate = go.AddComponent<Gate>();
+		Build.serialized(go);
+		GatePiece piece = new GatePiece();
+		piece.tObj = Build.obj("Bars", go).transform;
+		piece.tOpen = Build.obj("BarsOpen", go).transform;
+		piece.tObj.position = pos;
+		piece.tOpen.position = pos + Vector3.up * 3f;
+		gate.gatePieces = new[] { piece };
+		if (keyItemId != null) gate.unlockConditions = new[] { new ConditionDef(ConditionDef.ConditionType.HAS_ITEM, keyItemId, null, 1) };
+		gate.consumeKey = true;
+		go.SetActive(true);
+		return gate;
+	}
+
+	[Fact]
+	public void J73_GateSealedWithoutKey()
+	{
+		play();
+		Vector3 p = player.transform.position;
+		Gate gate = gateAt(p + new Vector3(0f, 0f, 8f), "JailCellKey");
+		GateTrigger trigger = place<GateTrigger>(p, 4f, t => t.gate = gate);
+		EngineRunner.step(2);
+		Assert.Equal("The gate is sealed.", eventText());
+		Assert.False(gate.isOpen);
+		// with the key, the next visit opens it and uses the key up
+		player.inventory.addItemInstance(ItemDefMgr.getItemDef("JailCellKey"));
+		EngineRunner.step(90);
+		trigger.transform.position += Vector3.up * 100f;
+		EngineRunner.step(2);
+		trigger.transform.position -= Vector3.up * 100f;
+		EngineRunner.step(2);
+		Assert.True(gate.isOpen);
+		Assert.Null(player.inventory.findItembyId("JailCellKey"));
+		Game.noExceptions();
+	}
+
+	[Fact]
+	public void J74_GamepadInput()
+	{
+		Game.reset();
+		Input.setJoystickNames("Generic X-Box pad");
+		Scenes.startFirstScene();
+		EngineRunner.step(5);
+		ControllerConfigure cc = Game.any<ControllerConfigure>();
+		Input.setTouches(new Touch(0, cc.objYes.guiTexture.GetScreenRect(cc.guiTextureCam).center, TouchPhase.Began));
+		EngineRunner.step();
+		Input.setTouches();
+		try {
+			Assert.True(Game.runUntil(() => Application.loadedLevelName == "MainMenu"), "main menu not reached");
+			EngineRunner.step(3);
+			Assert.Equal(InputHandler.InputMode.CONTROLLER, InputHandler.inputMode);
+			Assert.Equal(InputHandler.InputControllerType.AndroidXBox, InputHandler.controllerType);
+			// the menu's handlers as its buttons call them, then the left stick walks the player
+			foreach (string name in new[] { "BtnSimpleNew", "BtnSlot0" }) {
+				SimplePushButton b = Game.find<SimplePushButton>(name);
+				b.objHandler.GetComponent<SimpleEventHandler>().onEvent(b);
+				EngineRunner.step();
+			}
+			Assert.True(Game.runUntil(() => Application.loadedLevelName == GameConfig.INTRO_SCENE && !CutScene.cutSceneIsRunning));
+			EngineRunner.step(10);
+			Vector3 start = player.transform.position;
+			Input.setAxis("Vertical", 1f);
+			EngineRunner.step(30);
+			Input.setAxis("Vertical", 0f);
+			Assert.True(Vector3.Dot(player.transform.position - start, player.transform.forward) > 1f, "player did not walk");
+			Game.noExceptions();
+		}
+		finally {
+			Input.setJoystickNames();
+			InputHandler.inputMode = InputHandler.InputMode.MOUSE_AND_KEY;
+			InputHandler.enableControllers = true;
+		}
+	}
+
+	[Theory]
+	[InlineData("Generic X-Box pad", InputHandler.InputControllerType.AndroidXBox, "Button0", "Axis3")]
+	[InlineData("NVIDIA_Joypad", InputHandler.InputControllerType.ProjectShield, "Button0", null)]
+	[InlineData("OUYA Game Controller", InputHandler.InputControllerType.OUYA, "Button0", "Axis5")]
+	[InlineData("Sony PLAYSTATION(R)3 Controller", InputHandler.InputControllerType.AndroidPS3, "Button14", "Axis5")]
+	[InlineData("USB Controller", InputHandler.InputControllerType.AndroidGeneric, null, null)]
+	public void StoryWorldRules_GamepadMappings(string joystick, InputHandler.InputControllerType type, string btnDown, string lTrigger)
+	{
+		Game.reset();
+		Input.setJoystickNames(joystick);
+		try {
+			InputHandler.init();
+			Assert.Equal(InputHandler.InputMode.CONTROLLER, InputHandler.inputMode);
+			InputHandler handler = new InputHandler();
+			Assert.Equal(type, InputHandler.controllerType);
+			var map = handler.mapControllerInput;
+			Assert.Equal(27, map.Count);
+			if (btnDown != null) Assert.Equal(btnDown, map[InputHandler.ControllerInput.BtnDown].inputName);
+			if (lTrigger != null) Assert.Equal(lTrigger, map[InputHandler.ControllerInput.LTrigger].inputName);
+			Assert.True(map[InputHandler.ControllerInput.LTrigger].isAxis && !map[InputHandler.ControllerInput.BtnDown].isAxis);
+			// the dpad's up reads as -1 on every pad but Shield's and the generic one
+			Input.setAxis(map[InputHandler.ControllerInput.DpadY].inputName, 1f);
+			Input.setButton("Button4", true);
+			Input.setButton("Button8", true);
+			EngineRunner.step();
+			float up = map[InputHandler.ControllerInput.DpadY].getAxis();
+			Assert.True(up != 0f);
+			// no MOGA is connected: without a joystick name the desktop stays on mouse and keys
+			Input.setJoystickNames();
+			InputHandler.init();
+			Assert.Equal(InputHandler.InputMode.MOUSE_AND_KEY, InputHandler.inputMode);
+		}
+		finally {
+			Input.setJoystickNames();
+			InputHandler.inputMode = InputHandler.InputMode.MOUSE_AND_KEY;
+		}
 	}
 }
