@@ -125,7 +125,7 @@ public static class Prefabs
 				npc.npcId = id;
 				npc.prefabGameModel = Build.serialized(model<GameModel>("model_" + id, "Npc", SoundPoolCombatSource.PoolId.HUMAN, SoundPoolCombatTarget.PoolId.FLESH));
 				Build.obj("Hips", npc.prefabGameModel).AddComponent<Rigidbody>().isKinematic = true; // the ragdoll root of modelNpc's ragdollDeath
-				go.AddComponent(stateMgr);
+				ScenePlayCombatAi.addStateMgr(go, id, stateMgr);
 				return go;
 			});
 		}

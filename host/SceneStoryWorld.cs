@@ -45,6 +45,15 @@ public static class SceneStoryWorld
 		overhead.tFollow.position = camPos.position;
 		overhead.camBounds = new Bounds(camPos.position, new Vector3(100f, 10f, 100f));
 
+		// The info and reward panels' OK is a button that reports to its panel.
+		InfoPanel info = get<InfoPanel>(gui);
+		info.elemBtnOK = Build.button(gui, "BtnInfoOK", "GuiInfo", 0.5f, 0.8f, "OK", info.gameObject);
+		RewardPanel reward = get<RewardPanel>(gui);
+		reward.elemBtnOK = Build.button(gui, "BtnRewardOK", MyGameMgr.TAG_GUI_REWARD, 0.5f, 0.8f, "OK", reward.gameObject);
+		// The flying mounts' models keep their riders aloft (a gravity of zero or more).
+		foreach (string mount in new[] { "pteroMount", "falconMount" })
+			((GameObject)Resources.Load(GameModel.RESOURCE_BASE + mount)).GetComponent<GameModelRidable>().gravity = 0f;
+
 		VirtualStick stick = get<VirtualStick>(gui);
 		stick.controlAxisX = InputHandler.ControllerInput.LStickX;
 		stick.controlAxisY = InputHandler.ControllerInput.LStickY;

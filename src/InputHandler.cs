@@ -372,6 +372,8 @@ public class InputHandler {
 					mapControllerInput[i] = new ControllerInputAndroidPS3();
 				} else if (controllerType==InputControllerType.OUYA) {
 					mapControllerInput[i] = new ControllerInputOUYA();
+				} else if (controllerType==InputControllerType.AndroidGeneric) {
+					mapControllerInput[i] = new ControllerInputAndroidGeneric();
 				} else if (controllerType==InputControllerType.MogaPro) {
 					mapControllerInput[i] = new ControllerInputMogaPro();
 				}

@@ -75,21 +75,24 @@ public class BootMenuSaveTests
 	[Fact]
 	public void J2_ControllerChoice()
 	{
+		// J74 answers Yes; here the player declines the pad and the game starts on mouse and keys.
 		Game.reset();
-		Input.setJoystickNames("Gamepad");
-		Scenes.startFirstScene();
-		EngineRunner.step(10);
-		Assert.NotNull(GameObject.Find(Scenes.LOGO));
-		ControllerConfigure cc = Game.any<ControllerConfigure>();
-		Assert.True(cc.objYes.activeSelf);
-		Input.setTouches(new Touch(0, cc.objYes.guiTexture.GetScreenRect(cc.guiTextureCam).center, TouchPhase.Began));
-		EngineRunner.step();
-		Input.setTouches();
+		Input.setJoystickNames("Generic X-Box pad");
 		try {
-			Assert.True(InputHandler.enableControllers);
-			Assert.True(Game.runUntil(() => Application.loadedLevelName == "StartGame_controller", 20));
+			Scenes.startFirstScene();
+			EngineRunner.step(10);
+			ControllerConfigure cc = Game.any<ControllerConfigure>();
+			Assert.True(cc.objNo.activeSelf);
+			EngineRunner.step(10);
+			Assert.Equal("", Application.loadedLevelName + "");
+			Input.setTouches(new Touch(0, cc.objNo.guiTexture.GetScreenRect(cc.guiTextureCam).center, TouchPhase.Began));
+			EngineRunner.step();
+			Input.setTouches();
+			Assert.False(InputHandler.enableControllers);
+			Assert.True(Game.runUntil(() => Application.loadedLevelName == "StartGame_desktop", 20));
+			Game.noExceptions();
 		}
-		finally { InputHandler.enableControllers = false; }
+		finally { Input.setJoystickNames(); }
 	}
 
 	[Fact]

@@ -16,6 +16,8 @@ public static class Game
 	public static void reset()
 	{
 		EngineRunner.reset();
+		// The same rolls every run, so a test never depends on luck.
+		UnityEngine.Random.seed = 1;
 		EngineRunner.exceptions.Clear();
 		EngineRunner.setEditorForTest(false);
 		// The game's own statics outlive a test, as they would not outlive a program run.

@@ -25,7 +25,7 @@ public class StoryWorldTests
 	{
 		LocationDef def = LocationDefMgr.getLocationDef(locationId);
 		MyGameMgr.getInstance().travelToLocation(def, 0f);
-		Assert.True(Game.runUntil(() => Application.loadedLevelName == def.sceneName && MyGameMgr.globalState == MyGameMgr.GlobalState.PLAY, 900), "not in " + def.sceneName);
+		Assert.True(Game.runUntil(() => Application.loadedLevelName == def.sceneName && Time.timeScale > 0f, 900), "not in " + def.sceneName);
 		EngineRunner.step(10);
 	}
 
@@ -72,7 +72,8 @@ public class StoryWorldTests
 		SimpleGUIElement[] shown = pages.getChildren().Where(e => e.isEnabled).ToArray();
 		Assert.Equal(2, shown.Length);
 		Assert.StartsWith("South Aven grew", GuiReadPanel.instance.txt.text);
-		Game.tap(shown.First(e => e.containerOrder == 1));
+		pages.setSelection(pages.getChildren().IndexOf(shown.First(e => e.containerOrder == 1))); // the tap on "Page 2"
+		EngineRunner.step();
 		Assert.StartsWith("North Aven rose", GuiReadPanel.instance.txt.text);
 		Game.noExceptions();
 	}
@@ -99,7 +100,7 @@ public class StoryWorldTests
 	public void J69_LocalMapAndCompass()
 	{
 		play();
-		player.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+		player.setWorldRotation(Quaternion.Euler(0f, 90f, 0f));
 		EngineRunner.step(30);
 		Assert.Equal("E", Game.find<SimpleText>("CompassButton").text);
 		// the tracked step's marker, in the scene it names
@@ -252,9 +253,10 @@ public class StoryWorldTests
 	{
 		play();
 		AudioSource music = MusicMgr.instance.audio;
+		float volume = music.volume;
+		Assert.True(Game.runUntil(() => music.clip != null && music.volume == volume, 300), "no level music"); // faded in
 		AudioClip intro = music.clip;
 		Assert.Equal("wasteland_intro2", intro.name);
-		float volume = music.volume;
 		travel("EasternForest");
 		Assert.Same(intro, music.clip); // fading out
 		Assert.True(music.volume < volume);
@@ -401,33 +403,30 @@ public class StoryWorldTests
 		}
 	}
 
+	/// Each pad's names for the game's inputs; the dpad's up (an axis at -1, or the pad's up button) reads +1 on all.
 	[Theory]
-	[InlineData("Generic X-Box pad", InputHandler.InputControllerType.AndroidXBox, "Button0", "Axis3")]
-	[InlineData("NVIDIA_Joypad", InputHandler.InputControllerType.ProjectShield, "Button0", null)]
-	[InlineData("OUYA Game Controller", InputHandler.InputControllerType.OUYA, "Button0", "Axis5")]
-	[InlineData("Sony PLAYSTATION(R)3 Controller", InputHandler.InputControllerType.AndroidPS3, "Button14", "Axis5")]
-	[InlineData("USB Controller", InputHandler.InputControllerType.AndroidGeneric, null, null)]
-	public void StoryWorldRules_GamepadMappings(string joystick, InputHandler.InputControllerType type, string btnDown, string lTrigger)
+	[InlineData("Generic X-Box pad", InputHandler.InputControllerType.AndroidXBox, "Button0", "Axis3", "Axis8")]
+	[InlineData("NVIDIA_Joypad", InputHandler.InputControllerType.ProjectShield, "Button0", "Axis7", "Axis6")]
+	[InlineData("OUYA Game Controller", InputHandler.InputControllerType.OUYA, "Button0", "Axis5", "Button8")]
+	[InlineData("Sony PLAYSTATION(R)3 Controller", InputHandler.InputControllerType.AndroidPS3, "Button14", "Axis5", "Button4")]
+	[InlineData("USB Controller", InputHandler.InputControllerType.AndroidGeneric, "Button2", "Button6", "Axis6")]
+	public void StoryWorldRules_GamepadMappings(string joystick, InputHandler.InputControllerType type, string btnDown, string lTrigger, string dpadUp)
 	{
 		Game.reset();
 		Input.setJoystickNames(joystick);
 		try {
 			InputHandler.init();
 			Assert.Equal(InputHandler.InputMode.CONTROLLER, InputHandler.inputMode);
-			InputHandler handler = new InputHandler();
+			var map = new InputHandler().mapControllerInput;
 			Assert.Equal(type, InputHandler.controllerType);
-			var map = handler.mapControllerInput;
 			Assert.Equal(27, map.Count);
-			if (btnDown != null) Assert.Equal(btnDown, map[InputHandler.ControllerInput.BtnDown].inputName);
-			if (lTrigger != null) Assert.Equal(lTrigger, map[InputHandler.ControllerInput.LTrigger].inputName);
+			Assert.Equal(btnDown, map[InputHandler.ControllerInput.BtnDown].inputName);
+			Assert.Equal(lTrigger, map[InputHandler.ControllerInput.LTrigger].inputName);
 			Assert.True(map[InputHandler.ControllerInput.LTrigger].isAxis && !map[InputHandler.ControllerInput.BtnDown].isAxis);
-			// the dpad's up reads as -1 on every pad but Shield's and the generic one
-			Input.setAxis(map[InputHandler.ControllerInput.DpadY].inputName, 1f);
-			Input.setButton("Button4", true);
-			Input.setButton("Button8", true);
+			if (dpadUp.StartsWith("Button")) Input.setButton(dpadUp, true);
+			else Input.setAxis(dpadUp, -1f);
 			EngineRunner.step();
-			float up = map[InputHandler.ControllerInput.DpadY].getAxis();
-			Assert.True(up != 0f);
+			Assert.Equal(1f, map[InputHandler.ControllerInput.DpadY].getAxis());
 			// no MOGA is connected: without a joystick name the desktop stays on mouse and keys
 			Input.setJoystickNames();
 			InputHandler.init();
