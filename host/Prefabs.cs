@@ -21,7 +21,12 @@ public static class Prefabs
 		registerNpcs("npcFriendly", typeof(ActorFriendlyStateMgr), MyGameMgr.LAYER_FRIENDLY);
 		foreach (string mount in new[] { "horse", "horse2", "baselisk", "falconMount", "pteroMount" }) {
 			string name = mount;
-			prefab(GameModel.RESOURCE_BASE + name, () => model<GameModelRidable>(name, name, SoundPoolCombatSource.PoolId.HUMAN, SoundPoolCombatTarget.PoolId.FLESH));
+			prefab(GameModel.RESOURCE_BASE + name, () => {
+				GameObject go = model<GameModelRidable>(name, name, SoundPoolCombatSource.PoolId.HUMAN, SoundPoolCombatTarget.PoolId.FLESH);
+				// The flying mounts keep their riders aloft (a gravity of zero or more).
+				if (name.EndsWith("Mount")) go.GetComponent<GameModelRidable>().gravity = 0f;
+				return go;
+			});
 		}
 		prefab("particles/LevelUp", () => particle("LevelUp"));
 		foreach (XmlElement e in dataElements("effects", "//Particle")) {

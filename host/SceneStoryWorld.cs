@@ -50,9 +50,6 @@ public static class SceneStoryWorld
 		info.elemBtnOK = Build.button(gui, "BtnInfoOK", "GuiInfo", 0.5f, 0.8f, "OK", info.gameObject);
 		RewardPanel reward = get<RewardPanel>(gui);
 		reward.elemBtnOK = Build.button(gui, "BtnRewardOK", MyGameMgr.TAG_GUI_REWARD, 0.5f, 0.8f, "OK", reward.gameObject);
-		// The flying mounts' models keep their riders aloft (a gravity of zero or more).
-		foreach (string mount in new[] { "pteroMount", "falconMount" })
-			((GameObject)Resources.Load(GameModel.RESOURCE_BASE + mount)).GetComponent<GameModelRidable>().gravity = 0f;
 
 		VirtualStick stick = get<VirtualStick>(gui);
 		stick.controlAxisX = InputHandler.ControllerInput.LStickX;

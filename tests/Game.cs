@@ -43,6 +43,17 @@ public static class Game
 		noExceptions();
 	}
 
+	/// A new game from the menu without saves (New, slot 0), played until the intro level runs with no cut scene.
+	public static GameActorPlayer newGame()
+	{
+		boot();
+		tap(find<SimplePushButton>("BtnSimpleNew"));
+		tap(find<SimplePushButton>("BtnSlot0"));
+		Assert.True(runUntil(() => Application.loadedLevelName == GameConfig.INTRO_SCENE && !CutScene.cutSceneIsRunning, 1000), "intro not reached");
+		EngineRunner.step(10);
+		return GameActorPlayer.instance;
+	}
+
 	/// Runs frames until the condition holds; false if it never does within maxFrames.
 	public static bool runUntil(Func<bool> condition, int maxFrames = 600)
 	{

@@ -24,7 +24,7 @@ public class ItemsTradeRulesTests
 	[Fact]
 	public void LootGenerationAndVerification()
 	{
-		ItemsTradeTests.intro();
+		Game.newGame();
 		Assert.True(LootDefMgr.verifyLootItems());
 
 		LootDef def = new LootDef("TestLoot", 3, 5);

@@ -11,15 +11,6 @@ public class ItemsTradeTests
 	static GameActorPlayer player { get { return GameActorPlayer.instance; } }
 	static Inventory inv { get { return GameActorPlayer.instance.inventory; } }
 
-	/// New game from the main menu; returns once the intro level runs.
-	internal static void intro()
-	{
-		Game.boot();
-		Game.tap(Game.find<SimplePushButton>("BtnSimpleNew"));
-		Game.tap(Game.find<SimplePushButton>("BtnSlot0"));
-		Assert.True(Game.runUntil(() => Application.loadedLevelName == "wasteland_intro2" && !CutScene.cutSceneIsRunning, 1000), "intro not reached");
-	}
-
 	static void travel()
 	{
 		MyGameMgr.getInstance().travelToLocation(LocationDefMgr.getLocationDef("SouthAven"), 0f);
@@ -29,7 +20,7 @@ public class ItemsTradeTests
 
 	static void play()
 	{
-		intro();
+		Game.newGame();
 		travel();
 	}
 
@@ -120,7 +111,7 @@ public class ItemsTradeTests
 	[Fact]
 	public void J47_ShowInventoryAndFilter()
 	{
-		intro();
+		Game.newGame();
 		Game.tap(btn("BtnInventory"));
 		Assert.False(GameMgr.instance.isGamePaused());
 		travel();

@@ -7,15 +7,6 @@ public class PlayCombatAiTests
 {
 	static GameActorPlayer p { get { return GameActorPlayer.instance; } }
 
-	static void newGame()
-	{
-		Game.boot();
-		Game.tap(Game.find<SimplePushButton>("BtnSimpleNew"));
-		Game.tap(Game.find<SimplePushButton>("BtnSlot0"));
-		Assert.True(Game.runUntil(() => Application.loadedLevelName == "wasteland_intro2" && !CutScene.cutSceneIsRunning));
-		EngineRunner.step(10);
-	}
-
 	static Vector3 ahead(float dist, float side = 0f) { return p.transform.position + p.transform.forward * dist + p.transform.right * side; }
 
 	/// An NPC from its prefab, facing the player (or away).
@@ -84,7 +75,7 @@ public class PlayCombatAiTests
 	[InlineData("Soldier")] [InlineData("Perdis")] [InlineData("CityGuard")] [InlineData("Jailer")]
 	public void J45_EveryStateMachine(string id)
 	{
-		newGame();
+		Game.newGame();
 		seen = null;
 		GameActorNpc n;
 		switch (id) {
@@ -201,7 +192,7 @@ public class PlayCombatAiTests
 	[Fact]
 	public void J58_ArrestByGuard()
 	{
-		newGame();
+		Game.newGame();
 		Jail j = jail(ahead(-30f));
 		GameObject box = place("Chest", ahead(1f), c => { c.AddComponent<BoxCollider>(); c.AddComponent<LootChest>(); c.AddComponent<KeyLock>().lockLevel = KeyLock.LockLevel.Average; });
 		GameActorNpc guard = npc("CityGuard", ahead(3f, 1f));

@@ -4,17 +4,6 @@ using Xunit;
 /// Movement, camera, combat, magic, stealth, AI and spawning (J37-J46), played in the intro level.
 public class PlayCombatTests
 {
-	/// A new game in slot 0, played until the intro level runs with no cut scene.
-	static GameActorPlayer newGame()
-	{
-		Game.boot();
-		Game.tap(Game.find<SimplePushButton>("BtnSimpleNew"));
-		Game.tap(Game.find<SimplePushButton>("BtnSlot0"));
-		Assert.True(Game.runUntil(() => Application.loadedLevelName == "wasteland_intro2" && !CutScene.cutSceneIsRunning));
-		EngineRunner.step(10);
-		return GameActorPlayer.instance;
-	}
-
 	/// One finger's touch for one frame (a phone: InputHandler in touch mode).
 	static void touch(int finger, Vector2 pos, TouchPhase phase, Vector2 delta = default(Vector2), int taps = 0)
 	{
@@ -29,7 +18,7 @@ public class PlayCombatTests
 	[Fact]
 	public void J37_StickSwipeAutoRun()
 	{
-		GameActorPlayer p = newGame();
+		GameActorPlayer p = Game.newGame();
 		Vector3 start = p.transform.position, fwd = p.transform.forward;
 		// the stick pins under a touch in the lower left; pushing it up walks forward
 		touch(1, new Vector2(100f, 100f), TouchPhase.Began);
@@ -61,7 +50,7 @@ public class PlayCombatTests
 	[Fact]
 	public void J38_JumpAndRoll()
 	{
-		GameActorPlayer p = newGame();
+		GameActorPlayer p = Game.newGame();
 		float ground = p.transform.position.y;
 		SimplePushButton jump = Game.find<SimplePushButton>("BtnJump");
 		Game.tap(jump);
@@ -87,7 +76,7 @@ public class PlayCombatTests
 	[Fact]
 	public void J39_CameraModes()
 	{
-		GameActorPlayer p = newGame();
+		GameActorPlayer p = Game.newGame();
 		Assert.Equal(CameraMgr.Mode.Third, CameraMgr.instance.cameraModeId);
 		SimplePushButton btn = Game.find<SimplePushButton>("BtnCameraMode");
 		Game.tap(btn);
@@ -123,7 +112,7 @@ public class PlayCombatTests
 	[Fact]
 	public void J40_ActivateUnderReticle()
 	{
-		GameActorPlayer p = newGame();
+		GameActorPlayer p = Game.newGame();
 		SimplePushButton activate = Game.find<SimplePushButton>("BtnActivate");
 		EngineRunner.step(30);
 		Assert.False(activate.isEnabled);
@@ -158,7 +147,7 @@ public class PlayCombatTests
 	[Fact]
 	public void J41_MeleeAttack()
 	{
-		GameActorPlayer p = newGame();
+		GameActorPlayer p = Game.newGame();
 		GameActorNpc npc = goblin(p, 1.2f, true);
 		int hp = npc.currentHealth;
 		SimplePushButton attack = Game.find<SimplePushButton>("BtnAttack");
@@ -174,7 +163,7 @@ public class PlayCombatTests
 	[Fact]
 	public void J42_BlockAndParry()
 	{
-		GameActorPlayer p = newGame();
+		GameActorPlayer p = Game.newGame();
 		SimplePushButton block = Game.find<SimplePushButton>("BtnBlock");
 		Game.tap(Game.find<SimplePushButton>("BtnAttack"));
 		Assert.True(Game.runUntil(() => p.combatState == GameActor.CombatState.MELEE_IDLE, 60));
@@ -202,7 +191,7 @@ public class PlayCombatTests
 	[Fact]
 	public void J43_CastFireball()
 	{
-		GameActorPlayer p = newGame();
+		GameActorPlayer p = Game.newGame();
 		GameActorNpc npc = goblin(p, 4f, true); // armed, it closes in instead of fleeing
 		int hp = npc.currentHealth;
 		p.inventory.addItemInstance(ItemDefMgr.getItemDef("FireRune"));
@@ -220,7 +209,7 @@ public class PlayCombatTests
 	[Fact]
 	public void J44_StealthAndCrime()
 	{
-		GameActorPlayer p = newGame();
+		GameActorPlayer p = Game.newGame();
 		SimplePushButton stealth = Game.find<SimplePushButton>("BtnStealth");
 		Game.tap(stealth);
 		Assert.True(p.isSneaking);
@@ -245,7 +234,7 @@ public class PlayCombatTests
 	[Fact]
 	public void J45_EnemyAiFights()
 	{
-		GameActorPlayer p = newGame();
+		GameActorPlayer p = Game.newGame();
 		GameActorNpc npc = goblin(p, 6f, true);
 		ActorStateMgr ai = npc.getStateMgr();
 		var seen = new System.Collections.Generic.List<ActorState.StateId>();
@@ -266,7 +255,7 @@ public class PlayCombatTests
 	[Fact]
 	public void AiStateSelection()
 	{
-		GameActorPlayer p = newGame();
+		GameActorPlayer p = Game.newGame();
 		p.isSneaking = true;
 		GameActorNpc unseen = goblin(p, 4f, true);
 		EngineRunner.step(60);
@@ -284,7 +273,7 @@ public class PlayCombatTests
 	[Fact]
 	public void J46_SpawnAreaSavesItsSpawns()
 	{
-		GameActorPlayer p = newGame();
+		GameActorPlayer p = Game.newGame();
 		SpawnArea area = spawnArea(p);
 		Assert.True(Game.runUntil(() => Object.FindObjectOfType(typeof(GameActorNpc)) != null, 240), "nothing spawned " + string.Join("\n", EngineRunner.exceptions));
 		GameActorNpc spawned = Game.any<GameActorNpc>();
@@ -330,7 +319,7 @@ public class PlayCombatTests
 	[Fact]
 	public void DamageFormula()
 	{
-		GameActorPlayer p = newGame();
+		GameActorPlayer p = Game.newGame();
 		GameActorNpc npc = goblin(p, 3f, true);
 		npc.equipItem(npc.inventory.findItembyId("RustyAxe"));
 		ItemDef sword = p.currentWeapon.getItemDefWeapon(), axe = npc.currentWeapon.getItemDefWeapon();

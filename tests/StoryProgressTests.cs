@@ -9,17 +9,6 @@ using Xunit;
 /// music, environment, gamepads and the pathfinding utilities.
 public class StoryProgressTests
 {
-	/// A new game in the intro level, as the main menu's New and slot buttons start it.
-	static GameActorPlayer play()
-	{
-		Game.boot();
-		Game.tap(Game.find<SimplePushButton>("BtnSimpleNew"));
-		Game.tap(Game.find<SimplePushButton>("BtnSlot0"));
-		Assert.True(Game.runUntil(() => Application.loadedLevelName == GameConfig.INTRO_SCENE && !CutScene.cutSceneIsRunning));
-		EngineRunner.step(10);
-		return GameActorPlayer.instance;
-	}
-
 	/// An NPC from its prefab (as a level or a spawner places it), two metres in front of the player.
 	static GameActorNpc npc(string id)
 	{
@@ -62,7 +51,7 @@ public class StoryProgressTests
 	[Fact]
 	public void J59_TalkToNpc()
 	{
-		play();
+		Game.newGame();
 		GameActorNpc perdis = npc("Perdis");
 		perdis.GetComponent<ActorFriendlyStateMgr>().onActivate();
 		SimplePushButton wares = option("Show me your wares.");
@@ -76,7 +65,7 @@ public class StoryProgressTests
 	[Fact]
 	public void J60_Quests()
 	{
-		GameActorPlayer player = play();
+		GameActorPlayer player = Game.newGame();
 		GameActorNpc perdis = npc("Perdis");
 		perdis.GetComponent<ActorFriendlyStateMgr>().onActivate();
 		Game.tap(option("Is there any work?"));
@@ -121,7 +110,7 @@ public class StoryProgressTests
 	[Fact]
 	public void J62_XpAndLevelUp()
 	{
-		GameActorPlayer player = play();
+		GameActorPlayer player = Game.newGame();
 		player.applyHealthChange(-5, null);
 		GameActorNpc goblin = npc("GoblinGrunt");
 		killed(goblin);
@@ -140,7 +129,7 @@ public class StoryProgressTests
 	[Fact]
 	public void J63_SpendAttributePoints()
 	{
-		GameActorPlayer player = play();
+		GameActorPlayer player = Game.newGame();
 		player.addXP(100);
 		float str = player.attMgr.getAttribute(Attribute.AttributeId.STRENGTH).getBaseValue();
 		SimpleGUI.instance.showOnlyElementsWithTag("GuiMenuTabs"); // the paused menu
@@ -155,7 +144,7 @@ public class StoryProgressTests
 	[Fact]
 	public void J64_SkillsImproveThroughUse()
 	{
-		GameActorPlayer player = play();
+		GameActorPlayer player = Game.newGame();
 		GameActorNpc goblin = npc("GoblinGrunt");
 		int magic = player.attMgr.getAttributeValueInt(Attribute.AttributeId.MAGIC);
 		for (int i = 0; i < 200 && player.attMgr.getAttributeValueInt(Attribute.AttributeId.MAGIC) == magic; i++)
@@ -167,7 +156,7 @@ public class StoryProgressTests
 	[Fact]
 	public void J65_Talents()
 	{
-		GameActorPlayer player = play();
+		GameActorPlayer player = Game.newGame();
 		player.addXP(100);
 		SimpleGUI.instance.showOnlyElementsWithTag("GuiTalents");
 		EngineRunner.step();
@@ -182,7 +171,7 @@ public class StoryProgressTests
 	[Fact]
 	public void J66_Reputation()
 	{
-		GameActorPlayer player = play();
+		GameActorPlayer player = Game.newGame();
 		player.modifyReputation(5000);
 		Assert.Equal(1000, player.getReputation());
 		player.modifyReputationWithMax(-100, 299); // a witnessed crime
@@ -195,7 +184,7 @@ public class StoryProgressTests
 	[Fact]
 	public void J67_Achievements()
 	{
-		GameActorPlayer player = play();
+		GameActorPlayer player = Game.newGame();
 		Assert.False(AchievementMgr.isSocialActive); // the stand-in never signs in
 		killed(npc("GoblinGrunt"));
 		Assert.Equal(1, player.achievementMgr.getAchievementQuantity("KILL_GoblinGrunt"));
@@ -246,7 +235,7 @@ public class StoryProgressTests
 	[Fact]
 	public void StoryProgressRules_DialogQuestXpTalents()
 	{
-		GameActorPlayer player = play();
+		GameActorPlayer player = Game.newGame();
 		// dialog links and conditions
 		DialogOption reward = DialogDefMgr.getDialogDef("LamilGreet").dialogOptions[1];
 		Assert.Same(DialogDefMgr.getDialogDef("LamilReward"), reward.getChildDialogDef());

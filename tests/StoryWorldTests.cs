@@ -11,16 +11,6 @@ public class StoryWorldTests
 {
 	static GameActorPlayer player { get { return GameActorPlayer.instance; } }
 
-	static GameActorPlayer play()
-	{
-		Game.boot();
-		Game.tap(Game.find<SimplePushButton>("BtnSimpleNew"));
-		Game.tap(Game.find<SimplePushButton>("BtnSlot0"));
-		Assert.True(Game.runUntil(() => Application.loadedLevelName == GameConfig.INTRO_SCENE && !CutScene.cutSceneIsRunning));
-		EngineRunner.step(10);
-		return player;
-	}
-
 	static void travel(string locationId)
 	{
 		LocationDef def = LocationDefMgr.getLocationDef(locationId);
@@ -63,7 +53,7 @@ public class StoryWorldTests
 	[Fact]
 	public void J61_JournalAndBooks()
 	{
-		play();
+		Game.newGame();
 		GuiReadPanel.instance.setJournalEntryId("AvenHistory"); // the inventory's Read on the book
 		SimpleGUI.instance.showOnlyElementsWithTags("GuiMenuTabs", "GuiRead");
 		EngineRunner.step();
@@ -81,7 +71,7 @@ public class StoryWorldTests
 	[Fact]
 	public void J68_TutorialShownOnce()
 	{
-		play();
+		Game.newGame();
 		Func<TutorialMap> enter = () => place<TutorialMap>(player.transform.position, 4f, t => t.tutorialId = "TutorialMap");
 		enter();
 		Assert.True(Game.runUntil(() => InfoPanel.instance.isShown(), 300), "tutorial not shown");
@@ -99,7 +89,7 @@ public class StoryWorldTests
 	[Fact]
 	public void J69_LocalMapAndCompass()
 	{
-		play();
+		Game.newGame();
 		player.setWorldRotation(Quaternion.Euler(0f, 90f, 0f));
 		EngineRunner.step(30);
 		Assert.Equal("E", Game.find<SimpleText>("CompassButton").text);
@@ -139,7 +129,7 @@ public class StoryWorldTests
 	[Fact]
 	public void J14_WorldMapFastTravel()
 	{
-		play();
+		Game.newGame();
 		travel("EasternForest");
 		Assert.True(player.achievementMgr.verifyAchievement(AchievementMgr.getAchievementUniqueId(AchievementMgr.AchType.LOCATION, "EasternForest")));
 		player.achievementMgr.ensureAchievement(AchievementMgr.getAchievementUniqueId(AchievementMgr.AchType.LOCATION, "SouthAven")); // visited before
@@ -159,7 +149,7 @@ public class StoryWorldTests
 	[Fact]
 	public void J14_FastTravelNotAllowedHere()
 	{
-		play(); // the intro level allows no fast travel
+		Game.newGame(); // the intro level allows no fast travel
 		player.achievementMgr.ensureAchievement(AchievementMgr.getAchievementUniqueId(AchievementMgr.AchType.LOCATION, "SouthAven"));
 		SimpleGUI.instance.showOnlyElementsWithTag("GuiMapWorld");
 		EngineRunner.step(2);
@@ -172,7 +162,7 @@ public class StoryWorldTests
 	[Fact]
 	public void J70_RideAndDismount()
 	{
-		play();
+		Game.newGame();
 		travel("EasternForest");
 		Transform model = player.getGameModel().transform;
 		link("HorseWhistle");
@@ -202,7 +192,7 @@ public class StoryWorldTests
 	[Fact]
 	public void J70_RidingNotAllowedHere()
 	{
-		play(); // the intro level allows no riding
+		Game.newGame(); // the intro level allows no riding
 		link("HorseWhistle");
 		EngineRunner.step(5);
 		Assert.Equal("You can't ride here.", eventText());
@@ -214,7 +204,7 @@ public class StoryWorldTests
 	[Fact]
 	public void J71_CutSceneRunsItsEventsInOrder()
 	{
-		play();
+		Game.newGame();
 		GameObject door = new GameObject("Door");
 		door.SetActive(false);
 		GameObject gift = new GameObject("Gift");
@@ -251,7 +241,7 @@ public class StoryWorldTests
 	[Fact]
 	public void J72_MusicCrossFadeAndSoundPools()
 	{
-		play();
+		Game.newGame();
 		AudioSource music = MusicMgr.instance.audio;
 		float volume = music.volume;
 		Assert.True(Game.runUntil(() => music.clip != null && music.volume == volume, 300), "no level music"); // faded in
@@ -281,7 +271,7 @@ public class StoryWorldTests
 	[Fact]
 	public void J73_EnvironmentZonesAndGate()
 	{
-		play();
+		Game.newGame();
 		Vector3 p = player.transform.position;
 		EnvironmentEffectWater water = place<EnvironmentEffectWater>(p, 6f, w => {
 			w.enableSwimming = true;
@@ -346,7 +336,7 @@ public class StoryWorldTests
 	[Fact]
 	public void J73_GateSealedWithoutKey()
 	{
-		play();
+		Game.newGame();
 		Vector3 p = player.transform.position;
 		Gate gate = gateAt(p + new Vector3(0f, 0f, 8f), "JailCellKey");
 		GateTrigger trigger = place<GateTrigger>(p, 4f, t => t.gate = gate);
