@@ -95,8 +95,10 @@ public static class Build
 			Type t = f.FieldType;
 			if (f.GetValue(p) != null) continue;
 			if (typeof(SimpleGUIElement).IsAssignableFrom(t)) {
-				// A plain element field gets a quad with a text label, which serves every use of one.
-				SimpleGUIElement e = (SimpleGUIElement)obj(f.Name, parts).AddComponent(t == typeof(SimpleGUIElement) ? typeof(SimpleQuad) : t);
+				// A plain element field gets a quad with a text label, which serves every use of one; a plain
+				// button field (btnBuy, elemBtnOK ...) gets a push button with a label.
+				bool btn = t == typeof(SimpleGUIElement) && f.Name.ToLower().Contains("btn");
+				SimpleGUIElement e = (SimpleGUIElement)obj(f.Name, parts).AddComponent(btn ? typeof(SimplePushButton) : t == typeof(SimpleGUIElement) ? typeof(SimpleQuad) : t);
 				if (t == typeof(SimpleGUIElement)) e.textLabel = text(e.gameObject, f.Name + "Label", tag, 0f, 0f);
 				e.isEnabled = false;
 				e.relPos = new Vector2(0.2f + 0.15f * (n % 5), 0.2f + 0.15f * (n++ / 5));
@@ -110,6 +112,14 @@ public static class Build
 			else if (t == typeof(Texture)) f.SetValue(p, new Texture2D(64, 64));
 		}
 		return p;
+	}
+
+	/// The first component of type T under root (with that object name, if given), inactive ones too.
+	public static T get<T>(GameObject root, string name = null) where T : Component
+	{
+		foreach (T c in root.GetComponentsInChildren<T>(true))
+			if (name == null || c.name == name) return c;
+		return null;
 	}
 
 	public static SimpleText text(GameObject parent, string name, string tag, float x, float y)

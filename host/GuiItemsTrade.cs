@@ -11,11 +11,13 @@ public static class GuiItemsTrade
 
 	public static void buildPanels(GameObject gui)
 	{
-		GuiInventoryEquip equip = get<GuiInventoryEquip>(gui);
-		string[][] commands = { new[] { "btnEquip", "EquipItem" }, new[] { "btnUnequip", "UnequipItem" }, new[] { "btnLink", "LinkItem" },
-			new[] { "btnEnchant", "EnchantItem" }, new[] { "btnRead", "ReadItem" }, new[] { "btnDrop", "DropItem" } };
-		foreach (string[] c in commands)
-			button(equip, c[0], c[1]);
+		GuiInventoryEquip equip = Build.get<GuiInventoryEquip>(gui);
+		equip.btnEquip.elemData1 = "EquipItem";
+		equip.btnUnequip.elemData1 = "UnequipItem";
+		equip.btnLink.elemData1 = "LinkItem";
+		equip.btnEnchant.elemData1 = "EnchantItem";
+		equip.btnRead.elemData1 = "ReadItem";
+		equip.btnDrop.elemData1 = "DropItem";
 		// Category filters (all, weapons, armour, other); their icons are the buttons' own.
 		for (int i = -1; i <= (int)ItemDef.ItemCategory.OTHER; i++) {
 			SimplePushButton filter = Build.button(equip.filterContainer.gameObject, "BtnFilter" + i, "GuiInventory", 0.1f + 0.1f * i, 0f, "Filter");
@@ -29,37 +31,36 @@ public static class GuiItemsTrade
 		}
 		equip.inventoryEnhance = buildEnhance(gui);
 
-		GuiInventoryLoot loot = get<GuiInventoryLoot>(gui);
+		GuiInventoryLoot loot = Build.get<GuiInventoryLoot>(gui);
 		Build.button(loot.actionContainer.gameObject, "BtnTakeItem", MyGameMgr.TAG_GUI_LOOT, 0f, 0f, "TakeItem", loot.gameObject);
 		Build.button(loot.actionContainer.gameObject, "BtnTakeAll", MyGameMgr.TAG_GUI_LOOT, 0.1f, 0f, "TakeAll", loot.gameObject);
 
-		GuiInventoryTrade trade = get<GuiInventoryTrade>(gui);
+		GuiInventoryTrade trade = Build.get<GuiInventoryTrade>(gui);
 		trade.shopInventory = Build.add<Inventory>(gui, "ShopInventory");
-		button(trade, "btnBuy", DialogOption.CMD_BUY);
-		button(trade, "btnSell", DialogOption.CMD_SELL);
+		trade.btnBuy.elemData1 = DialogOption.CMD_BUY;
+		trade.btnSell.elemData1 = DialogOption.CMD_SELL;
 		string[] modes = { DialogOption.CMD_TRADE_MODE_BUY, DialogOption.CMD_TRADE_MODE_SELL, DialogOption.CMD_TRADE_DONE };
 		for (int i = 0; i < modes.Length; i++)
 			Build.button(gui, "BtnTrade" + modes[i], MyGameMgr.TAG_GUI_TRADE, 0.3f + 0.2f * i, 0.1f, modes[i], trade.gameObject);
 
-		GuiInventoryTradeSpecial shop = get<GuiInventoryTradeSpecial>(gui);
+		GuiInventoryTradeSpecial shop = Build.get<GuiInventoryTradeSpecial>(gui);
 		shop.shopInventory = Build.add<Inventory>(gui, "ShopSpecialInventory");
-		button(shop, "btnBuy", DialogOption.CMD_BUY);
+		shop.btnBuy.elemData1 = DialogOption.CMD_BUY;
 		Build.button(gui, "BtnShopDone", MyGameMgr.TAG_GUI_TRADE_SPECIAL, 0.9f, 0.1f, DialogOption.CMD_TRADE_DONE, shop.gameObject);
 		Build.elem<SimplePushButton>(gui, "TabShop", TABS, 0.8f, 0.05f).gameObject.AddComponent<BtnManageTaggedElements>().tagsToShow =
 			new string[] { TABS, MyGameMgr.TAG_GUI_TRADE_SPECIAL };
 
-		GuiTrainSkillList train = get<GuiTrainSkillList>(gui);
+		GuiTrainSkillList train = Build.get<GuiTrainSkillList>(gui);
 		train.GetComponent<SimpleGUIContainer>().prefabPoolGuiElement = Prefabs.guiEntry(typeof(SimpleQuad), MyGameMgr.TAG_GUI_TRAINING);
 		Build.button(gui, "BtnTrainSkill", MyGameMgr.TAG_GUI_TRAINING, 0.5f, 0.8f, "Train", train.gameObject);
 		Build.button(gui, "BtnTrainSkillDone", MyGameMgr.TAG_GUI_TRAINING, 0.8f, 0.8f, "trainDone", train.gameObject);
 
 		// A book's page text sits in a box that the reader lays out (read from the inventory).
-		GuiReadPanel read = get<GuiReadPanel>(gui);
-		if (read.txt.transform.parent.GetComponent<SimpleGUIContainer>() == null)
-			read.txt.transform.parent = Build.elem<SimpleGUIContainer>(gui, "ReadTextBox", "GuiRead", 0.5f, 0.5f).transform;
+		GuiReadPanel read = Build.get<GuiReadPanel>(gui);
+		read.txt.transform.parent = Build.elem<SimpleGUIContainer>(gui, "ReadTextBox", "GuiRead", 0.5f, 0.5f).transform;
 
 		// The lock and the pick play their sounds; the pick is a model the screen moves.
-		GuiLockpick lockpick = get<GuiLockpick>(gui);
+		GuiLockpick lockpick = Build.get<GuiLockpick>(gui);
 		lockpick.gameObject.AddComponent<AudioSource>();
 		lockpick.objLock.gameObject.AddComponent<AudioSource>();
 		lockpick.objLockpick1.gameObject.AddComponent<AudioSource>();
@@ -72,7 +73,7 @@ public static class GuiItemsTrade
 		const string GEM = "GuiSelectGem";
 		GuiInventoryEnhance enhance = Build.panel<GuiInventoryEnhance>(gui, "GuiInventoryEnhance", GEM, typeof(SimpleObject));
 		enhance.gemInventory = enhance.gameObject.AddComponent<Inventory>();
-		button(enhance, "btnOK", "EnchantItem");
+		enhance.btnOK.elemData1 = "EnchantItem";
 		Build.button(gui, "BtnEnhanceDone", GEM, 0.9f, 0.9f, "Done", enhance.gameObject);
 		EnhancementPanel slots = Build.panel<EnhancementPanel>(gui, "EnhancementPanel", GEM);
 		SimpleGUIContainer container = slots.GetComponent<SimpleGUIContainer>();
@@ -85,21 +86,5 @@ public static class GuiItemsTrade
 			slots.objEnhanceSlots[i].elemInt = i;
 		}
 		return enhance;
-	}
-
-	/// A panel's plain element field that is a command button: a push button in place of the quad.
-	static void button(Component panel, string field, string data1)
-	{
-		System.Reflection.FieldInfo f = panel.GetType().GetField(field);
-		SimpleGUIElement old = (SimpleGUIElement)f.GetValue(panel);
-		SimplePushButton b = Build.button(old.transform.parent.gameObject, field + "Button", old.gameObject.tag, old.relPos.x, old.relPos.y, data1, panel.gameObject);
-		b.textLabel = old.textLabel;
-		f.SetValue(panel, b);
-		Object.Destroy(old);
-	}
-
-	static T get<T>(GameObject gui) where T : Component
-	{
-		return gui.GetComponentsInChildren<T>(true)[0];
 	}
 }

@@ -9,7 +9,7 @@ public static class SceneStoryWorld
 {
 	public static void buildGui(GameObject gui)
 	{
-		GuiMapLocalOverlay local = get<GuiMapLocalOverlay>(gui);
+		GuiMapLocalOverlay local = Build.get<GuiMapLocalOverlay>(gui);
 		EngineRunner.registerPrefab("gui/MapLabel", () => {
 			SimplePushButton b = Build.elem<SimplePushButton>(null, "MapLabel", "GuiMapLocal", 0f, 0f);
 			b.textLabel = Build.text(b.gameObject, "MapLabelText", "GuiMapLocal", 0f, 0f);
@@ -19,8 +19,8 @@ public static class SceneStoryWorld
 		local.mapElem.gameObject.AddComponent<MeshRenderer>();
 
 		// The world map lies flat at its default height under the post-GUI camera, which looks straight down.
-		GuiMapWorld3D world = get<GuiMapWorld3D>(gui);
-		Transform camPos = get<Transform>(gui.transform.parent.gameObject, "tPostGuiCamWorldMap");
+		GuiMapWorld3D world = Build.get<GuiMapWorld3D>(gui);
+		Transform camPos = Build.get<Transform>(gui.transform.parent.gameObject, "tPostGuiCamWorldMap");
 		camPos.position = GuiMapWorld3D.DEFAULT_WORLD_MAP_POS + new Vector3(0f, 20f, 0f);
 		camPos.rotation = Quaternion.Euler(90f, 0f, 0f);
 		world.objWorldRoot.transform.position = GuiMapWorld3D.DEFAULT_WORLD_MAP_POS;
@@ -40,30 +40,17 @@ public static class SceneStoryWorld
 			btn.btnMesh = go.AddComponent<MeshRenderer>();
 		}
 		CameraOverhead overhead = Build.elem<CameraOverhead>(world.btnDrag.gameObject, "CameraOverhead", "GuiMapWorld", 0.5f, 0.5f);
-		overhead.tCam = get<Transform>(gui.transform.parent.gameObject, "CameraPostGui");
+		overhead.tCam = Build.get<Transform>(gui.transform.parent.gameObject, "CameraPostGui");
 		overhead.tFollow = Build.obj("MapCamFollow", gui).transform;
 		overhead.tFollow.position = camPos.position;
 		overhead.camBounds = new Bounds(camPos.position, new Vector3(100f, 10f, 100f));
 
-		// The info and reward panels' OK is a button that reports to its panel.
-		InfoPanel info = get<InfoPanel>(gui);
-		info.elemBtnOK = Build.button(gui, "BtnInfoOK", "GuiInfo", 0.5f, 0.8f, "OK", info.gameObject);
-		RewardPanel reward = get<RewardPanel>(gui);
-		reward.elemBtnOK = Build.button(gui, "BtnRewardOK", MyGameMgr.TAG_GUI_REWARD, 0.5f, 0.8f, "OK", reward.gameObject);
-
-		VirtualStick stick = get<VirtualStick>(gui);
+		VirtualStick stick = Build.get<VirtualStick>(gui);
 		stick.controlAxisX = InputHandler.ControllerInput.LStickX;
 		stick.controlAxisY = InputHandler.ControllerInput.LStickY;
-		SwipeLook look = get<SwipeLook>(gui);
+		SwipeLook look = Build.get<SwipeLook>(gui);
 		look.controlAxisX = InputHandler.ControllerInput.RStickX;
 		look.controlAxisY = InputHandler.ControllerInput.RStickY;
-	}
-
-	static T get<T>(GameObject root, string name = null) where T : Component
-	{
-		foreach (T c in root.GetComponentsInChildren<T>(true))
-			if (name == null || c.name == name) return c;
-		return null;
 	}
 
 	public static void buildLevel(string sceneName)

@@ -37,6 +37,10 @@ public class ActorController : MonoBehaviour
 		else if (Time.time - timePathStart > maxPathTime)
 			seekPos = actor.myTransform.position;
 
+		// a flier climbs or sinks toward seekPos.y (doMovement takes moveY as its vertical speed), at most at its speed
+		if (actor.isFlying && !actor.isDead())
+			actor.moveY = Mathf.Clamp(seekPos.y - actor.myTransform.position.y, -actor.speed, actor.speed);
+
 		if (actor.isDead() || actor.isAtPositionIgnoreY(seekPos))
 		{
 			actor.moveDir = Vector3.zero;

@@ -37,13 +37,12 @@ public class DataTable {
 	public float getFloat(string key) { return getFloat(key, 0f); }
 	public string getString(string key) { return getString(key, string.Empty); }
 	public bool getBool(string key) { return getBool(key, false); }
-	public Vector3 getVector3(string key) { return getVector3(key, Vector3.zero); }
+	public Vector3 getVector3(string key) { return get<Vector3>(key, Vector3.zero); }
 
 	public int getInt(string key, int def) { return get<int>(key, def); }
 	public float getFloat(string key, float def) { return get<float>(key, def); }
 	public string getString(string key, string def) { return get<string>(key, def); }
 	public bool getBool(string key, bool def) { return get<bool>(key, def); }
-	public Vector3 getVector3(string key, Vector3 def) { return get<Vector3>(key, def); }
 
 	protected T get<T>(string key, T def) {
 		object val;

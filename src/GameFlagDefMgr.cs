@@ -24,23 +24,4 @@ public class GameFlagDefMgr
 		}
 		dictGameFlagDef.Add(def.id, def);
 	}
-
-	/// <summary>
-	/// Returns null for a null id or an unknown id; the unknown case also logs.
-	/// </summary>
-	public static GameFlagDef getGameFlagDef(string id)
-	{
-		if (id == null)
-		{
-			return null;
-		}
-
-		GameFlagDef def = null;
-		if (dictGameFlagDef.TryGetValue(id, out def))
-		{
-			return def;
-		}
-		Debug.Log("Game flag def not found: " + id);
-		return null;
-	}
 }

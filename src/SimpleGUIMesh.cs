@@ -15,22 +15,17 @@ public class SimpleGUIMesh : SimpleGUIElement
 	public Vector2 uv2LL;
 	public Vector2 uvSize = Vector2.one;
 
-	/** Texture coordinates in use. */
-	protected Vector2 uvMin;
-	protected Vector2 uvMax = Vector2.one;
-
 	public void setColor(Color c)
 	{
 		color = c;
 	}
 
+	/** Sets the texture coordinates in use (nothing is drawn, so nothing keeps them). */
 	public void updateUVs(Vector2 ll, Vector2 ur)
 	{
-		uvMin = ll;
-		uvMax = ur;
 	}
 
-	/** Rebuilds what is drawn from size, colour and UVs (nothing is drawn here; the values are held). */
+	/** Rebuilds what is drawn from size, colour and UVs (nothing is drawn here). */
 	public virtual void updateMesh()
 	{
 	}

@@ -15,9 +15,6 @@ public class SimpleText : SimpleGUIElement
 	public bool hasShadow;
 	public float charSize = 0.4f;
 
-	protected Material[] matRichText;
-	protected Material[] matRichTextShadow;
-
 	public static SimpleText create(string text, bool hasShadow, SimpleGUI.TextStyle style)
 	{
 		SimpleText txt = new GameObject("Text").AddComponent<SimpleText>();
@@ -57,10 +54,11 @@ public class SimpleText : SimpleGUIElement
 		textAnchor = anchor;
 	}
 
+	/// <summary>
+	/// Materials for rich text and its shadow (nothing is drawn, so nothing keeps them).
+	/// </summary>
 	public void setRichTextMaterials(Material[] mat, Material[] matShadow)
 	{
-		matRichText = mat;
-		matRichTextShadow = matShadow;
 	}
 
 	public override Vector3 getWorldSize()

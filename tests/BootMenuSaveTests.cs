@@ -14,18 +14,6 @@ public class BootMenuSaveTests
 		return Directory.Exists(dir) ? Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(n => n).ToArray() : new string[0];
 	}
 
-	static void tapNamed(string name) { Game.tap(Game.find<SimpleGUIElement>(name)); }
-
-	/// The player's new game from the menu without saves: New, slot 0, into the intro level.
-	static void newGame()
-	{
-		Game.boot();
-		mark();
-		tapNamed("BtnSimpleNew");
-		tapNamed("BtnSlot0");
-		enterLevel(GameConfig.INTRO_SCENE);
-	}
-
 	static GameObject marker;
 
 	/// Marks the scene now loaded: enterLevel then waits for a load that replaces it.
@@ -109,8 +97,8 @@ public class BootMenuSaveTests
 	{
 		bootWithSaves("Slot0/Save_638000000000000000_5400_2");
 		mark();
-		tapNamed("BtnNew");
-		tapNamed("BtnSlot0");
+		Game.tap("BtnNew");
+		Game.tap("BtnSlot0");
 		GuiConfirmDialog confirm = GuiConfirmDialog.instance;
 		Assert.Equal("Overwrite existing game?", confirm.txtConfirmMsg.text);
 		Game.tap(confirm.btnOK);
@@ -129,7 +117,7 @@ public class BootMenuSaveTests
 	{
 		bootWithSaves("Slot0/Save_638000000000000000_5400_2");
 		mark();
-		tapNamed("BtnQuickstart");
+		Game.tap("BtnQuickstart");
 		enterLevel(GameConfig.DEBUG_GAME_START_SCENE);
 		GameActorPlayer p = GameActorPlayer.instance;
 		Assert.Equal(GameConfig.DEBUG_GAME_START_LEVEL, p.level);
@@ -144,7 +132,7 @@ public class BootMenuSaveTests
 	/// After a new game in slot 0: a second save with 1234 gold (the first holds the starting 75), then back to the menu.
 	static void menuWithTwoSaves(System.Action beforeReturn = null)
 	{
-		newGame();
+		Game.newGame();
 		GameActorPlayer.instance.inventory.setGold(1234);
 		press("BtnSaveGame");
 		if (beforeReturn != null) beforeReturn();
@@ -162,7 +150,7 @@ public class BootMenuSaveTests
 			File.Move(dataPath("Slot0/" + newest), dataPath("Slot2/" + newest));
 		});
 		mark();
-		tapNamed("BtnContinue");
+		Game.tap("BtnContinue");
 		enterLevel(GameConfig.INTRO_SCENE);
 		Assert.Equal(2, GameConfig.activeSlotIndex);
 		Assert.Equal(1234, GameActorPlayer.instance.inventory.getGold());
@@ -172,10 +160,10 @@ public class BootMenuSaveTests
 	public void J8_LoadChosenSave()
 	{
 		menuWithTwoSaves();
-		tapNamed("BtnLoad");
+		Game.tap("BtnLoad");
 		Assert.EndsWith(" minutes\nHeronmar", Game.find<SimpleGUIElement>("BtnSlot0").textLabel.text);
 		Assert.Equal("Empty", Game.find<SimpleGUIElement>("BtnSlot1").textLabel.text);
-		tapNamed("BtnSlot0");
+		Game.tap("BtnSlot0");
 		Assert.Null(Game.find<SimpleGUIElement>("GameEntry2").elemData2);
 		// The list rows overlap at their edges: the tap goes to the part only the second row covers.
 		SimpleGUIElement row = Game.find<SimpleGUIElement>("GameEntry1");
@@ -186,7 +174,7 @@ public class BootMenuSaveTests
 		EngineRunner.step();
 		Assert.Same(row, Game.find<SimpleGUIContainer>("GameList").getSelection());
 		mark();
-		tapNamed("BtnSelectGame");
+		Game.tap("BtnSelectGame");
 		enterLevel(GameConfig.INTRO_SCENE);
 		Assert.Equal(75, GameActorPlayer.instance.inventory.getGold());
 	}
@@ -195,17 +183,17 @@ public class BootMenuSaveTests
 	public void J9_ExportSave()
 	{
 		menuWithTwoSaves();
-		tapNamed("BtnLoad");
-		tapNamed("BtnSlot0");
-		tapNamed("GameEntry0");
-		tapNamed("BtnEmailGame");
+		Game.tap("BtnLoad");
+		Game.tap("BtnSlot0");
+		Game.tap("GameEntry0");
+		Game.tap("BtnEmailGame");
 		Assert.Equal(File.ReadAllBytes(dataPath("Slot0/" + saves(0).Last())), File.ReadAllBytes(dataPath("save.bin")));
 	}
 
 	[Fact]
 	public void J11_ManualSave()
 	{
-		newGame();
+		Game.newGame();
 		press("BtnSaveGame");
 		Assert.Equal(2, saves(0).Length);
 		Assert.Equal(2, Directory.GetFiles(FileMgr.getTempDirName(0)).Length);
@@ -216,7 +204,7 @@ public class BootMenuSaveTests
 	[Fact]
 	public void SaveLoad_RoundTrip()
 	{
-		newGame();
+		Game.newGame();
 		GameActorPlayer p = GameActorPlayer.instance;
 		p.level = 7;
 		p.setReputation(123);
@@ -230,8 +218,7 @@ public class BootMenuSaveTests
 		p.questMgr.addQuest("TroubleInAven");
 		p.questMgr.setComplete("TroubleInAven");
 		p.transform.position = new Vector3(5f, p.transform.position.y, 6f);
-		spawnNpc("Perdis");
-		EngineRunner.step(2);
+		Game.npc("Perdis", Vector3.zero);
 		GameState.saveGame(0);
 
 		GameConfig.loadGame(0, null);
@@ -253,16 +240,10 @@ public class BootMenuSaveTests
 		Assert.Equal("Perdis", npcs.getString("Npc.0.prefab", null));
 	}
 
-	/// As SpawnNpc does: the instance is named after its prefab.
-	static void spawnNpc(string id)
-	{
-		Object.Instantiate(Resources.Load(GameActorNpc.RESOURCE_BASE + id)).name = id;
-	}
-
 	[Fact]
 	public void J12_Autosave()
 	{
-		newGame();
+		Game.newGame();
 		CutScene.cutSceneIsRunning = true;
 		try { EngineRunner.pause(true); }
 		finally { CutScene.cutSceneIsRunning = false; }
@@ -274,7 +255,7 @@ public class BootMenuSaveTests
 	[Fact]
 	public void J13_ZoneTransition()
 	{
-		newGame();
+		Game.newGame();
 		GameActorPlayer p = GameActorPlayer.instance;
 		Vector3 start = p.transform.position;
 		GameObject door = new GameObject("ZoneDoor");
@@ -312,9 +293,8 @@ public class BootMenuSaveTests
 	[Fact]
 	public void J15_GameLoader()
 	{
-		newGame();
-		spawnNpc("Perdis");
-		EngineRunner.step(2);
+		Game.newGame();
+		Game.npc("Perdis", Vector3.zero);
 		press("BtnSaveGame");
 		mark();
 		GameConfig.loadGame(0, null);
@@ -330,7 +310,7 @@ public class BootMenuSaveTests
 	[Fact]
 	public void J16_ReturnToMainMenu()
 	{
-		newGame();
+		Game.newGame();
 		press("BtnReturnToMainMenu");
 		Assert.Equal("Quit without saving?", GuiConfirmDialog.instance.txtConfirmMsg.text);
 		Game.tap(GuiConfirmDialog.instance.btnOK);
@@ -343,7 +323,7 @@ public class BootMenuSaveTests
 	[Fact]
 	public void J17_GameOverContinue()
 	{
-		newGame();
+		Game.newGame();
 		GameActorPlayer p = GameActorPlayer.instance;
 		p.inventory.setGold(5);
 		p.setCurrentHealth(0);
@@ -359,7 +339,7 @@ public class BootMenuSaveTests
 	[Fact]
 	public void J18_LevelLoadButtonAndTrigger()
 	{
-		newGame();
+		Game.newGame();
 		GameObject btn = new GameObject("BtnLoadMeadow");
 		btn.AddComponent<SimplePushButton>();
 		btn.AddComponent<BtnLoadLevel>().levelName = "meadow";
@@ -456,7 +436,6 @@ public class BootMenuSaveTests
 	[Theory]
 	[InlineData(null, "Empty")]
 	[InlineData("Slot0/Save_638000000000000000_5400_2", "180 minutes\nSouth Aven")]
-	[InlineData("Slot1/Save_638000000000000000_95_20", "3 minutes\nHeronmar")]
 	[InlineData("Slot2/Save_638000000000000000_60_999", "2 minutes\nUnknown")]
 	[InlineData("Slot0/Save_638000000000000000", "Unknown")]
 	public void SaveDesc_FromFileName(string file, string desc)

@@ -74,6 +74,62 @@ public static class Game
 		EngineRunner.step();
 	}
 
+	public static void tap(string objectName) { tap(find<SimpleGUIElement>(objectName)); }
+
+	/// A press and release at the slider's relative position v.
+	public static void slide(SimpleSlider s, float v)
+	{
+		Input.mousePosition = new Vector2(s.r.left + v * s.r.getWidth(), s.r.getCenter().y);
+		Input.setMouseButton(0, true);
+		EngineRunner.step();
+		Input.setMouseButton(0, false);
+		EngineRunner.step();
+	}
+
+	/// Fast travel to a location, played until its level runs.
+	public static void travel(string locationId)
+	{
+		LocationDef def = LocationDefMgr.getLocationDef(locationId);
+		MyGameMgr.getInstance().travelToLocation(def, 0f);
+		Assert.True(runUntil(() => Application.loadedLevelName == def.sceneName && Time.timeScale > 0f, 900), "not in " + def.sceneName);
+		EngineRunner.step(10);
+	}
+
+	/// An object of the level as the editor saves it: inactive while its parts and inspector fields are set, then woken.
+	public static GameObject place(string name, Vector3 pos, Action<GameObject> setup)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		go.transform.position = pos;
+		setup(go);
+		Build.serialized(go).SetActive(true);
+		return go;
+	}
+
+	/// An NPC from its prefab (as a level or a spawner places it), named after it.
+	public static GameActorNpc npc(string id, Vector3 pos)
+	{
+		GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(GameActorNpc.RESOURCE_BASE + id));
+		go.name = id;
+		go.transform.position = pos;
+		EngineRunner.step(5);
+		return go.GetComponent<GameActorNpc>();
+	}
+
+	/// The lockpick screen with two fingers: one holds the lock, the other circles the pick until it finds the opening.
+	public static void pickLock(KeyLock keyLock)
+	{
+		InputHandler.inputMode = InputHandler.InputMode.TOUCH;
+		Vector2 center = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f), hold = center + new Vector2(50f, -50f);
+		for (int i = 0; i < 32 && keyLock.isLocked(); i++) {
+			Vector2 pick = center + 100f * new Vector2(Mathf.Cos(i * Mathf.PI / 8f), Mathf.Sin(i * Mathf.PI / 8f));
+			TouchPhase phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved;
+			Input.setTouches(new Touch(0, pick, phase), new Touch(1, hold, phase == TouchPhase.Began ? phase : TouchPhase.Stationary));
+			EngineRunner.step();
+		}
+		Input.setTouches();
+	}
+
 	public static T find<T>(string objectName) where T : Component
 	{
 		GameObject go = GameObject.Find(objectName);

@@ -114,11 +114,10 @@ public class ItemsTradeRulesTests
 
 	[Theory]
 	[InlineData(ItemDef.ItemType.GENERIC, 0, 2f, 5f, 3, 1f, 120)]      // 10 * power * 10 / weight, whole stack
-	[InlineData(ItemDef.ItemType.GENERIC, 0, 2f, 5f, 3, 0.1f, 12)]     // sell factor
 	[InlineData(ItemDef.ItemType.FOOD, 0, 3f, 0.5f, 1, 1f, 60)]        // food: power * 10 / weight
 	[InlineData(ItemDef.ItemType.FURNITURE, 0, 9f, 3f, 1, 1f, 150)]    // furniture: weight * 50
 	[InlineData(ItemDef.ItemType.GENERIC, 0, 2f, 0f, 1, 1f, 20)]       // no weight: no scaling
-	[InlineData(ItemDef.ItemType.WEAPON_MELEE, 60, 8f, 5f, 2, 0.1f, 12)] // a set value wins
+	[InlineData(ItemDef.ItemType.WEAPON_MELEE, 60, 8f, 5f, 2, 0.1f, 12)] // a set value wins; sell factor
 	public void GoldValueWithFactors(ItemDef.ItemType type, int value, float power, float weight, int quantity, float factor, int expected)
 	{
 		ItemDef def = item("X", type, 10);

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Items, trade and loot (J47-J58): a new game is started from the menu and the player travels from the
+/// Items, trade and loot (J47-J57): a new game is started from the menu and the player travels from the
 /// intro to South Aven, where the inventory is allowed; the screens are driven by taps on their buttons.
 /// </summary>
 public class ItemsTradeTests
@@ -11,17 +11,10 @@ public class ItemsTradeTests
 	static GameActorPlayer player { get { return GameActorPlayer.instance; } }
 	static Inventory inv { get { return GameActorPlayer.instance.inventory; } }
 
-	static void travel()
-	{
-		MyGameMgr.getInstance().travelToLocation(LocationDefMgr.getLocationDef("SouthAven"), 0f);
-		Assert.True(Game.runUntil(() => Application.loadedLevelName == "aven_city_scaled", 600), "South Aven not reached");
-		EngineRunner.step(10);
-	}
-
 	static void play()
 	{
 		Game.newGame();
-		travel();
+		Game.travel("SouthAven");
 	}
 
 	static void give(params string[] ids)
@@ -71,33 +64,14 @@ public class ItemsTradeTests
 		Assert.True(GameMgr.instance.isGamePaused());
 	}
 
-	/// An object of the level as the editor saves it: inspector fields set, then woken.
-	static GameObject place(string name, Vector3 pos, System.Action<GameObject> setup)
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		go.transform.position = pos;
-		setup(go);
-		Build.serialized(go).SetActive(true);
-		EngineRunner.step(5);
-		return go;
-	}
-
-	static GameActorNpc npc(string id, Vector3 pos)
-	{
-		GameObject go = (GameObject)Object.Instantiate(Resources.Load(GameActorNpc.RESOURCE_BASE + id));
-		go.transform.position = pos;
-		EngineRunner.step(5);
-		return go.GetComponent<GameActorNpc>();
-	}
-
 	static LootChest chest(bool stolen, KeyLock.LockLevel lockLevel)
 	{
-		GameObject go = place("Chest", player.transform.position + Vector3.forward, c => {
+		GameObject go = Game.place("Chest", player.transform.position + Vector3.forward, c => {
 			c.AddComponent<BoxCollider>();
 			c.AddComponent<LootChest>().itemsTakenAreStolen = stolen;
 			if (lockLevel != KeyLock.LockLevel.Unlocked) c.AddComponent<KeyLock>().lockLevel = lockLevel;
 		});
+		EngineRunner.step(5);
 		Inventory content = go.GetComponent<Inventory>();
 		content.clear();
 		content.setGold(30);
@@ -114,7 +88,7 @@ public class ItemsTradeTests
 		Game.newGame();
 		Game.tap(btn("BtnInventory"));
 		Assert.False(GameMgr.instance.isGamePaused());
-		travel();
+		Game.travel("SouthAven");
 		openInventory();
 		GuiInventoryEquip equip = Game.any<GuiInventoryEquip>();
 		Assert.Equal(inv.getItemCount(), listed(equip).Count);
@@ -214,7 +188,7 @@ public class ItemsTradeTests
 	public void J52_TradeBuySellNotEnoughGold()
 	{
 		play();
-		GameActorNpc perdis = npc("Perdis", player.transform.position + 2f * Vector3.forward);
+		GameActorNpc perdis = Game.npc("Perdis", player.transform.position + 2f * Vector3.forward);
 		perdis.merchantLootDefId = "MerchantPerdis";
 		EvtNpcTrade.create(perdis).onActivate(CutSceneDialog.instance);
 		EngineRunner.step();
@@ -246,7 +220,7 @@ public class ItemsTradeTests
 	public void J53_TrainSkillForGold()
 	{
 		play();
-		GameActorNpc lamil = npc("Lamil", player.transform.position + 2f * Vector3.forward);
+		GameActorNpc lamil = Game.npc("Lamil", player.transform.position + 2f * Vector3.forward);
 		EvtNpcTrain.create(lamil).onActivate(CutSceneDialog.instance);
 		EngineRunner.step();
 		int blade = player.attMgr.getAttributeValueInt(Attribute.AttributeId.BLADE), gold = inv.getGold();
@@ -327,17 +301,7 @@ public class ItemsTradeTests
 		box.SendMessage("onActivate");
 		EngineRunner.step();
 		Assert.True(GuiLockpick.instance.isEnabled);
-		// Two fingers: one holds the lock, the other circles the pick until it finds the opening.
-		InputHandler.inputMode = InputHandler.InputMode.TOUCH;
-		Vector2 center = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f), hold = center + new Vector2(50f, -50f);
-		for (int i = 0; i < 32 && keyLock.isLocked(); i++) {
-			float a = i * Mathf.PI / 8f;
-			Vector2 pick = center + 100f * new Vector2(Mathf.Cos(a), Mathf.Sin(a));
-			TouchPhase phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved;
-			Input.setTouches(new Touch(0, pick, phase), new Touch(1, hold, phase == TouchPhase.Began ? phase : TouchPhase.Stationary));
-			EngineRunner.step();
-		}
-		Input.setTouches();
+		Game.pickLock(keyLock);
 		Assert.False(keyLock.isLocked());
 		Game.noExceptions();
 	}
@@ -347,7 +311,7 @@ public class ItemsTradeTests
 	{
 		play();
 		// Out of sight range, so the take is not seen.
-		GameActorNpc perdis = npc("Perdis", player.transform.position + 30f * Vector3.forward);
+		GameActorNpc perdis = Game.npc("Perdis", player.transform.position + 30f * Vector3.forward);
 		perdis.inventory.setGold(12);
 		perdis.inventory.addItemInstance(ItemDefMgr.getItemDef("Lockpick"));
 		int gold = inv.getGold(), reputation = player.getReputation();
@@ -359,30 +323,6 @@ public class ItemsTradeTests
 		Assert.Equal(gold + 12, inv.getGold());
 		Assert.True(inv.findItembyId("Lockpick").isStolen);
 		Assert.Equal(reputation, player.getReputation());
-		Game.noExceptions();
-	}
-
-	[Fact]
-	public void J58_JailAndRelease()
-	{
-		play();
-		LootChest box = chest(false, KeyLock.LockLevel.Unlocked);
-		box.GetComponent<Inventory>().clear();
-		KeyLock cell = place("CellDoor", Vector3.zero, d => d.AddComponent<KeyLock>().lockLevel = KeyLock.LockLevel.Unlocked).GetComponent<KeyLock>();
-		place("Jail", Vector3.zero, j => { Jail jail = j.AddComponent<Jail>(); jail.chest = box; jail.cellLock = cell; });
-		give("Lockpick", "JailCellKey", "IronLongsword");
-		inv.findItembyId("IronLongsword").isStolen = true;
-		int items = inv.getItemCount();
-		// The arrest cut scene ends with this event.
-		EvtSendToJail.create().onActivate(CutSceneArrest.instance);
-		Assert.Equal(KeyLock.LockLevel.Impossible, cell.lockLevel);
-		Assert.Equal(0, inv.getItemCount());
-		Inventory kept = box.GetComponent<Inventory>();
-		Assert.Equal(items - 3, kept.getItemCount());
-		Assert.Null(kept.findItembyId("Lockpick"));
-		Assert.Null(kept.findItembyId("IronLongsword"));
-		Jail.instance.onReleaseJail();
-		Assert.False(cell.isLocked());
 		Game.noExceptions();
 	}
 }

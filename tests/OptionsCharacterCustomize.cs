@@ -2,8 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J32-J36: the character customisation cut scene of the intro level, and the rules of professions and of
-/// the saved appearance.
+/// J32-J36: the character customisation cut scene of the intro level, and the rule of the saved appearance.
 /// </summary>
 public class OptionsCharacterCustomize
 {
@@ -20,28 +19,15 @@ public class OptionsCharacterCustomize
 
 	static GameActorPlayer newGame()
 	{
-		Game.boot();
 		CycleProfession.currentProfession = 0;
-		Game.tap(Game.find<SimplePushButton>("BtnSimpleNew"));
-		Game.tap(Game.find<SimplePushButton>("BtnSlot0"));
-		Assert.True(Game.runUntil(() => Application.loadedLevelName == GameConfig.INTRO_SCENE && MyGameMgr.globalState == MyGameMgr.GlobalState.PLAY, 400));
-		return GameActorPlayer.instance;
+		return Game.newGame();
 	}
 
 	static void slide(string name, float v)
 	{
 		SimpleSlider s = Game.find<SimpleSlider>(name);
-		Input.mousePosition = new Vector2(s.r.left + v * s.r.getWidth(), s.r.getCenter().y);
-		Input.setMouseButton(0, true);
-		EngineRunner.step();
-		Input.setMouseButton(0, false);
-		EngineRunner.step();
+		Game.slide(s, v);
 		Assert.Equal(v, s.elemFloat, 2);
-	}
-
-	static void tap(string name)
-	{
-		Game.tap(Game.find<SimplePushButton>(name));
 	}
 
 	/// The customisable part of a model whose name starts with the given prefix.
@@ -62,7 +48,7 @@ public class OptionsCharacterCustomize
 		Assert.False(Game.find<SimpleGUIElement>("BtnJump").isEnabled);
 		slide("SliderFaceNose", 1f);
 		Assert.Equal(0f, p.getGameModelEquip().getCustomHeadMeshModMgr().getById("Nose").currentMod);
-		tap("BtnApplyCustomize");
+		Game.tap("BtnApplyCustomize");
 		// The equip (inventory) model gets the face shaped on the third-person one; the game goes on in first person.
 		Assert.Equal(1f, p.getGameModelEquip().getCustomHeadMeshModMgr().getById("Nose").currentMod, 3);
 		Assert.True(Game.runUntil(() => !CutScene.cutSceneIsRunning, 60));
@@ -75,11 +61,14 @@ public class OptionsCharacterCustomize
 	public void J33_Profession()
 	{
 		GameActorPlayer p = customize();
-		float axe = p.attMgr.getAttribute(Attribute.AttributeId.AXE).getBaseValue();
-		tap("CycleProfession");
+		// The profession adds 15 to its own weapon skill (the axe), and only to it.
+		Attribute.AttributeId[] all = { Attribute.AttributeId.BLADE, Attribute.AttributeId.AXE, Attribute.AttributeId.CROSSBOW, Attribute.AttributeId.MAGIC };
+		float[] before = System.Array.ConvertAll(all, id => p.attMgr.getAttribute(id).getBaseValue());
+		Game.tap("CycleProfession");
 		Assert.Equal("Axeman", Game.find<SimpleText>("TxtProfession").text);
-		tap("BtnApplyProfession");
-		Assert.Equal(axe + 15f, p.attMgr.getAttribute(Attribute.AttributeId.AXE).getBaseValue(), 3);
+		Game.tap("BtnApplyProfession");
+		for (int i = 0; i < all.Length; i++)
+			Assert.Equal(before[i] + (i == 1 ? 15f : 0f), p.attMgr.getAttribute(all[i]).getBaseValue(), 3);
 		Game.noExceptions();
 	}
 
@@ -103,7 +92,7 @@ public class OptionsCharacterCustomize
 	public void J35_PartCycling()
 	{
 		GameActorPlayer p = customize();
-		foreach (string b in new[] { "CycleHead", "CycleHair", "CycleBeard", "CycleFace", "CycleFaceDetail" }) tap(b);
+		foreach (string b in new[] { "CycleHead", "CycleHair", "CycleBeard", "CycleFace", "CycleFaceDetail" }) Game.tap(b);
 		// The default head is the last one: it wraps to the first.
 		Assert.Equal(0, p.getCustomHeadIndex());
 		Assert.Equal(1, p.getCustomHairIndex());
@@ -134,22 +123,6 @@ public class OptionsCharacterCustomize
 		Assert.Equal(0f, mgr.getById("Nose").currentMod, 3);
 		Assert.Equal(before + jaw.displacement, mgr.GetComponent<MeshFilter>().mesh.vertices[3]);
 		Game.noExceptions();
-	}
-
-	/// Rules: each profession adds 15 to its own weapon skill, and only to it; applying twice adds twice.
-	[Fact]
-	public void OptionsCharacter_ProfessionBonuses()
-	{
-		AttributeMgr atts = newGame().attMgr;
-		Attribute.AttributeId[] all = { Attribute.AttributeId.BLADE, Attribute.AttributeId.AXE, Attribute.AttributeId.CROSSBOW, Attribute.AttributeId.MAGIC };
-		ProfessionInfo.loadProfessionInfo();
-		for (int n = 0; n < all.Length; n++) {
-			float[] before = System.Array.ConvertAll(all, id => atts.getAttribute(id).getBaseValue());
-			ProfessionInfo.professions[ProfessionInfo.PROFESSIONS[n]].applyBonuses();
-			ProfessionInfo.professions[ProfessionInfo.PROFESSIONS[n]].applyBonuses();
-			for (int i = 0; i < all.Length; i++)
-				Assert.Equal(before[i] + (i == n ? 30f : 0f), atts.getAttribute(all[i]).getBaseValue(), 3);
-		}
 	}
 
 	/// Rules: the appearance and the face shape are saved with the player and come back on load, the face

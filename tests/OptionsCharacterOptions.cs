@@ -10,18 +10,8 @@ public class OptionsCharacterOptions
 	static void openOptions()
 	{
 		Game.boot();
-		Game.tap(Game.find<SimplePushButton>("BtnSimpleOptions"));
+		Game.tap("BtnSimpleOptions");
 		Assert.True(Game.find<SimplePushButton>("BtnApplyOptions").isEnabled);
-	}
-
-	/// A press and release at the slider's relative position v.
-	static void slide(SimpleSlider s, float v)
-	{
-		Input.mousePosition = new Vector2(s.r.left + v * s.r.getWidth(), s.r.getCenter().y);
-		Input.setMouseButton(0, true);
-		EngineRunner.step();
-		Input.setMouseButton(0, false);
-		EngineRunner.step();
 	}
 
 	/// Slides an option slider from the value it shows to v and applies; back at the main menu.
@@ -30,14 +20,14 @@ public class OptionsCharacterOptions
 		openOptions();
 		SimpleSlider s = Game.find<SimpleSlider>(name);
 		Assert.Equal(shown, s.elemFloat, 3);
-		slide(s, v);
+		Game.slide(s, v);
 		Assert.Equal(v, s.elemFloat, 2);
 		apply();
 	}
 
 	static void apply()
 	{
-		Game.tap(Game.find<SimplePushButton>("BtnApplyOptions"));
+		Game.tap("BtnApplyOptions");
 		Assert.True(Game.find<SimplePushButton>("BtnSimpleNew").isEnabled, "main menu not back");
 		Game.noExceptions();
 	}
@@ -76,7 +66,7 @@ public class OptionsCharacterOptions
 		openOptions();
 		SimpleSlider s = Game.find<SimpleSlider>("BtnVolumeSlider");
 		Assert.Equal(0.4f, s.elemFloat, 3);
-		slide(s, 0.9f);
+		Game.slide(s, 0.9f);
 		// Heard at once while dragging, then applied to the game's own source too.
 		Assert.Equal(s.elemFloat, MusicMgr.instance.audio.volume, 3);
 		Assert.Equal(s.elemFloat, PlayerPrefs.GetFloat("MusicVolume"), 3);
@@ -128,7 +118,7 @@ public class OptionsCharacterOptions
 	public void J28_CustomButtonPositions()
 	{
 		openOptions();
-		Game.tap(Game.find<SimplePushButton>("BtnCustomControls"));
+		Game.tap("BtnCustomControls");
 		MoveableButton jump = Game.find<MoveableButton>("BtnCustomizeBtnJump");
 		SimpleGUIElement hudJump = Game.find<SimpleGUIElement>("BtnJump");
 		Assert.True(jump.isEnabled);
@@ -144,7 +134,7 @@ public class OptionsCharacterOptions
 		EngineRunner.step();
 		Assert.True(jump.relPos.x < 0.8f, "not moved: " + jump.relPos);
 		Assert.Equal(jump.relPos.x, PlayerPrefs.GetFloat("BtnJumpX"), 3);
-		Game.tap(Game.find<SimplePushButton>("BtnApplyCustomControls"));
+		Game.tap("BtnApplyCustomControls");
 		Assert.Equal(jump.relPos, hudJump.relPos);
 		Assert.True(Game.find<SimplePushButton>("BtnSimpleNew").isEnabled);
 		Game.noExceptions();
@@ -154,11 +144,11 @@ public class OptionsCharacterOptions
 	public void J29_FogToggle()
 	{
 		openOptions();
-		Game.tap(Game.find<SimplePushButton>("BtnTabGraphics"));
+		Game.tap("BtnTabGraphics");
 		bool fog = RenderSettings.fog;
-		Game.tap(Game.find<SimplePushButton>("BtnToggleFog"));
+		Game.tap("BtnToggleFog");
 		Assert.Equal(!fog, RenderSettings.fog);
-		Game.tap(Game.find<SimplePushButton>("BtnToggleFog"));
+		Game.tap("BtnToggleFog");
 		Assert.Equal(fog, RenderSettings.fog);
 	}
 
@@ -166,9 +156,9 @@ public class OptionsCharacterOptions
 	public void J30_GraphicsQuality()
 	{
 		openOptions();
-		Game.tap(Game.find<SimplePushButton>("BtnTabGraphics"));
+		Game.tap("BtnTabGraphics");
 		Assert.Equal((int)OptionsPanel.GraphicsQuality.VERY_HIGH, GameVarMgr.getVar("GraphicsQuality").getIntValue());
-		Game.tap(Game.find<SimplePushButton>("BtnNextQuality"));
+		Game.tap("BtnNextQuality");
 		Assert.Equal((int)OptionsPanel.GraphicsQuality.LOW, GameVarMgr.getVar("GraphicsQuality").getIntValue());
 		Assert.Equal((int)OptionsPanel.GraphicsQuality.LOW, PlayerPrefs.GetInt("GraphicsQuality", -1));
 		Game.noExceptions();
@@ -186,8 +176,8 @@ public class OptionsCharacterOptions
 	/// The game menu, through the tab bar that the inventory button opens.
 	static void gameMenu()
 	{
-		Game.tap(Game.find<SimplePushButton>("BtnInventory"));
-		Game.tap(Game.find<SimplePushButton>("TabGameMenu"));
+		Game.tap("BtnInventory");
+		Game.tap("TabGameMenu");
 		Assert.True(Game.find<SimplePushButton>("BtnGameOptions").isEnabled && GameMgr.instance.isGamePaused());
 	}
 
@@ -196,16 +186,16 @@ public class OptionsCharacterOptions
 	{
 		play();
 		gameMenu();
-		Game.tap(Game.find<SimplePushButton>("TabContinue"));
+		Game.tap("TabContinue");
 		Assert.True(Game.find<SimpleGUIElement>("BtnJump").isEnabled);
 		Assert.False(GameMgr.instance.isGamePaused());
 		SimpleGUIElement fps = Game.find<SimpleGUIElement>("TxtFps");
-		Game.tap(Game.find<SimplePushButton>("BtnToggleFps"));
+		Game.tap("BtnToggleFps");
 		Assert.True(fps.isEnabled);
-		Game.tap(Game.find<SimplePushButton>("BtnToggleFps"));
+		Game.tap("BtnToggleFps");
 		Assert.False(fps.isEnabled);
 		gameMenu();
-		Game.tap(Game.find<SimplePushButton>("BtnGameOptions"));
+		Game.tap("BtnGameOptions");
 		Assert.True(Game.find<SimpleGUIElement>("OptionsBackground").isEnabled && Game.find<SimpleGUIElement>("OptionsBackground2").isEnabled);
 		Assert.False(Game.find<SimplePushButton>("BtnSaveGame").isEnabled);
 		// The graphics tab becomes the active (white) one and shows its buttons; the general tab hides them.
@@ -217,7 +207,7 @@ public class OptionsCharacterOptions
 		Game.tap(general);
 		Assert.False(Game.find<SimplePushButton>("BtnToggleFog").isEnabled);
 		Assert.Equal(Color.white, general.color);
-		Game.tap(Game.find<SimplePushButton>("BtnApplyOptions"));
+		Game.tap("BtnApplyOptions");
 		Assert.True(Game.find<SimplePushButton>("BtnSaveGame").isEnabled);
 		Game.noExceptions();
 	}
@@ -228,7 +218,7 @@ public class OptionsCharacterOptions
 		play();
 		// The time-scale overlay is editor-only: it is gone in this (player) build.
 		Assert.Null(Object.FindObjectOfType(typeof(RavenswordDebug)));
-		Game.tap(Game.find<SimplePushButton>("BtnToggleFps"));
+		Game.tap("BtnToggleFps");
 		EngineRunner.step(65);
 		// About one second's frames (the count restarts at 1 and the interval ends on a whole frame).
 		string text = Game.find<SimpleText>("TxtFps").text;

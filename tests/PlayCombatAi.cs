@@ -19,21 +19,10 @@ public class PlayCombatAiTests
 		return go.GetComponent<GameActorNpc>();
 	}
 
-	/// A scene object (inactive while set up, as a level holds it).
-	static GameObject place(string name, Vector3 pos, System.Action<GameObject> setup)
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		go.transform.position = pos;
-		setup(go);
-		Build.serialized(go).SetActive(true);
-		return go;
-	}
-
 	/// A level's spawn point with its initializer (the spawn data of SpawnInitPatrol / SpawnInitAttackPositions).
 	static GameActorNpc spawn(string id, Vector3 pos, ActorState.StateId start, System.Action<GameObject> initializer)
 	{
-		place("Spawn" + id, pos, go => {
+		Game.place("Spawn" + id, pos, go => {
 			initializer(go);
 			SpawnNpc s = go.AddComponent<SpawnNpc>();
 			s.spawns = new[] { (GameObject)Resources.Load(GameActorNpc.RESOURCE_BASE + id) };
@@ -60,10 +49,10 @@ public class PlayCombatAiTests
 	/// The jail of a town: its location object, the cell door and the chest that takes the prisoner's things.
 	static Jail jail(Vector3 at)
 	{
-		place("_LocJail", at, go => { BoxCollider b = go.AddComponent<BoxCollider>(); b.isTrigger = true; b.size = new Vector3(4f, 4f, 4f); });
-		KeyLock cell = place("CellDoor", at, go => go.AddComponent<KeyLock>().lockLevel = KeyLock.LockLevel.Unlocked).GetComponent<KeyLock>();
-		LootChest chest = place("JailChest", at, go => { go.AddComponent<BoxCollider>(); go.AddComponent<LootChest>(); }).GetComponent<LootChest>();
-		place("Jail", at, go => { Jail j = go.AddComponent<Jail>(); j.chest = chest; j.cellLock = cell; });
+		Game.place("_LocJail", at, go => { BoxCollider b = go.AddComponent<BoxCollider>(); b.isTrigger = true; b.size = new Vector3(4f, 4f, 4f); });
+		KeyLock cell = Game.place("CellDoor", at, go => go.AddComponent<KeyLock>().lockLevel = KeyLock.LockLevel.Unlocked).GetComponent<KeyLock>();
+		LootChest chest = Game.place("JailChest", at, go => { go.AddComponent<BoxCollider>(); go.AddComponent<LootChest>(); }).GetComponent<LootChest>();
+		Game.place("Jail", at, go => { Jail j = go.AddComponent<Jail>(); j.chest = chest; j.cellLock = cell; });
 		EngineRunner.step(2);
 		chest.GetComponent<Inventory>().clear();
 		return Jail.instance;
@@ -112,7 +101,7 @@ public class PlayCombatAiTests
 			Assert.True(n.isPositionInView(p.transform.position, 0.9f));
 			break;
 		case "DemonLord": // boss: below its base height it rises with a bow, then comes down to melee
-			place("_tDemonBaseHeight", p.transform.position + Vector3.up, go => { });
+			Game.place("_tDemonBaseHeight", p.transform.position + Vector3.up, go => { });
 			n = npc(id, ahead(6f));
 			float y0 = n.transform.position.y, top = y0;
 			bool bow = false;
@@ -132,14 +121,14 @@ public class PlayCombatAiTests
 				if (e.inUse) Assert.True(e.obj.transform.position.y > p.transform.position.y + 10f);
 			break;
 		case "Kavanaugh": // boss: shoots a volley, then teleports to one of its attack positions
-			GameObject post = place("KavanaughPost", ahead(8f, 10f), go => { });
+			GameObject post = Game.place("KavanaughPost", ahead(8f, 10f), go => { });
 			n = spawn(id, ahead(8f), ActorState.StateId.GUARD, go => go.AddComponent<SpawnInitAttackPositions>().tPos = new[] { post.transform });
 			Assert.True(run(n, () => Vector3.Distance(n.transform.position, post.transform.position) < 0.5f, 300), "no teleport");
 			Assert.True(seen.IndexOf(ActorState.StateId.RANGED_ATTACK) >= 0 && seen.IndexOf(ActorState.StateId.RANGED_ATTACK) < seen.IndexOf(ActorState.StateId.CUSTOM_ACTION1));
 			break;
 		case "PhineusStone": // boss: walks its patrol, unseen by it, and stands guard at Patrol5
 			p.isSneaking = true;
-			Transform p4 = place("Patrol4", ahead(12f), go => { }).transform, p5 = place("Patrol5", ahead(12f, 6f), go => { }).transform;
+			Transform p4 = Game.place("Patrol4", ahead(12f), go => { }).transform, p5 = Game.place("Patrol5", ahead(12f, 6f), go => { }).transform;
 			n = spawn(id, ahead(12f, -1f), ActorState.StateId.PATROL, go => {
 				ActorStateDataPatrol route = new ActorStateDataPatrol();
 				route.tRoutePoints = new[] { p4, p5 };
@@ -188,28 +177,22 @@ public class PlayCombatAiTests
 	}
 
 	/// A lockpicked chest under a city guard's eyes: reputation falls to criminal, the guard arrests the player,
-	/// and the arrest cut scene ends in the jail with the lockpicks gone and the belongings in the jail chest.
+	/// and the arrest cut scene ends in the jail with the lockpicks, keys and stolen goods gone and the belongings in the jail chest.
 	[Fact]
 	public void J58_ArrestByGuard()
 	{
 		Game.newGame();
 		Jail j = jail(ahead(-30f));
-		GameObject box = place("Chest", ahead(1f), c => { c.AddComponent<BoxCollider>(); c.AddComponent<LootChest>(); c.AddComponent<KeyLock>().lockLevel = KeyLock.LockLevel.Average; });
+		GameObject box = Game.place("Chest", ahead(1f), c => { c.AddComponent<BoxCollider>(); c.AddComponent<LootChest>(); c.AddComponent<KeyLock>().lockLevel = KeyLock.LockLevel.Average; });
 		GameActorNpc guard = npc("CityGuard", ahead(3f, 1f));
 		p.inventory.addItemInstance(ItemDefMgr.getItemDef("Lockpick"));
-		int items = p.inventory.getItemCount() - 1;
+		p.inventory.addItemInstance(ItemDefMgr.getItemDef("JailCellKey"));
+		p.inventory.addItemInstance(ItemDefMgr.getItemDef("IronLongsword")).isStolen = true;
+		int items = p.inventory.getItemCount() - 3;
 		box.SendMessage("onActivate");
 		EngineRunner.step();
-		InputHandler.inputMode = InputHandler.InputMode.TOUCH;
 		KeyLock keyLock = box.GetComponent<KeyLock>();
-		Vector2 center = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f), hold = center + new Vector2(50f, -50f);
-		for (int i = 0; i < 32 && keyLock.isLocked(); i++) {
-			Vector2 pick = center + 100f * new Vector2(Mathf.Cos(i * Mathf.PI / 8f), Mathf.Sin(i * Mathf.PI / 8f));
-			TouchPhase phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved;
-			Input.setTouches(new Touch(0, pick, phase), new Touch(1, hold, phase == TouchPhase.Began ? phase : TouchPhase.Stationary));
-			EngineRunner.step();
-		}
-		Input.setTouches();
+		Game.pickLock(keyLock);
 		Assert.False(keyLock.isLocked());
 		Assert.True(p.isCriminal(), "the crime was not seen");
 
@@ -219,8 +202,11 @@ public class PlayCombatAiTests
 		Assert.True(GameObject.Find("_LocJail").collider.bounds.Contains(p.transform.position + Vector3.up * 0.1f), "not in jail");
 		Assert.Equal(KeyLock.LockLevel.Impossible, j.cellLock.lockLevel);
 		Assert.Equal(0, p.inventory.getItemCount());
-		Assert.Null(j.chest.GetComponent<Inventory>().findItembyId("Lockpick"));
-		Assert.Equal(items, j.chest.GetComponent<Inventory>().getItemCount());
+		Inventory kept = j.chest.GetComponent<Inventory>();
+		Assert.Null(kept.findItembyId("Lockpick"));
+		Assert.Null(kept.findItembyId("JailCellKey"));
+		Assert.Null(kept.findItembyId("IronLongsword")); // stolen
+		Assert.Equal(items, kept.getItemCount());
 		Assert.Equal(ActorState.StateId.GUARD, guard.getStateMgr().getCurrentStateId());
 		Game.noExceptions();
 	}

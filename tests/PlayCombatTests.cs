@@ -165,7 +165,7 @@ public class PlayCombatTests
 	{
 		GameActorPlayer p = Game.newGame();
 		SimplePushButton block = Game.find<SimplePushButton>("BtnBlock");
-		Game.tap(Game.find<SimplePushButton>("BtnAttack"));
+		Game.tap("BtnAttack");
 		Assert.True(Game.runUntil(() => p.combatState == GameActor.CombatState.MELEE_IDLE, 60));
 		press(block, true);
 		EngineRunner.step(2);
@@ -298,20 +298,14 @@ public class PlayCombatTests
 	/// A spawn area as a level holds it: a trigger box on the ground ahead with the goblin prefab.
 	static SpawnArea spawnArea(GameActorPlayer p)
 	{
-		GameObject go = new GameObject("SpawnAreaGoblins");
-		go.SetActive(false);
-		go.transform.position = new Vector3(-60f, p.transform.position.y, 28f);
-		BoxCollider box = go.AddComponent<BoxCollider>();
-		box.isTrigger = true;
-		box.size = new Vector3(4f, 2f, 4f);
-		SpawnArea area = go.AddComponent<SpawnArea>();
-		area.spawns = new GameObject[] { (GameObject)Resources.Load(GameActorNpc.RESOURCE_BASE + "GoblinGrunt") };
-		area.spawnIntervalSeconds = 1f;
-		area.spawnConditions = new ConditionDef[0];
-		area.basicStateData = new BasicStateData[0];
-		area.tSpawnPositions = new Transform[0];
-		go.SetActive(true);
-		return area;
+		return Game.place("SpawnAreaGoblins", new Vector3(-60f, p.transform.position.y, 28f), go => {
+			BoxCollider box = go.AddComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.size = new Vector3(4f, 2f, 4f);
+			SpawnArea area = go.AddComponent<SpawnArea>();
+			area.spawns = new GameObject[] { (GameObject)Resources.Load(GameActorNpc.RESOURCE_BASE + "GoblinGrunt") };
+			area.spawnIntervalSeconds = 1f;
+		}).GetComponent<SpawnArea>();
 	}
 
 	/// Damage: weapon roll x bonus attribute + skill + 2 x core attribute, x stealth attack when sneaking,

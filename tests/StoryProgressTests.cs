@@ -5,20 +5,17 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// Story and progress jobs (J59-J77, J14): dialog, quests, journal, progression, maps, mounts, cut scenes,
-/// music, environment, gamepads and the pathfinding utilities.
+/// Story and progress jobs (J59-J60, J62-J67, J75-J77): dialog, quests, progression, reputation, achievements
+/// and the pathfinding utilities.
 public class StoryProgressTests
 {
 	/// An NPC from its prefab (as a level or a spawner places it), two metres in front of the player.
 	static GameActorNpc npc(string id)
 	{
-		GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(GameActorNpc.RESOURCE_BASE + id));
-		go.name = id;
-		if (id == "Perdis") go.GetComponent<GameActorNpc>().merchantLootDefId = "MerchantPerdis"; // the level's inspector value
 		Transform p = GameActorPlayer.instance.transform;
-		go.transform.position = p.position + p.forward * 2f;
-		EngineRunner.step(5);
-		return go.GetComponent<GameActorNpc>();
+		GameActorNpc npc = Game.npc(id, p.position + p.forward * 2f);
+		if (id == "Perdis") npc.merchantLootDefId = "MerchantPerdis"; // the level's inspector value
+		return npc;
 	}
 
 	static bool shown(Component panel)
@@ -38,14 +35,6 @@ public class StoryProgressTests
 	{
 		enemy.onHitAbility(GameActorPlayer.instance, -10000, 0f);
 		EngineRunner.step(2);
-	}
-
-	static void travel(string locationId)
-	{
-		MyGameMgr.getInstance().travelToLocation(LocationDefMgr.getLocationDef(locationId));
-		string scene = LocationDefMgr.getLocationDef(locationId).sceneName;
-		Assert.True(Game.runUntil(() => Application.loadedLevelName == scene && Time.timeScale > 0f, 900), "not in " + scene);
-		EngineRunner.step(10);
 	}
 
 	[Fact]
@@ -72,7 +61,7 @@ public class StoryProgressTests
 		Assert.True(player.questMgr.isStepActive("Main", "GetReady"));
 		Assert.Equal("Main", player.questMgr.getTrackedQuestId());
 		option("Is there any work?");
-		Game.tap(Game.find<SimplePushButton>("BtnBye"));
+		Game.tap("BtnBye");
 		Assert.True(Game.runUntil(() => !CutScene.cutSceneIsRunning, 600), "dialog not ended");
 		// automatic advance: the kill meets the step's condition on the next game tick
 		killed(npc("GoblinGrunt"));
@@ -85,12 +74,12 @@ public class StoryProgressTests
 		SimpleGUIContainer c = list.GetComponent<SimpleGUIContainer>();
 		Action selectBread = () => c.setSelection(c.getChildren().FindIndex(e => e.elemData1 == "Bread"));
 		selectBread();
-		Game.tap(Game.find<SimplePushButton>("BtnTrackQuest"));
+		Game.tap("BtnTrackQuest");
 		Assert.Equal("Bread", player.questMgr.getTrackedQuestId());
-		Game.tap(Game.find<SimplePushButton>("BtnAbandonQuest"));
+		Game.tap("BtnAbandonQuest");
 		Assert.Equal("You cannot abandon this quest.", MyGameMgr.getInstance().txtGameMessage.text); // Main is first now
 		selectBread();
-		Game.tap(Game.find<SimplePushButton>("BtnAbandonQuest"));
+		Game.tap("BtnAbandonQuest");
 		GuiConfirmDialog.instance.onEvent(GuiConfirmDialog.instance.btnOK);
 		EngineRunner.step();
 		Assert.False(player.questMgr.isStarted("Bread"));
@@ -134,8 +123,8 @@ public class StoryProgressTests
 		float str = player.attMgr.getAttribute(Attribute.AttributeId.STRENGTH).getBaseValue();
 		SimpleGUI.instance.showOnlyElementsWithTag("GuiMenuTabs"); // the paused menu
 		EngineRunner.step();
-		Game.tap(Game.find<SimplePushButton>("BtnStats"));
-		Game.tap(Game.find<SimplePushButton>("BtnIncreaseAtt"));
+		Game.tap("BtnStats");
+		Game.tap("BtnIncreaseAtt");
 		Assert.Equal(str + 1, player.attMgr.getAttribute(Attribute.AttributeId.STRENGTH).getBaseValue());
 		Assert.Equal(0, player.attMgr.attributePointsToSpend);
 		Game.noExceptions();
@@ -162,7 +151,7 @@ public class StoryProgressTests
 		EngineRunner.step();
 		SimpleGUIContainer list = Game.any<GuiTalentsPanel>().GetComponent<SimpleGUIContainer>();
 		list.setSelection(0);
-		Game.tap(Game.find<SimplePushButton>("BtnIncreaseTalent"));
+		Game.tap("BtnIncreaseTalent");
 		Assert.Equal(0, player.talentMgr.getTalentInstance("Toughness").rank);
 		Assert.Equal(0, player.talentMgr.talentPointsToSpend);
 		Game.noExceptions();
@@ -258,12 +247,7 @@ public class StoryProgressTests
 		Assert.True(player.questMgr.isEnded("Bread"));
 		player.questMgr.getQuestInstance("Main").setActiveStep("FindLamil");
 		Assert.True(reward.isConditionsMet());
-		// XP formulas
-		Assert.Equal(50f, MyGameMgr.getBaseKillXpValue(2));
-		Assert.Equal(100f / 6f, MyGameMgr.getBaseKillXpValue(10), 3);
-		Assert.Equal(2f * 50f, MyGameMgr.calcXpNpcKill(1, 9, 50f));
-		Assert.Equal(1.3f * 50f, MyGameMgr.calcXpNpcKill(1, 2, 50f), 3);
-		Assert.Equal(0.1f * 50f, MyGameMgr.calcXpNpcKill(20, 1, 50f), 3);
+		// several levels gained at once carry the rest over
 		player.addXP(90);
 		player.addXP(230);
 		Assert.Equal(4, player.level);

@@ -11,28 +11,16 @@ public class StoryWorldTests
 {
 	static GameActorPlayer player { get { return GameActorPlayer.instance; } }
 
-	static void travel(string locationId)
-	{
-		LocationDef def = LocationDefMgr.getLocationDef(locationId);
-		MyGameMgr.getInstance().travelToLocation(def, 0f);
-		Assert.True(Game.runUntil(() => Application.loadedLevelName == def.sceneName && Time.timeScale > 0f, 900), "not in " + def.sceneName);
-		EngineRunner.step(10);
-	}
-
 	/// A level object with a trigger box around pos, its inspector fields set before it wakes.
 	static T place<T>(Vector3 pos, float size, Action<T> setup = null) where T : Component
 	{
-		GameObject go = new GameObject(typeof(T).Name);
-		go.SetActive(false);
-		go.transform.position = pos;
-		BoxCollider box = go.AddComponent<BoxCollider>();
-		box.isTrigger = true;
-		box.size = Vector3.one * size;
-		T t = go.AddComponent<T>();
-		Build.serialized(go);
-		if (setup != null) setup(t);
-		go.SetActive(true);
-		return t;
+		return Game.place(typeof(T).Name, pos, go => {
+			BoxCollider box = go.AddComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.size = Vector3.one * size;
+			T t = go.AddComponent<T>();
+			if (setup != null) setup(t);
+		}).GetComponent<T>();
 	}
 
 	static void link(string itemId)
@@ -130,7 +118,7 @@ public class StoryWorldTests
 	public void J14_WorldMapFastTravel()
 	{
 		Game.newGame();
-		travel("EasternForest");
+		Game.travel("EasternForest");
 		Assert.True(player.achievementMgr.verifyAchievement(AchievementMgr.getAchievementUniqueId(AchievementMgr.AchType.LOCATION, "EasternForest")));
 		player.achievementMgr.ensureAchievement(AchievementMgr.getAchievementUniqueId(AchievementMgr.AchType.LOCATION, "SouthAven")); // visited before
 		SimpleGUI.instance.showOnlyElementsWithTag("GuiMapWorld");
@@ -163,7 +151,7 @@ public class StoryWorldTests
 	public void J70_RideAndDismount()
 	{
 		Game.newGame();
-		travel("EasternForest");
+		Game.travel("EasternForest");
 		Transform model = player.getGameModel().transform;
 		link("HorseWhistle");
 		Assert.True(Game.runUntil(() => player.isRiding && !CutScene.cutSceneIsRunning, 300), "not riding");
@@ -173,7 +161,7 @@ public class StoryWorldTests
 		Assert.Same(horse.getMountPointByName(horse.riderBoneName), model.parent);
 		Assert.Equal(horse.rideSpeed, player.baseSpeed);
 		Assert.Equal(CameraMgr.Mode.Ride, CameraMgr.instance.cameraModeId);
-		Game.tap(Game.find<SimplePushButton>("BtnCameraMode"));
+		Game.tap("BtnCameraMode");
 		Assert.False(player.isRiding);
 		Assert.Same(player.transform, model.parent);
 		Assert.Equal(GameActorPlayer.DEFAULT_MOVE_SPEED, player.baseSpeed);
@@ -247,7 +235,7 @@ public class StoryWorldTests
 		Assert.True(Game.runUntil(() => music.clip != null && music.volume == volume, 300), "no level music"); // faded in
 		AudioClip intro = music.clip;
 		Assert.Equal("wasteland_intro2", intro.name);
-		travel("EasternForest");
+		Game.travel("EasternForest");
 		Assert.Same(intro, music.clip); // fading out
 		Assert.True(music.volume < volume);
 		Assert.True(Game.runUntil(() => music.clip != intro, 120));
@@ -264,7 +252,7 @@ public class StoryWorldTests
 		goblin.onHitAbility(player, -1, 0f);
 		goblin.onHitAbility(player, -1, 0f);
 		Assert.Equal(2, SoundPoolMgr.instance.GetComponentsInChildren<AudioSource>().Count(a => a.isPlaying && a.clip == pool.clipPain[0]));
-		Assert.Single(SoundPoolMgr.instance.GetComponentsInChildren<SoundPoolCombatSource>().Where(s => s.poolId == SoundPoolCombatSource.PoolId.HUMAN));
+		Assert.Single(SoundPoolMgr.instance.GetComponentsInChildren<SoundPoolCombatSource>(), s => s.poolId == SoundPoolCombatSource.PoolId.HUMAN);
 		Game.noExceptions();
 	}
 
@@ -315,22 +303,18 @@ public class StoryWorldTests
 	/// A gate (its closed piece and the open pose 3 m above) that a key item unlocks when the sealed flag is on.
 	static Gate gateAt(Vector3 pos, string keyItemId = null)
 	{
-		GameObject go = new GameObject("Gate");
-		go.SetActive(false);
-		go.transform.position = pos;
-		go.AddComponent<BoxCollider>();
-		Gate gate = go.AddComponent<Gate>();
-		Build.serialized(go);
-		GatePiece piece = new GatePiece();
-		piece.tObj = Build.obj("Bars", go).transform;
-		piece.tOpen = Build.obj("BarsOpen", go).transform;
-		piece.tObj.position = pos;
-		piece.tOpen.position = pos + Vector3.up * 3f;
-		gate.gatePieces = new[] { piece };
-		if (keyItemId != null) gate.unlockConditions = new[] { new ConditionDef(ConditionDef.ConditionType.HAS_ITEM, keyItemId, null, 1) };
-		gate.consumeKey = true;
-		go.SetActive(true);
-		return gate;
+		return Game.place("Gate", pos, go => {
+			go.AddComponent<BoxCollider>();
+			Gate gate = go.AddComponent<Gate>();
+			GatePiece piece = new GatePiece();
+			piece.tObj = Build.obj("Bars", go).transform;
+			piece.tOpen = Build.obj("BarsOpen", go).transform;
+			piece.tObj.position = pos;
+			piece.tOpen.position = pos + Vector3.up * 3f;
+			gate.gatePieces = new[] { piece };
+			if (keyItemId != null) gate.unlockConditions = new[] { new ConditionDef(ConditionDef.ConditionType.HAS_ITEM, keyItemId, null, 1) };
+			gate.consumeKey = true;
+		}).GetComponent<Gate>();
 	}
 
 	[Fact]
