@@ -104,6 +104,8 @@ public static class GuiBuilder
 		ScenePlayCombat.buildHud(gui);
 		GuiOptionsCharacter.buildGui(gui);
 		SceneStoryWorld.buildGui(gui);
+		SceneStoryGuide.buildGui(gui);
+		ScenePlayMountsCameras.buildGui(gui);
 	}
 
 	/// The paused menus: tabs, the game menu (save, options, return to the main menu) and game over.

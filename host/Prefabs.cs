@@ -175,6 +175,8 @@ public static class Prefabs
 		gm.modelRenderers = new Renderer[0];
 		Build.obj("Body", go).AddComponent<SkinnedMeshRenderer>();
 		foreach (string mount in mounts) Build.obj(mount, go);
+		// An imported rig's head bone is turned so that the first-person camera's offset (CameraModeFirst) looks ahead.
+		Build.get<Transform>(go, GameModel.MOUNT_HEAD).localRotation = Quaternion.Inverse(Quaternion.Euler(270f, 90f, 0f));
 		return go;
 	}
 

@@ -22,7 +22,9 @@ public static class Scenes
 		}
 		Prefabs.registerAll();
 		ScenePlayCombat.registerPrefabs();
+		ScenePlayMagic.registerPrefabs();
 		GuiOptionsCharacter.registerPrefabs();
+		SceneStoryCutScenes.registerPrefabs();
 	}
 
 	/// Builds the first scene (the logo), as the player starts it; its LogoInit loads the rest.

@@ -391,6 +391,7 @@ public class GameModel : ActorModel
     public virtual void initGameModel(GameActor actor)
     {
         init();
+        findMountPoints();
         // Get all active model renderers
         listRenderers.Add(getSkinnedMeshRenderer());
         for (int i = 0; i < modelRenderers.Length; i++)

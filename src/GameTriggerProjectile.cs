@@ -4,7 +4,7 @@ using UnityEngine;
 /// Projectile fired by a ranged or magic weapon: it flies from where the weapon holds it toward the
 /// owner's target (the camera's aim for the player without a target), and its trigger hands what
 /// it touches to processHit. A hit actor on the owner's weapon effect layers takes the weapon's
-/// hit; scenery stops it. It goes back to its pool when it hits or after duration seconds.
+/// hit; scenery stops it, and a world target there counts the hit. It goes back to its pool when it hits or after duration seconds.
 /// </summary>
 public class GameTriggerProjectile : MonoBehaviour
 {
@@ -76,6 +76,9 @@ public class GameTriggerProjectile : MonoBehaviour
 			return;
 		if (other.gameObject.layer == MyGameMgr.LAYER_WORLD || other.gameObject.layer == MyGameMgr.LAYER_WORLD_OBJECT)
 		{
+			WorldTarget wt = other.GetComponent<WorldTarget>();
+			if (wt != null)
+				wt.onHit(hitPos, weapon.getItemDefWeapon().damageType);
 			weapon.createHitEffect(hitPos, 2.0f);
 			resetProjectile(1.0f);
 			return;

@@ -1,0 +1,143 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Every mount (J70) and every camera mode the game's buttons set (J39), and the inventory screen's own parts (J47).
+/// </summary>
+public class PlayMountsCameras
+{
+	static GameActorPlayer player { get { return GameActorPlayer.instance; } }
+	static Transform cam { get { return Camera.main.transform; } }
+
+	[Theory]
+	[InlineData("Horse", "horse", false)]
+	[InlineData("Horse2", "horse2", false)]
+	[InlineData("Baselisk", "baselisk", false)]
+	[InlineData("Ptero", "pteroMount", true)]
+	[InlineData("Falcon", "falconMount", true)]
+	public void J70_EveryMount(string effectId, string modelId, bool flies)
+	{
+		Game.newGame();
+		Game.travel("EasternForest");
+		float ground = player.transform.position.y;
+		player.createEffect(effectId, 1); // as the item's use effect (or a loaded save) starts it
+		Assert.True(Game.runUntil(() => player.isRiding && !CutScene.cutSceneIsRunning, 300), "not riding");
+		GameModelRidable mount = player.getGameEffectRidable().getRidableModel();
+		Assert.Equal(modelId, mount.modelId);
+		Assert.Equal(mount.rideSpeed, player.baseSpeed);
+		Assert.Equal(mount.gravity, player.gravity);
+		Assert.Equal(flies, player.isFlying);
+		// a flier hangs under the camera control and lifts off; a runner carries the player
+		Assert.Same(flies ? player.getCamControlTransform() : player.transform, mount.transform.parent);
+		Assert.Equal(flies, player.transform.position.y > ground + 1f);
+		Assert.Equal(CameraMgr.Mode.Ride, CameraMgr.instance.cameraModeId);
+		Assert.Same(player.getCamControlTransform(), cam.parent);
+		// a zone where mounts are barred takes the ride camera away; the camera button then dismounts
+		Game.place("NoRiding", player.transform.position, go => go.AddComponent<DisableMounts>());
+		EngineRunner.step();
+		Assert.Equal(CameraMgr.Mode.Third, CameraMgr.instance.cameraModeId);
+		Assert.True(Game.runUntil(() => GameEventLog.instance.txtEvent.text == "You can't ride here.", 600), "no message");
+		Game.tap("BtnCameraMode");
+		Assert.False(player.isRiding);
+		Assert.Equal(GameActorPlayer.DEFAULT_MOVE_SPEED, player.baseSpeed);
+		Assert.False(mount.gameObject.activeSelf);
+		Game.noExceptions();
+	}
+
+	[Theory]
+	[InlineData(CameraMgr.Mode.Overview)]
+	[InlineData(CameraMgr.Mode.ThirdClose)]
+	[InlineData(CameraMgr.Mode.Customize)]
+	[InlineData(CameraMgr.Mode.Dialog)]
+	[InlineData(CameraMgr.Mode.DialogThird)]
+	public void J39_EveryCameraMode(CameraMgr.Mode mode)
+	{
+		Game.newGame();
+		// a HUD button set in the inspector to one camera mode
+		SimplePushButton btn = Game.place("BtnSetCameraMode", Vector3.zero, go => {
+			go.transform.parent = SimpleGUI.instance.transform;
+			go.tag = MyGameMgr.TAG_GUI_GAME;
+			go.layer = MyGameMgr.LAYER_GUI0;
+			SimplePushButton b = go.AddComponent<SimplePushButton>();
+			b.relPos = new Vector2(0.3f, 0.1f);
+			b.anchorPoint = SimpleGUIElement.AnchorPoint.CENTER;
+			b.size = new Vector2(0.6f, 0.6f);
+			go.AddComponent<BtnSetCameraMode>().camMode = mode;
+		}).GetComponent<SimplePushButton>();
+		SimpleGUI.instance.notifyGuiObject(btn.gameObject);
+		btn.show(false);
+		Vector3 before = cam.position;
+		Game.tap(btn);
+		Assert.Equal(mode, CameraMgr.instance.cameraModeId);
+		EngineRunner.step(60);
+		Vector3 p = player.transform.position, toCam = cam.position - p;
+		switch (mode) {
+		case CameraMgr.Mode.Overview: // high above, looking down at a fixed angle
+			Assert.Null(cam.parent);
+			Assert.True(toCam.y > 3f, "not above the player");
+			Assert.True(Quaternion.Angle(Quaternion.Euler(60f, 45f, 0f), cam.rotation) < 0.1f);
+			break;
+		case CameraMgr.Mode.ThirdClose: // keeps the third person camera behind the player
+			Assert.Same(player.getCamControlTransform(), cam.parent);
+			Assert.True(Vector3.Dot(toCam, player.transform.forward) < -1f, "not behind");
+			break;
+		case CameraMgr.Mode.Customize: // in front of the player, looking back at them
+			Assert.Null(cam.parent);
+			Assert.True(Vector3.Dot(toCam, player.transform.forward) > 0.5f, "not in front");
+			Assert.True(Vector3.Dot(cam.forward, (player.getCamControlTransform().position - cam.position).normalized) > 0.9f, "not looking at the player");
+			break;
+		case CameraMgr.Mode.Dialog: // on the first person model's head
+			Assert.Same(player.getGameModelFirst().getMountPointByName(GameModel.MOUNT_HEAD), cam.parent);
+			Assert.Same(player.getGameModelFirst(), player.getGameModel());
+			break;
+		case CameraMgr.Mode.DialogThird: // left where it was, not following
+			Assert.Null(cam.parent);
+			Assert.Equal(before, cam.position);
+			break;
+		}
+		Game.noExceptions();
+	}
+
+	/// A press, moves and release at screen points (a finger on a phone, else the mouse).
+	static void drag(bool touch, params Vector2[] path)
+	{
+		InputHandler.inputMode = touch ? InputHandler.InputMode.TOUCH : InputHandler.InputMode.MOUSE_AND_KEY;
+		for (int i = 0; i <= path.Length; i++) {
+			Vector2 at = path[Mathf.Min(i, path.Length - 1)];
+			TouchPhase phase = i == 0 ? TouchPhase.Began : i == path.Length ? TouchPhase.Ended : TouchPhase.Moved;
+			if (touch) Input.setTouches(new Touch(0, at, phase, i == 0 || i == path.Length ? Vector2.zero : at - path[i - 1], 1));
+			else { Input.mousePosition = at; Input.setMouseButton(0, phase != TouchPhase.Ended); }
+			EngineRunner.step();
+		}
+		Input.setTouches();
+		InputHandler.inputMode = InputHandler.InputMode.MOUSE_AND_KEY;
+	}
+
+	[Fact]
+	public void J47_InventoryScreenElements()
+	{
+		Game.newGame();
+		Assert.Equal("YOUR_GOOGLE_PLAY_PUBLIC_KEY", GoogleIAB.publicKey); // billing started with StartGame (J54's shop)
+		Game.travel("SouthAven");
+		Game.tap("BtnInventory");
+		EngineRunner.step(3); // the paused view's camera comes on
+		SimpleGUIContainer list = Game.any<GuiInventoryEquip>().GetComponent<SimpleGUIContainer>();
+		// each item is listed as its model, drawn while the screen is up
+		ObjectInventoryModel entry = (ObjectInventoryModel)list.getChildren().Find(e => e.isEnabled && e.getDataObject() != null);
+		Renderer model = entry.myObject.GetComponentInChildren<Renderer>();
+		Assert.True(model.enabled);
+		// a sideways swipe in the middle turns the paused view around the player
+		Transform view = GameObject.Find("CameraPostGui").transform;
+		float yaw = view.eulerAngles.y, dist = Vector3.Distance(view.position, player.transform.position);
+		Vector2 mid = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
+		drag(true, mid, mid + new Vector2(30f, 0f), mid + new Vector2(60f, 0f), mid + new Vector2(90f, 0f));
+		Assert.True(Mathf.Abs(Mathf.DeltaAngle(yaw, view.eulerAngles.y)) > 1f, "view not turned");
+		Assert.Equal(dist, Vector3.Distance(view.position, player.transform.position), 3);
+		// a tap beside the list clears its selection
+		list.setSelection(0);
+		Vector2 side = new Vector2(Screen.width * 0.02f, Screen.height * 0.5f);
+		drag(false, side);
+		Assert.Equal(-1, list.getSelectionIndex());
+		Game.noExceptions();
+	}
+}
