@@ -106,6 +106,8 @@ public static class GuiBuilder
 		SceneStoryWorld.buildGui(gui);
 		SceneStoryGuide.buildGui(gui);
 		ScenePlayMountsCameras.buildGui(gui);
+		SceneGuiMore.buildGui(gui);
+		SceneOptionsCharacterMore.buildGui(gui);
 	}
 
 	/// The paused menus: tabs, the game menu (save, options, return to the main menu) and game over.

@@ -55,7 +55,7 @@ public static class Prefabs
 				}
 			}
 		foreach (string name in new[] { "mainDudeFirst", "mainDudeThird", "mainDudeEquip" })
-			prefab(GameModel.RESOURCE_BASE + name, () => model<GameModelPlayer>(name, "Player", SoundPoolCombatSource.PoolId.PLAYER, SoundPoolCombatTarget.PoolId.FLESH));
+			prefab(GameModel.RESOURCE_BASE + name, () => SceneOptionsCharacterMore.playerModel(model<GameModelPlayer>(name, "Player", SoundPoolCombatSource.PoolId.PLAYER, SoundPoolCombatTarget.PoolId.FLESH)));
 		foreach (string[] parts in new[] { GameModel.CUSTOM_HEADS, GameModel.CUSTOM_BEARDS, GameModel.CUSTOM_HAIR })
 			foreach (string part in parts) {
 				string name = part;
@@ -177,6 +177,7 @@ public static class Prefabs
 		foreach (string mount in mounts) Build.obj(mount, go);
 		// An imported rig's head bone is turned so that the first-person camera's offset (CameraModeFirst) looks ahead.
 		Build.get<Transform>(go, GameModel.MOUNT_HEAD).localRotation = Quaternion.Inverse(Quaternion.Euler(270f, 90f, 0f));
+		ScenePlayCombatMore.buildModel(go);
 		return go;
 	}
 

@@ -25,6 +25,7 @@ public static class Scenes
 		ScenePlayMagic.registerPrefabs();
 		GuiOptionsCharacter.registerPrefabs();
 		SceneStoryCutScenes.registerPrefabs();
+		ScenePlayCombatMore.registerPrefabs();
 	}
 
 	/// Builds the first scene (the logo), as the player starts it; its LogoInit loads the rest.
@@ -68,6 +69,7 @@ public static class Scenes
 		GameObject mgr = Build.root("GameMgr");
 		GuiBuilder.buildGame(mgr);
 		Prefabs.buildPlayer(player, GuiBuilder.hud);
+		ScenePlayCombatMore.buildStartGame(mgr, player);
 
 		Build.root("DefinitionLoader").AddComponent<DefinitionLoader>();
 		Build.root("StartGame").AddComponent<StartGame>();

@@ -58,7 +58,7 @@ public class ItemInstanceMesh : ItemInstance {
 			if(smr != null) {
 				Material[] materials = smr.materials;
 				foreach(MaterialDef md in def.matDefs) {
-					Material mat = Resources.Load(ItemDefMgr.RESOURCE_BASE_EQUIP + md.matName) as Material;
+					Material mat = Resources.Load(ItemDefMgr.RESOURCE_BASE_EQUIP + md.matName, typeof(Material)) as Material;
 					if(mat != null && md.index < materials.Length) {
 						dictOldMaterials[md.index] = materials[md.index];
 						materials[md.index] = mat;

@@ -25,6 +25,7 @@ public class JailCell : MonoBehaviour
 					GameActorPlayer.instance.modifyReputation(modifyAmount);
 					GameActorPlayer.instance.setHungerLevel(0);
 				}
+				checkRelease();
 			}
 			yield return new WaitForSeconds(10);
 		}
