@@ -116,6 +116,31 @@ public static class Game
 		return go.GetComponent<GameActorNpc>();
 	}
 
+	/// A goblin from the level's NPC prefab, dist ahead of the player and facing it (with an axe to take up if armed).
+	public static GameActorNpc goblin(float dist, bool armed = true)
+	{
+		Transform p = GameActorPlayer.instance.transform;
+		GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(GameActorNpc.RESOURCE_BASE + "GoblinGrunt"),
+			p.position + p.forward * dist, Quaternion.LookRotation(-p.forward));
+		GameActorNpc npc = go.GetComponent<GameActorNpc>();
+		EngineRunner.step();
+		npc.inventory.clear(); // its rolled loot may hold an axe
+		if (armed) npc.inventory.addItemInstance(ItemDefMgr.getItemDef("RustyAxe"));
+		return npc;
+	}
+
+	/// A level object with a trigger box of the given size around pos, its inspector fields set before it wakes.
+	public static T zone<T>(Vector3 pos, float size, Action<T> setup = null) where T : Component
+	{
+		return place(typeof(T).Name, pos, go => {
+			BoxCollider box = go.AddComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.size = Vector3.one * size;
+			T t = go.AddComponent<T>();
+			if (setup != null) setup(t);
+		}).GetComponent<T>();
+	}
+
 	/// The lockpick screen with two fingers: one holds the lock, the other circles the pick until it finds the opening.
 	public static void pickLock(KeyLock keyLock)
 	{

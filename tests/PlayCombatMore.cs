@@ -6,19 +6,6 @@ using Xunit;
 public class PlayCombatMoreTests
 {
 	static GameActorPlayer p { get { return GameActorPlayer.instance; } }
-
-	/// An armed goblin from the level's NPC prefab, facing the player dist ahead.
-	static GameActorNpc goblin(float dist)
-	{
-		GameObject go = (GameObject)Object.Instantiate(Resources.Load(GameActorNpc.RESOURCE_BASE + "GoblinGrunt"),
-			p.transform.position + p.transform.forward * dist, Quaternion.LookRotation(-p.transform.forward));
-		GameActorNpc npc = go.GetComponent<GameActorNpc>();
-		EngineRunner.step();
-		npc.inventory.clear();
-		npc.inventory.addItemInstance(ItemDefMgr.getItemDef("RustyAxe"));
-		return npc;
-	}
-
 	static void hold(SimpleGUIElement e, int frames)
 	{
 		Input.mousePosition = e.r.getCenter();
@@ -45,7 +32,7 @@ public class PlayCombatMoreTests
 		Assert.Equal(ScenePlayCombatMore.sheathedOffset, mount.localPosition); // the weapon's sheathed placement
 		Assert.Equal(1, w.mountAmmo.childCount); // loaded when equipped
 
-		GameActorNpc npc = goblin(6f);
+		GameActorNpc npc = Game.goblin(6f);
 		p.setTarget(npc);
 		SimplePushButton attack = Game.find<SimplePushButton>("BtnAttack");
 		Game.tap(attack);
@@ -71,7 +58,7 @@ public class PlayCombatMoreTests
 		Game.newGame();
 		Game.tap("BtnCameraMode");
 		EngineRunner.step(20);
-		GameActorNpc npc = goblin(1.2f);
+		GameActorNpc npc = Game.goblin(1.2f);
 		Assert.True(Game.runUntil(() => npc.hasMeleeWeaponEquipped(), 60));
 		TargetHilight ring = Game.any<TargetHilight>();
 		SimpleGUIElement splatter = Game.find<SimpleGUIElement>("GuiBloodSplatter"), bar = ring.targetHealthBar;
@@ -100,7 +87,7 @@ public class PlayCombatMoreTests
 		Assert.True(sword.addEnhancement(new ItemEnhancement(ItemDefMgr.getItemDef("FireGem"), 2), out msg));
 		Assert.Equal("FireGemHit", p.currentWeapon.getHitEffectPoolName());
 		Assert.True(ObjectPoolMgr.instance.hasPool("FireGemHit"));
-		GameActorNpc npc = goblin(1.2f);
+		GameActorNpc npc = Game.goblin(1.2f);
 		int hp = npc.currentHealth;
 		SimplePushButton attack = Game.find<SimplePushButton>("BtnAttack");
 		Game.tap(attack);

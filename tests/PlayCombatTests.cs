@@ -124,19 +124,6 @@ public class PlayCombatTests
 		Assert.True(Game.any<GuiInventoryLoot>().GetComponent<SimpleGUIElement>().isEnabled, "loot screen not shown");
 		Game.noExceptions();
 	}
-
-	/// A goblin from the level's NPC prefab, placed ahead of the player (with an axe to take up if armed).
-	static GameActorNpc goblin(GameActorPlayer p, float dist, bool armed)
-	{
-		GameObject go = (GameObject)Object.Instantiate(Resources.Load(GameActorNpc.RESOURCE_BASE + "GoblinGrunt"),
-			p.transform.position + p.transform.forward * dist, Quaternion.LookRotation(-p.transform.forward));
-		GameActorNpc npc = go.GetComponent<GameActorNpc>();
-		EngineRunner.step();
-		npc.inventory.clear(); // its rolled loot may hold an axe
-		if (armed) npc.inventory.addItemInstance(ItemDefMgr.getItemDef("RustyAxe"));
-		return npc;
-	}
-
 	static void press(SimpleGUIElement e, bool down)
 	{
 		Input.mousePosition = e.r.getCenter();
@@ -148,7 +135,7 @@ public class PlayCombatTests
 	public void J41_MeleeAttack()
 	{
 		GameActorPlayer p = Game.newGame();
-		GameActorNpc npc = goblin(p, 1.2f, true);
+		GameActorNpc npc = Game.goblin(1.2f);
 		int hp = npc.currentHealth;
 		SimplePushButton attack = Game.find<SimplePushButton>("BtnAttack");
 		Game.tap(attack); // the first press draws the weapon and takes the nearest foe in view as the target
@@ -171,7 +158,7 @@ public class PlayCombatTests
 		EngineRunner.step(2);
 		Assert.Equal(GameActor.CombatState.BLOCK, p.combatState);
 		// a goblin's blow on the raised shield costs energy and less health than it would
-		GameActorNpc npc = goblin(p, 1.2f, true);
+		GameActorNpc npc = Game.goblin(1.2f);
 		Assert.True(Game.runUntil(() => npc.hasMeleeWeaponEquipped(), 60));
 		int hp = p.currentHealth, mana = p.currentMana;
 		p.onHit(npc.currentWeapon);
@@ -192,7 +179,7 @@ public class PlayCombatTests
 	public void J43_CastFireball()
 	{
 		GameActorPlayer p = Game.newGame();
-		GameActorNpc npc = goblin(p, 4f, true); // armed, it closes in instead of fleeing
+		GameActorNpc npc = Game.goblin(4f); // armed, it closes in instead of fleeing
 		int hp = npc.currentHealth;
 		p.inventory.addItemInstance(ItemDefMgr.getItemDef("FireRune"));
 		p.equipItem(p.inventory.findItembyId("FireRune"));
@@ -223,7 +210,7 @@ public class PlayCombatTests
 		Assert.True(MyGameMgr.getInstance().isCrimeWitnessed());
 
 		// in a fight there is no hiding
-		GameActorNpc npc = goblin(p, 1.2f, true);
+		GameActorNpc npc = Game.goblin(1.2f);
 		Assert.True(Game.runUntil(() => p.isInCombat(), 150));
 		Game.tap(stealth);
 		Assert.False(p.isSneaking);
@@ -235,7 +222,7 @@ public class PlayCombatTests
 	public void J45_EnemyAiFights()
 	{
 		GameActorPlayer p = Game.newGame();
-		GameActorNpc npc = goblin(p, 6f, true);
+		GameActorNpc npc = Game.goblin(6f);
 		ActorStateMgr ai = npc.getStateMgr();
 		var seen = new System.Collections.Generic.List<ActorState.StateId>();
 		int hp = p.currentHealth;
@@ -257,12 +244,12 @@ public class PlayCombatTests
 	{
 		GameActorPlayer p = Game.newGame();
 		p.isSneaking = true;
-		GameActorNpc unseen = goblin(p, 4f, true);
+		GameActorNpc unseen = Game.goblin(4f);
 		EngineRunner.step(60);
 		Assert.Equal(ActorState.StateId.GUARD, unseen.getStateMgr().getCurrentStateId());
 		p.isSneaking = false;
 		Object.Destroy(unseen.gameObject);
-		GameActorNpc unarmed = goblin(p, 3f, false);
+		GameActorNpc unarmed = Game.goblin(3f, false);
 		float d0 = Vector3.Distance(unarmed.transform.position, p.transform.position);
 		Assert.True(Game.runUntil(() => unarmed.getStateMgr().getCurrentStateId() == ActorState.StateId.FLEE, 90));
 		EngineRunner.step(30);
@@ -314,7 +301,7 @@ public class PlayCombatTests
 	public void DamageFormula()
 	{
 		GameActorPlayer p = Game.newGame();
-		GameActorNpc npc = goblin(p, 3f, true);
+		GameActorNpc npc = Game.goblin(3f);
 		npc.equipItem(npc.inventory.findItembyId("RustyAxe"));
 		ItemDef sword = p.currentWeapon.getItemDefWeapon(), axe = npc.currentWeapon.getItemDefWeapon();
 		float difficulty = MyGameMgr.difficulty;

@@ -7,18 +7,6 @@ public class PlayMagic
 {
 	static GameActorPlayer p;
 
-	/// An armed goblin from the level's NPC prefab, dist ahead of the player, facing it.
-	static GameActorNpc goblin(float dist)
-	{
-		GameObject go = (GameObject)Object.Instantiate(Resources.Load(GameActorNpc.RESOURCE_BASE + "GoblinGrunt"),
-			p.transform.position + p.transform.forward * dist, Quaternion.LookRotation(-p.transform.forward));
-		GameActorNpc npc = go.GetComponent<GameActorNpc>();
-		EngineRunner.step();
-		npc.inventory.clear();
-		npc.inventory.addItemInstance(ItemDefMgr.getItemDef("RustyAxe"));
-		return npc;
-	}
-
 	static void press(string button, bool down)
 	{
 		Input.mousePosition = Game.find<SimpleGUIElement>(button).r.getCenter();
@@ -87,14 +75,14 @@ public class PlayMagic
 		int hp;
 		switch (item) {
 		case "IceRune": // the bolt hurts and freezes; the spell costs energy
-			g = goblin(4f);
+			g = Game.goblin(4f);
 			hp = g.currentHealth;
 			cast(item, g);
 			Assert.True(Game.runUntil(() => g.isFrozen(), 90), "not frozen");
 			Assert.True(g.currentHealth < hp && p.currentMana < mana);
 			break;
 		case "FlameRune": // held: the spray burns what is in it once a second, its energy cost growing
-			g = goblin(2.5f);
+			g = Game.goblin(2.5f);
 			hp = g.currentHealth;
 			cast(item, g, 150);
 			Assert.True(g.currentHealth <= hp - 4, "spray did not burn twice");
@@ -102,8 +90,8 @@ public class PlayMagic
 			Assert.Empty(p.gameEffectMgr.listGameEffects); // released: the spray ends
 			break;
 		case "LightningRune": // strikes foes within 10 m and knocks them down; one farther off is spared
-			g = goblin(4f);
-			GameActorNpc far = goblin(14f);
+			g = Game.goblin(4f);
+			GameActorNpc far = Game.goblin(14f);
 			hp = g.currentHealth;
 			int hpFar = far.currentHealth;
 			cast(item, g);
@@ -112,7 +100,7 @@ public class PlayMagic
 			Assert.Equal(hpFar, far.currentHealth);
 			break;
 		case "ExpulsionRune": // throws the foe ahead away from the caster
-			g = goblin(2f);
+			g = Game.goblin(2f);
 			float d0 = Vector3.Distance(g.transform.position, p.transform.position);
 			cast(item, g);
 			Assert.True(Game.runUntil(() => g.isRagdoll(), 60), "not thrown");
@@ -137,7 +125,7 @@ public class PlayMagic
 			break;
 		case "PowerRune": // a crushing blow: the melee bonus for the swing, and the Ravensword's wave kills at range
 			equip("Ravensword");
-			g = goblin(5f);
+			g = Game.goblin(5f);
 			cast(item, g);
 			Assert.True(Game.runUntil(() => p.timePowerAttackBonus > Time.time, 60), "no power attack");
 			Assert.Equal(100f, p.powerAttackAttMod);
@@ -167,14 +155,14 @@ public class PlayMagic
 			Assert.Equal(points + 2, p.talentMgr.talentPointsToSpend);
 			break;
 		case "ApprenticeStaff": // the bolt flies from the staff and hurts the target
-			g = goblin(5f);
+			g = Game.goblin(5f);
 			hp = g.currentHealth;
 			shootStaff(item, g);
 			Assert.True(Game.runUntil(() => Object.FindObjectOfType(typeof(GameTriggerProjectile)) != null, 60), "no bolt");
 			Assert.True(Game.runUntil(() => g.currentHealth < hp, 60), "the bolt missed");
 			break;
 		case "FireStaff": // the fire bomb explodes on the target: hurt and thrown down
-			g = goblin(5f);
+			g = Game.goblin(5f);
 			hp = g.currentHealth;
 			shootStaff(item, g);
 			Assert.True(Game.runUntil(() => g.currentHealth < hp, 90), "no explosion");

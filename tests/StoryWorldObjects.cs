@@ -13,18 +13,6 @@ public class StoryWorldObjectsTests
 	static GameActorPlayer player { get { return GameActorPlayer.instance; } }
 	static Vector3 p, ahead;
 
-	/// A level object with a trigger box of the given size, its parts and inspector fields set before it wakes.
-	static T place<T>(Vector3 pos, float size, Action<T> setup = null) where T : Component
-	{
-		return Game.place(typeof(T).Name, pos, go => {
-			BoxCollider box = go.AddComponent<BoxCollider>();
-			box.isTrigger = true;
-			box.size = Vector3.one * size;
-			T t = go.AddComponent<T>();
-			if (setup != null) setup(t);
-		}).GetComponent<T>();
-	}
-
 	/// A gate whose bars rise 3 m when it opens; more scripts of the level may sit on the same object.
 	static Gate gate(Vector3 pos, Action<GameObject> more = null)
 	{
@@ -73,19 +61,19 @@ public class StoryWorldObjectsTests
 
 	static readonly Dictionary<string, Action> cases = new Dictionary<string, Action> {
 		{ "EnvironmentEffectDeathZone", () => {
-			place<EnvironmentEffectDeathZone>(p, 4f);
+			Game.zone<EnvironmentEffectDeathZone>(p, 4f);
 			EngineRunner.step(2);
 			Assert.True(player.isDead());
 		} },
 		{ "GateTriggerSafe", () => {
 			Gate g = gate(p + (ahead - p) * 4f, go => go.AddComponent<KeyLock>().lockLevel = KeyLock.LockLevel.Hard);
-			place<GateTriggerSafe>(p, 4f, t => t.gate = g);
+			Game.zone<GateTriggerSafe>(p, 4f, t => t.gate = g);
 			Assert.True(Game.runUntil(() => g.isOpen, 5)); // no lockpick screen: the trigger unlocks the lock
 			Assert.False(g.GetComponent<KeyLock>().isLocked());
 		} },
 		{ "GateTriggerTemple", () => {
 			Gate g = gate(p + Vector3.forward * 8f);
-			GateTriggerTemple plate = place<GateTriggerTemple>(p, 4f, t => t.gate = g);
+			GateTriggerTemple plate = Game.zone<GateTriggerTemple>(p, 4f, t => t.gate = g);
 			Assert.True(Game.runUntil(() => g.isOpen, 5));
 			plate.transform.position += Vector3.up * 100f; // stepping off the plate closes it again
 			Assert.True(Game.runUntil(() => !g.isOpen, 5));
@@ -124,7 +112,7 @@ public class StoryWorldObjectsTests
 			Assert.Equal(90f, player.transform.eulerAngles.y, 1);
 		} },
 		{ "WorldPlatform", () => {
-			WorldPlatform plat = place<WorldPlatform>(p + Vector3.right * 10f, 3f);
+			WorldPlatform plat = Game.zone<WorldPlatform>(p + Vector3.right * 10f, 3f);
 			EngineRunner.step(2);
 			player.setWorldPositionAndRotation(plat.transform.position, player.transform.rotation); // the player steps on
 			EngineRunner.step(2);
@@ -143,12 +131,12 @@ public class StoryWorldObjectsTests
 			Assert.True(shown("Buy it in Aven."));
 		} },
 		{ "WorldRegion", () => {
-			place<WorldRegion>(p, 4f, r => r.locationId = "TrollCaves");
+			Game.zone<WorldRegion>(p, 4f, r => r.locationId = "TrollCaves");
 			Assert.True(shown("Discovered New Location:\nTroll Caves"));
 			Assert.True(player.achievementMgr.verifyAchievement(AchievementMgr.getAchievementUniqueId(AchievementMgr.AchType.LOCATION, "TrollCaves")));
 		} },
 		{ "WorldMessage", () => {
-			place<WorldMessage>(p, 4f, m => m.msg = "The bridge is out.");
+			Game.zone<WorldMessage>(p, 4f, m => m.msg = "The bridge is out.");
 			EngineRunner.step(2);
 			Assert.Equal("The bridge is out.", MyGameMgr.getInstance().txtGameMessage.text);
 		} },
@@ -186,7 +174,7 @@ public class StoryWorldObjectsTests
 		{ "WorldActivatorPhysics", () => {
 			GameObject rock = Build.obj("Rock", null);
 			rock.AddComponent<Rigidbody>().isKinematic = true;
-			place<WorldActivatorPhysics>(p, 4f, a => a.objTarget = rock);
+			Game.zone<WorldActivatorPhysics>(p, 4f, a => a.objTarget = rock);
 			EngineRunner.step(2);
 			Assert.False(rock.rigidbody.isKinematic);
 		} },
@@ -194,7 +182,7 @@ public class StoryWorldObjectsTests
 			GameObject log = Build.obj("Log", null);
 			log.AddComponent<BoxCollider>();
 			log.AddComponent<Rigidbody>().velocity = Vector3.forward * 5f;
-			place<PhysicsStop>(p + Vector3.right * 10f, 4f);
+			Game.zone<PhysicsStop>(p + Vector3.right * 10f, 4f);
 			EngineRunner.step(2);
 			Assert.Equal(Vector3.forward * 5f, log.rigidbody.velocity); // outside
 			log.transform.position = p + Vector3.right * 10f;
@@ -235,7 +223,7 @@ public class StoryWorldObjectsTests
 			Assert.True(Game.runUntil(() => ghost.activeSelf, 130));
 		} },
 		{ "SkillUpTrigger", () => {
-			place<SkillUpTrigger>(p, 4f, s => s.attId = Attribute.AttributeId.PICK_LOCK);
+			Game.zone<SkillUpTrigger>(p, 4f, s => s.attId = Attribute.AttributeId.PICK_LOCK);
 			EngineRunner.step(2);
 			Assert.Equal(MyGameMgr.getMaxSkillLevel(player.level), player.attMgr.getAttributeValue(Attribute.AttributeId.PICK_LOCK));
 		} },
@@ -274,7 +262,7 @@ public class StoryWorldObjectsTests
 			GameActorNpc goblin = Game.npc("GoblinGrunt", p + Vector3.right * 10f);
 			goblin.transform.rotation = Quaternion.identity;
 			Assert.True(Game.runUntil(() => goblin.getCharacterController().isGrounded, 30));
-			place<NodeJump>(goblin.transform.position, 3f, n => n.minMoveDot = 0.7f);
+			Game.zone<NodeJump>(goblin.transform.position, 3f, n => n.minMoveDot = 0.7f);
 			Assert.True(Game.runUntil(() => goblin.moveY > 0f, 3), "no jump");
 		} },
 	};

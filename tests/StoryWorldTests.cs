@@ -10,19 +10,6 @@ using Xunit;
 public class StoryWorldTests
 {
 	static GameActorPlayer player { get { return GameActorPlayer.instance; } }
-
-	/// A level object with a trigger box around pos, its inspector fields set before it wakes.
-	static T place<T>(Vector3 pos, float size, Action<T> setup = null) where T : Component
-	{
-		return Game.place(typeof(T).Name, pos, go => {
-			BoxCollider box = go.AddComponent<BoxCollider>();
-			box.isTrigger = true;
-			box.size = Vector3.one * size;
-			T t = go.AddComponent<T>();
-			if (setup != null) setup(t);
-		}).GetComponent<T>();
-	}
-
 	static void link(string itemId)
 	{
 		player.inventory.addItemInstance(ItemDefMgr.getItemDef(itemId));
@@ -60,7 +47,7 @@ public class StoryWorldTests
 	public void J68_TutorialShownOnce()
 	{
 		Game.newGame();
-		Func<TutorialMap> enter = () => place<TutorialMap>(player.transform.position, 4f, t => t.tutorialId = "TutorialMap");
+		Func<TutorialMap> enter = () => Game.zone<TutorialMap>(player.transform.position, 4f, t => t.tutorialId = "TutorialMap");
 		enter();
 		Assert.True(Game.runUntil(() => InfoPanel.instance.isShown(), 300), "tutorial not shown");
 		Assert.StartsWith("Tap the compass", InfoPanel.instance.txt.text);
@@ -204,7 +191,7 @@ public class StoryWorldTests
 		open.objRoot = door;
 		gift.SetActive(true);
 		int potions = count("HealthPotion");
-		CutSceneSimple cs = place<CutSceneSimple>(player.transform.position, 4f, c => {
+		CutSceneSimple cs = Game.zone<CutSceneSimple>(player.transform.position, 4f, c => {
 			c.cutSceneID = "Gift";
 			c.objEvents = new[] { gift };
 			c.addDefaultFinalEvents = true;
@@ -261,7 +248,7 @@ public class StoryWorldTests
 	{
 		Game.newGame();
 		Vector3 p = player.transform.position;
-		EnvironmentEffectWater water = place<EnvironmentEffectWater>(p, 6f, w => {
+		EnvironmentEffectWater water = Game.zone<EnvironmentEffectWater>(p, 6f, w => {
 			w.enableSwimming = true;
 			w.tWaterSurfaceHeight = w.transform;
 			w.prefabWaterRing = (GameObject)Resources.Load("particles/LevelUp");
@@ -274,16 +261,16 @@ public class StoryWorldTests
 		Assert.False(player.isSwimming);
 
 		int health = player.currentHealth;
-		place<EnvironmentEffectDamage>(p, 4f, d => { d.minDamage = 10; d.maxDamage = 11; });
+		Game.zone<EnvironmentEffectDamage>(p, 4f, d => { d.minDamage = 10; d.maxDamage = 11; });
 		EngineRunner.step(2);
 		Assert.Equal(health - 10, player.currentHealth);
 		GameObject log = new GameObject("Log");
 		log.AddComponent<Rigidbody>().velocity = new Vector3(2.75f, 0f, 0f);
-		place<EnvironmentEffectRam>(p + Vector3.forward, 4f, r => r.physicsBody = log);
+		Game.zone<EnvironmentEffectRam>(p + Vector3.forward, 4f, r => r.physicsBody = log);
 		EngineRunner.step(2);
 		Assert.Equal(health - 40, player.currentHealth); // halfway between the speed limits: halfway between 20 and 40
 
-		IndoorLightingArea indoor = place<IndoorLightingArea>(p, 4f, a => { a.adjustAmbientLight = true; a.ambientLight = Color.red; });
+		IndoorLightingArea indoor = Game.zone<IndoorLightingArea>(p, 4f, a => { a.adjustAmbientLight = true; a.ambientLight = Color.red; });
 		EngineRunner.step(2);
 		Assert.Equal(LightMgr.WorldLightMode.INDOOR, LightMgr.instance.worldLightMode);
 		Assert.Equal(Color.red, RenderSettings.ambientLight);
@@ -293,7 +280,7 @@ public class StoryWorldTests
 		Assert.Equal(LightMgr.WorldLightMode.OUTDOOR, LightMgr.instance.worldLightMode);
 
 		Gate gate = gateAt(p + new Vector3(0f, 0f, 8f));
-		place<GateTrigger>(p, 4f, t => t.gate = gate);
+		Game.zone<GateTrigger>(p, 4f, t => t.gate = gate);
 		Assert.True(Game.runUntil(() => gate.isOpen, 5));
 		EngineRunner.step(90);
 		Assert.Equal(gate.gatePieces[0].tOpen.position, gate.gatePieces[0].tObj.position);
@@ -323,7 +310,7 @@ public class StoryWorldTests
 		Game.newGame();
 		Vector3 p = player.transform.position;
 		Gate gate = gateAt(p + new Vector3(0f, 0f, 8f), "JailCellKey");
-		GateTrigger trigger = place<GateTrigger>(p, 4f, t => t.gate = gate);
+		GateTrigger trigger = Game.zone<GateTrigger>(p, 4f, t => t.gate = gate);
 		EngineRunner.step(2);
 		Assert.Equal("The gate is sealed.", eventText());
 		Assert.False(gate.isOpen);
