@@ -31,8 +31,11 @@ public class OptionsCharacterMore
 		Vector2 mid = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
 		// A swipe to the right in the middle of the screen turns the player (and the model shown) to the left.
 		drag(mid, mid + new Vector2(30f, 0f), mid + new Vector2(60f, 0f), mid + new Vector2(90f, 0f));
-		Assert.True(Mathf.DeltaAngle(yaw, p.transform.eulerAngles.y) < -1f, "model not turned");
-		Assert.Equal(p.transform.rotation, p.myTransform.rotation);
+		float turned = p.transform.eulerAngles.y;
+		Assert.True(Mathf.DeltaAngle(yaw, turned) < -1f, "model not turned");
+		// The turn is the actor's own facing: the look control does not swing it back.
+		EngineRunner.step(10);
+		Assert.Equal(turned, p.transform.eulerAngles.y, 2);
 		Game.noExceptions();
 	}
 
