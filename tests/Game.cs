@@ -141,6 +141,22 @@ public static class Game
 		}).GetComponent<T>();
 	}
 
+	/// A gate whose bars rise 3 m when it opens; more scripts of the level may sit on the same object.
+	public static Gate gate(Vector3 pos, Action<GameObject> more = null)
+	{
+		return Game.place("Gate", pos, go => {
+			go.AddComponent<BoxCollider>();
+			Gate g = go.AddComponent<Gate>();
+			GatePiece piece = new GatePiece();
+			piece.tObj = Build.obj("Bars", go).transform;
+			piece.tOpen = Build.obj("BarsOpen", go).transform;
+			piece.tObj.position = pos;
+			piece.tOpen.position = pos + Vector3.up * 3f;
+			g.gatePieces = new[] { piece };
+			if (more != null) more(go);
+		}).GetComponent<Gate>();
+	}
+
 	/// The lockpick screen with two fingers: one holds the lock, the other circles the pick until it finds the opening.
 	public static void pickLock(KeyLock keyLock)
 	{

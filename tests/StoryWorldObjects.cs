@@ -13,22 +13,6 @@ public class StoryWorldObjectsTests
 	static GameActorPlayer player { get { return GameActorPlayer.instance; } }
 	static Vector3 p, ahead;
 
-	/// A gate whose bars rise 3 m when it opens; more scripts of the level may sit on the same object.
-	static Gate gate(Vector3 pos, Action<GameObject> more = null)
-	{
-		return Game.place("Gate", pos, go => {
-			go.AddComponent<BoxCollider>();
-			Gate g = go.AddComponent<Gate>();
-			GatePiece piece = new GatePiece();
-			piece.tObj = Build.obj("Bars", go).transform;
-			piece.tOpen = Build.obj("BarsOpen", go).transform;
-			piece.tObj.position = pos;
-			piece.tOpen.position = pos + Vector3.up * 3f;
-			g.gatePieces = new[] { piece };
-			if (more != null) more(go);
-		}).GetComponent<Gate>();
-	}
-
 	/// A solid world object one metre ahead of the player, on the layer a sword swing checks.
 	static T solid<T>(Action<T> setup) where T : Component
 	{
@@ -66,20 +50,20 @@ public class StoryWorldObjectsTests
 			Assert.True(player.isDead());
 		} },
 		{ "GateTriggerSafe", () => {
-			Gate g = gate(p + (ahead - p) * 4f, go => go.AddComponent<KeyLock>().lockLevel = KeyLock.LockLevel.Hard);
+			Gate g = Game.gate(p + (ahead - p) * 4f, go => go.AddComponent<KeyLock>().lockLevel = KeyLock.LockLevel.Hard);
 			Game.zone<GateTriggerSafe>(p, 4f, t => t.gate = g);
 			Assert.True(Game.runUntil(() => g.isOpen, 5)); // no lockpick screen: the trigger unlocks the lock
 			Assert.False(g.GetComponent<KeyLock>().isLocked());
 		} },
 		{ "GateTriggerTemple", () => {
-			Gate g = gate(p + Vector3.forward * 8f);
+			Gate g = Game.gate(p + Vector3.forward * 8f);
 			GateTriggerTemple plate = Game.zone<GateTriggerTemple>(p, 4f, t => t.gate = g);
 			Assert.True(Game.runUntil(() => g.isOpen, 5));
 			plate.transform.position += Vector3.up * 100f; // stepping off the plate closes it again
 			Assert.True(Game.runUntil(() => !g.isOpen, 5));
 		} },
 		{ "GateTriggerCrypt", () => {
-			Gate g = gate(ahead, go => go.AddComponent<GateTriggerCrypt>());
+			Gate g = Game.gate(ahead, go => go.AddComponent<GateTriggerCrypt>());
 			EngineRunner.step(130);
 			Assert.False(g.isOpen); // only while the quest step is on
 			player.questMgr.addQuest("Main");
@@ -88,7 +72,7 @@ public class StoryWorldObjectsTests
 			Assert.True(g.isOpen);
 		} },
 		{ "GateTriggerTemple2", () => {
-			Gate g = gate(ahead, go => go.AddComponent<GateTriggerTemple2>());
+			Gate g = Game.gate(ahead, go => go.AddComponent<GateTriggerTemple2>());
 			kill("SkeletonSwarm", 8);
 			EngineRunner.step(130);
 			Assert.False(g.isOpen);
@@ -96,7 +80,7 @@ public class StoryWorldObjectsTests
 			Assert.True(Game.runUntil(() => g.isOpen, 130));
 		} },
 		{ "GateTriggerTemple3", () => {
-			Gate g1 = gate(ahead), g2 = gate(ahead + Vector3.right * 4f);
+			Gate g1 = Game.gate(ahead), g2 = Game.gate(ahead + Vector3.right * 4f);
 			Game.place("Temple3", p, go => { GateTriggerTemple3 t = go.AddComponent<GateTriggerTemple3>(); t.gate1 = g1; t.gate2 = g2; });
 			kill("GiantSnake", 1);
 			Assert.True(Game.runUntil(() => g1.isOpen && g2.isOpen, 130));

@@ -290,18 +290,11 @@ public class StoryWorldTests
 	/// A gate (its closed piece and the open pose 3 m above) that a key item unlocks when the sealed flag is on.
 	static Gate gateAt(Vector3 pos, string keyItemId = null)
 	{
-		return Game.place("Gate", pos, go => {
-			go.AddComponent<BoxCollider>();
-			Gate gate = go.AddComponent<Gate>();
-			GatePiece piece = new GatePiece();
-			piece.tObj = Build.obj("Bars", go).transform;
-			piece.tOpen = Build.obj("BarsOpen", go).transform;
-			piece.tObj.position = pos;
-			piece.tOpen.position = pos + Vector3.up * 3f;
-			gate.gatePieces = new[] { piece };
+		return Game.gate(pos, go => {
+			Gate gate = go.GetComponent<Gate>();
 			if (keyItemId != null) gate.unlockConditions = new[] { new ConditionDef(ConditionDef.ConditionType.HAS_ITEM, keyItemId, null, 1) };
 			gate.consumeKey = true;
-		}).GetComponent<Gate>();
+		});
 	}
 
 	[Fact]
