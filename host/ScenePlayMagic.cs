@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The spell particles that carry a trigger (ice bolt, flame spray, lightning strike, telekinesis, the Ravensword's
+/// The spell particles that carry a trigger (ice bolt, flame spray, lightning strike, telekinesis, the legendary sword's
 /// ground wave) and the magic staffs with their projectiles, as their prefabs' inspectors set them.
 /// </summary>
 public static class ScenePlayMagic
@@ -19,7 +19,7 @@ public static class ScenePlayMagic
 			go.AddComponent<SphereCollider>().isTrigger = true;
 			go.AddComponent<GameEffectSprayTrigger>();
 		});
-		particle("RavenswordGlow", go => projectile(go).AddComponent<GameEffectProjectileGroundTrigger>());
+		particle("SwordWave", go => projectile(go).AddComponent<GameEffectProjectileGroundTrigger>());
 		staff("ApprenticeStaff", () => projectile(new GameObject("MagicBolt")).AddComponent<GameTriggerProjectile>().gameObject);
 		staff("FireStaff", () => projectile(new GameObject("FireBomb")).AddComponent<GameTriggerProjectileExplosive>().gameObject);
 	}

@@ -209,7 +209,11 @@ public class BootMenuSaveTests
 		p.level = 7;
 		p.setReputation(123);
 		p.inventory.setGold(321);
+		string fail;
+		p.inventory.findItembyId("GemSwordIntro").addEnhancement(new ItemEnhancement(ItemDefMgr.getItemDef("FireGem"), 4), out fail);
 		p.equipItem(p.inventory.addItemInstance(ItemDefMgr.getItemDef("ElvenDagger")));
+		p.inventory.addItemInstances(ItemDefMgr.getItemDef("Lockpick"), 7);
+		p.inventory.addItemInstance(ItemDefMgr.getItemDef("AvenHistory")).isStolen = true;
 		p.attMgr.setAttribute(Attribute.AttributeId.BOW, 12f);
 		p.attMgr.attributePointsToSpend = 3;
 		p.talentMgr.talentPointsToSpend = 4;
@@ -226,7 +230,12 @@ public class BootMenuSaveTests
 		Assert.Equal(123, p.getReputation());
 		Assert.Equal(321, p.inventory.getGold());
 		Assert.Equal("ElvenDagger", p.inventory.getEquippedItem(Inventory.EquipSlot.PRIMARY).def.id);
-		Assert.NotNull(p.inventory.findItembyId("GemSwordIntro"));
+		ItemInstance sword = p.inventory.findItembyId("GemSwordIntro");
+		Assert.Equal("FireGem", sword.listEnhancements[0].defSrc.id);
+		Assert.Equal(4, sword.listEnhancements[0].currentCharges);
+		Assert.Equal(7, p.inventory.findItembyId("Lockpick").currentQuantity);
+		Assert.False(p.inventory.findItembyId("Lockpick").isStolen);
+		Assert.True(p.inventory.findItembyId("AvenHistory").isStolen);
 		Assert.Equal(12f, p.attMgr.getAttributeValue(Attribute.AttributeId.BOW));
 		Assert.Equal(3, p.attMgr.attributePointsToSpend);
 		Assert.Equal(4, p.talentMgr.talentPointsToSpend);

@@ -26,11 +26,24 @@ public static class Game
 		CutScene.currentCutScene = null;
 		foreach (string f in new[] { "timeLastTick", "isPaused" }) // the game clock's tick and pause
 			typeof(GameMgr).GetField(f, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, f == "isPaused" ? (object)false : 0f);
+		// The last test's save folder goes with the next test, the final one with the test run.
+		removeSaveFolder();
+		if (!cleanupAtExit) AppDomain.CurrentDomain.ProcessExit += (s, e) => removeSaveFolder();
+		cleanupAtExit = true;
 		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		EngineRunner.persistentDataPath = dir;
 		EngineRunner.resourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 		Scenes.registerAll();
+	}
+
+	static bool cleanupAtExit;
+
+	static void removeSaveFolder()
+	{
+		string dir = EngineRunner.persistentDataPath;
+		if (dir != null && dir.StartsWith(Path.Combine(Path.GetTempPath(), "game-tests")) && Directory.Exists(dir))
+			Directory.Delete(dir, true);
 	}
 
 	/// Boots from the logo scene to the main menu, as the program starts.

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -75,41 +74,6 @@ public class ItemsTradeRulesTests
 		Assert.Same(axe, inv.getEquippedItem(Inventory.EquipSlot.PRIMARY));
 		inv.removeItemInstance(axe);
 		Assert.Null(inv.getEquippedItem(Inventory.EquipSlot.PRIMARY));
-	}
-
-	[Fact]
-	public void InventorySaveLoadRoundTrip()
-	{
-		Game.boot();
-		Inventory inv = newInventory();
-		inv.setGold(123);
-		inv.addItemInstances(ItemDefMgr.getItemDef("Lockpick"), 7);
-		ItemInstance sword = inv.addItemInstance(ItemDefMgr.getItemDef("GemSwordIntro"));
-		string fail;
-		sword.addEnhancement(new ItemEnhancement(ItemDefMgr.getItemDef("FireGem"), 4), out fail);
-		inv.equip(sword, Inventory.EquipSlot.PRIMARY);
-		inv.equip(inv.addItemInstance(ItemDefMgr.getItemDef("WarShield")), Inventory.EquipSlot.SECONDARY);
-		inv.addItemInstance(ItemDefMgr.getItemDef("AvenHistory")).isStolen = true;
-
-		DataTable saved = new DataTable();
-		inv.saveData(saved);
-		MemoryStream ms = new MemoryStream();
-		saved.saveData(new FileWriteStream(new BinaryWriter(ms)));
-		DataTable loaded = new DataTable();
-		loaded.loadData(new FileReadStream(new BinaryReader(new MemoryStream(ms.ToArray()))));
-		Inventory back = newInventory();
-		back.loadData(loaded);
-
-		Assert.Equal(123, back.getGold());
-		Assert.Equal(7, back.findItembyId("Lockpick").currentQuantity);
-		Assert.True(back.findItembyId("AvenHistory").isStolen);
-		Assert.False(back.findItembyId("Lockpick").isStolen);
-		ItemInstance sword2 = back.getEquippedItem(Inventory.EquipSlot.PRIMARY);
-		Assert.Equal("GemSwordIntro", sword2.def.id);
-		Assert.Equal("FireGem", sword2.listEnhancements[0].defSrc.id);
-		Assert.Equal(4, sword2.listEnhancements[0].currentCharges);
-		Assert.Equal("WarShield", back.getEquippedItem(Inventory.EquipSlot.SECONDARY).def.id);
-		Assert.Equal(4, back.getItemCount());
 	}
 
 	[Theory]

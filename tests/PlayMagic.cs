@@ -123,7 +123,7 @@ public class PlayMagic
 			EngineRunner.step(3);
 			Assert.True(crate.rigidbody.useGravity, "not let go");
 			break;
-		case "PowerRune": // a crushing blow: the melee bonus for the swing, and the Ravensword's wave kills at range
+		case "PowerRune": // a crushing blow: the melee bonus for the swing, and the legendary sword's wave kills at range
 			equip("Ravensword");
 			g = Game.goblin(5f);
 			cast(item, g);

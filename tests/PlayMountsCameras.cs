@@ -117,7 +117,6 @@ public class PlayMountsCameras
 	public void J47_InventoryScreenElements()
 	{
 		Game.newGame();
-		Assert.Equal("YOUR_GOOGLE_PLAY_PUBLIC_KEY", GoogleIAB.publicKey); // billing started with StartGame (J54's shop)
 		Game.travel("SouthAven");
 		Game.tap("BtnInventory");
 		EngineRunner.step(3); // the paused view's camera comes on

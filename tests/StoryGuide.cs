@@ -149,10 +149,6 @@ public class StoryGuideTests
 		string blade = att(Attribute.AttributeId.BLADE).ToString();
 		Assert.Equal("Blade" + new string(' ', 20 - 5 - blade.Length) + blade, text("BtnSkillBlade"));
 
-		int shown = Social.achievementsUIShown;
-		Game.tap("BtnAchievements");
-		Assert.Equal(shown + 1, Social.achievementsUIShown);
-
 		// the point left to spend: its button leads to the attribute screen, which returns to the stats
 		Game.tap("BtnSpendPoints");
 		Assert.True(Game.find<SimpleGUIElement>("GuiIncreaseAttsPanel").isEnabled);

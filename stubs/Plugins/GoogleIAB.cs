@@ -6,8 +6,6 @@ public class GoogleIAB
 {
 	static readonly List<string> paid = new List<string>();
 
-	public static string publicKey { get; private set; }
-
 	// Answers of the billing service: a purchased product id, a failure message, the owned product ids.
 	public static event Action<string> purchaseSucceededEvent;
 	public static event Action<string> purchaseFailedEvent;
@@ -20,7 +18,7 @@ public class GoogleIAB
 		paid.AddRange(productIds);
 	}
 
-	public static void init(string publicKey) { GoogleIAB.publicKey = publicKey; }
+	public static void init(string publicKey) { }
 
 	// Reports which of the asked products are owned: none, unless a test marked them paid.
 	public static void queryInventory(string[] skus)

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Component and Behaviour: the part attached to a GameObject, forwarding lookups and messages to it.
-// Partial: the shortcut properties (rigidbody, collider, renderer, audio, animation, camera, guiTexture, particleEmitter) live in E2/E3 files.
+// Partial: the shortcut properties (rigidbody, collider, renderer, audio, animation, camera, guiTexture, particleEmitter) live in PhysicsShortcuts.cs and RenderShortcuts.cs.
 using System;
 
 namespace UnityEngine

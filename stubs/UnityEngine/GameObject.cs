@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.GameObject: components, activation (Awake/OnEnable on activation), lookup, tags, messages.
-// Partial: the shortcut properties (rigidbody, collider, renderer, audio, animation, camera, guiTexture, particleEmitter) live in E2/E3 files.
+// Partial: the shortcut properties (rigidbody, collider, renderer, audio, animation, camera, guiTexture, particleEmitter) live in PhysicsShortcuts.cs and RenderShortcuts.cs.
 using System;
 using System.Collections.Generic;
 

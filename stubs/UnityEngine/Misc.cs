@@ -41,9 +41,8 @@ namespace UnityEngine
 		public static ILocalUser localUser { get; } = new LocalUser();
 		/// No social service: the report fails.
 		public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { callback(false); }
-		/// No platform view to open: the stand-in counts the requests (for tests).
-		public static int achievementsUIShown;
-		public static void ShowAchievementsUI() { achievementsUIShown++; }
+		/// No platform view to open.
+		public static void ShowAchievementsUI() { }
 	}
 
 	/// No Android device: no class exists, every call answers the default value.

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Object: names, Unity's "fake null" for destroyed objects, Destroy, Instantiate, FindObjectsOfType.
-// For E2/E3: `internal static List<T> Object.liveObjects<T>()` lists the components of type T on live scene objects that are
-// active in the hierarchy (Behaviours only when enabled; Collider/Renderer check their own `enabled`). Prefabs and destroyed
-// objects are never listed. Messages such as OnTriggerEnter: `gameObject.SendMessage(name, arg, SendMessageOptions.DontRequireReceiver)`.
+// `liveObjects<T>()` (used by Physics.cs, CharacterController.cs and Camera.cs) lists the components of type T on live scene
+// objects that are active in the hierarchy (Behaviours only when enabled; Collider/Renderer check their own `enabled`);
+// prefabs and destroyed objects are never listed.
 using System;
 using System.Collections.Generic;
 
