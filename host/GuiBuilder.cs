@@ -224,5 +224,6 @@ public static class GuiBuilder
 		gameList.elemLoadButton.textLabel = Build.text(games, "TxtSelectGame", "GuiSelectGame", 0.4f, 0.9f);
 		Build.button(games, "BtnEmailGame", "GuiSelectGame", 0.5f, 0.9f, "EmailGame", root);
 		Build.button(games, "BtnGameCancel", "GuiSelectGame", 0.6f, 0.9f, "Cancel", root);
+		SceneStoryWorld.buildMenuPad(root);
 	}
 }

@@ -12,8 +12,10 @@ public static class Scenes
 	public static void registerAll()
 	{
 		EngineRunner.registerScene(LOGO, buildLogo);
-		foreach (string name in new[] { "StartGame", "StartGame_desktop", "StartGame_low", "StartGame_controller" })
-			EngineRunner.registerScene(name, buildStartGame);
+		foreach (string name in new[] { "StartGame", "StartGame_desktop", "StartGame_low", "StartGame_controller" }) {
+			string n = name;
+			EngineRunner.registerScene(name, () => buildStartGame(n));
+		}
 		EngineRunner.registerScene("MainMenu", buildMainMenu);
 		EngineRunner.registerScene("GameLoader", buildGameLoader);
 		foreach (string level in levelNames) {
@@ -58,7 +60,7 @@ public static class Scenes
 
 	/// StartGame: the core objects. Only MyGameMgr's object, the player and the main camera outlive it, so
 	/// the GUI, its camera and every manager are children of MyGameMgr's object.
-	static void buildStartGame()
+	static void buildStartGame(string name)
 	{
 		GameObject cam = Build.root("Main Camera");
 		cam.tag = "MainCamera";
@@ -68,6 +70,7 @@ public static class Scenes
 		GameObject player = Build.root("Player");
 		GameObject mgr = Build.root("GameMgr");
 		GuiBuilder.buildGame(mgr);
+		if (name == "StartGame_controller") SceneStoryWorld.buildControllerHud(mgr);
 		Prefabs.buildPlayer(player, GuiBuilder.hud);
 		ScenePlayCombatMore.buildStartGame(mgr, player);
 

@@ -319,11 +319,32 @@ public class StoryWorldTests
 		Game.noExceptions();
 	}
 
-	[Fact]
-	public void J74_GamepadInput()
+	/// A pad's button ("ButtonN") or axis held or let go, for a frame.
+	static void pad(string input, bool down)
+	{
+		if (input.StartsWith("Button")) Input.setButton(input, down);
+		else Input.setAxis(input, down ? 1f : 0f);
+		EngineRunner.step();
+	}
+
+	static void padPress(string input) { pad(input, true); pad(input, false); }
+
+	/// Yes to the pad at boot, then the pad alone on the menu of a player with a save in slot 1: the stick moves down
+	/// to New, A takes it, the stick moves down to slot 1, A picks it and A again confirms the overwrite; in play the
+	/// stick walks, Y jumps, the right trigger attacks, the left trigger blocks, the right thumb switches the view.
+	/// Each row gives a pad's own names for A, Y, the right thumb and the left and right triggers.
+	[Theory]
+	[InlineData("Generic X-Box pad", InputHandler.InputControllerType.AndroidXBox, "Button0", "Button4", "Button14", "Axis3", "Axis6")]
+	[InlineData("NVIDIA_Joypad", InputHandler.InputControllerType.ProjectShield, "Button0", "Button4", "Button14", "Axis7", "Axis8")]
+	[InlineData("OUYA Game Controller", InputHandler.InputControllerType.OUYA, "Button0", "Button2", "Button7", "Axis5", "Axis6")]
+	[InlineData("Sony PLAYSTATION(R)3 Controller", InputHandler.InputControllerType.AndroidPS3, "Button14", "Button12", "Button2", "Axis5", "Axis6")]
+	[InlineData("USB Controller", InputHandler.InputControllerType.AndroidGeneric, "Button2", "Button0", "Button11", "Button6", "Button7")]
+	public void J74_GamepadInput(string joystick, InputHandler.InputControllerType type, string a, string y, string rThumb, string lTrigger, string rTrigger)
 	{
 		Game.reset();
-		Input.setJoystickNames("Generic X-Box pad");
+		System.IO.Directory.CreateDirectory(Application.persistentDataPath + "/Slot1");
+		System.IO.File.WriteAllBytes(Application.persistentDataPath + "/Slot1/Save_638000000000000000_5400_2", new byte[32]);
+		Input.setJoystickNames(joystick);
 		Scenes.startFirstScene();
 		EngineRunner.step(5);
 		ControllerConfigure cc = Game.any<ControllerConfigure>();
@@ -334,20 +355,40 @@ public class StoryWorldTests
 			Assert.True(Game.runUntil(() => Application.loadedLevelName == "MainMenu"), "main menu not reached");
 			EngineRunner.step(3);
 			Assert.Equal(InputHandler.InputMode.CONTROLLER, InputHandler.inputMode);
-			Assert.Equal(InputHandler.InputControllerType.AndroidXBox, InputHandler.controllerType);
-			// the menu's handlers as its buttons call them, then the left stick walks the player
-			foreach (string name in new[] { "BtnSimpleNew", "BtnSlot0" }) {
-				SimplePushButton b = Game.find<SimplePushButton>(name);
-				b.objHandler.GetComponent<SimpleEventHandler>().onEvent(b);
+			Assert.Equal(type, InputHandler.controllerType);
+			for (int i = 0; i < 2; i++) {
+				Input.setAxis("Vertical", -1f); // the stick down one entry
 				EngineRunner.step();
+				pad("Vertical", false);
+				padPress(a);
 			}
-			Assert.True(Game.runUntil(() => Application.loadedLevelName == GameConfig.INTRO_SCENE && !CutScene.cutSceneIsRunning));
+			Assert.Equal("Overwrite existing game?", GuiConfirmDialog.instance.txtConfirmMsg.text);
+			padPress(a);
+			Assert.True(Game.runUntil(() => Application.loadedLevelName == GameConfig.INTRO_SCENE && !CutScene.cutSceneIsRunning, 1000), "intro not reached");
+			Assert.Equal(1, GameConfig.activeSlotIndex);
 			EngineRunner.step(10);
 			Vector3 start = player.transform.position;
 			Input.setAxis("Vertical", 1f);
 			EngineRunner.step(30);
 			Input.setAxis("Vertical", 0f);
 			Assert.True(Vector3.Dot(player.transform.position - start, player.transform.forward) > 1f, "player did not walk");
+
+			float ground = player.transform.position.y, top = ground;
+			padPress(y);
+			for (int i = 0; i < 15; i++) { EngineRunner.step(); top = Mathf.Max(top, player.transform.position.y); }
+			Assert.True(top > ground + 0.3f, "no jump");
+			padPress(rTrigger); // the first attack draws the weapon
+			Assert.False(player.sheathedWeapons);
+			Assert.True(Game.runUntil(() => player.combatState == GameActor.CombatState.MELEE_IDLE, 120));
+			pad(lTrigger, true);
+			EngineRunner.step(2);
+			Assert.Equal(GameActor.CombatState.BLOCK, player.combatState);
+			pad(lTrigger, false);
+			EngineRunner.step(2);
+			Assert.Equal(GameActor.CombatState.MELEE_IDLE, player.combatState);
+			Assert.Equal(CameraMgr.Mode.Third, CameraMgr.instance.cameraModeId);
+			padPress(rThumb);
+			Assert.Equal(CameraMgr.Mode.First, CameraMgr.instance.cameraModeId);
 			Game.noExceptions();
 		}
 		finally {
@@ -367,6 +408,8 @@ public class StoryWorldTests
 	public void StoryWorldRules_GamepadMappings(string joystick, InputHandler.InputControllerType type, string btnDown, string lTrigger, string dpadUp)
 	{
 		Game.reset();
+		System.IO.Directory.CreateDirectory(Application.persistentDataPath + "/Slot1");
+		System.IO.File.WriteAllBytes(Application.persistentDataPath + "/Slot1/Save_638000000000000000_5400_2", new byte[32]);
 		Input.setJoystickNames(joystick);
 		try {
 			InputHandler.init();
