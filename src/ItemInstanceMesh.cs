@@ -22,11 +22,17 @@ public class ItemInstanceMesh : ItemInstance {
 
 	/// <summary>
 	/// Attaching again to the same model does nothing; another model first takes the item off the
-	/// old one.
+	/// old one, and its objects are mounted again on the new one (the actor keeps its weapon).
 	/// </summary>
 	public override void attach(GameModel gameModel) {
 		if(gameModel == null || gameModel == attachedModel) {
 			return;
+		}
+		// A destroyed model's objects went with it: detach drops them.
+		List<GameObject> listKept = new List<GameObject>();
+		if(attachedModel != null) {
+			listKept = listObjects;
+			listObjects = new List<GameObject>();
 		}
 		detach();
 		attachedModel = gameModel;
@@ -39,7 +45,7 @@ public class ItemInstanceMesh : ItemInstance {
 					MonoBehaviour.print("item prefab not found: " + pd.prefabName);
 					continue;
 				}
-				GameObject obj = (GameObject)Object.Instantiate(prefab);
+				GameObject obj = listObjects.Count < listKept.Count ? listKept[listObjects.Count] : (GameObject)Object.Instantiate(prefab);
 				string mount = pd.mountName;
 				if(string.IsNullOrEmpty(mount) || !gameModel.hasMountPoint(mount)) {
 					mount = getDefaultMount();

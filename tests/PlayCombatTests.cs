@@ -144,6 +144,21 @@ public class PlayCombatTests
 		Assert.True(Game.runUntil(() => p.timerAttack.isReady(), 60));
 		Game.tap(attack);
 		Assert.True(Game.runUntil(() => npc.currentHealth < hp, 60), "the swing did not hurt the goblin");
+		// the first-person view and the inventory switch the player's model: the sword stays in hand and kills
+		Game.tap("BtnCameraMode");
+		EngineRunner.step(30);
+		Game.tap("BtnCameraMode");
+		Game.travel("SouthAven");
+		Game.tap("BtnInventory");
+		Game.tap("TabContinue");
+		npc = Game.goblin(1.2f);
+		for (int i = 0; i < 20 && !npc.isDead(); i++) {
+			Assert.True(Game.runUntil(() => p.timerAttack.isReady(), 60));
+			Game.tap(attack);
+			EngineRunner.step(20);
+		}
+		Assert.True(npc.isDead(), "the swings did not kill the goblin");
+		Assert.Equal(MyGameMgr.calcXpNpcKill(1, npc.level, MyGameMgr.getBaseKillXpValue(1)), p.xp, 3);
 		Game.noExceptions();
 	}
 
@@ -184,7 +199,6 @@ public class PlayCombatTests
 		p.inventory.addItemInstance(ItemDefMgr.getItemDef("FireRune"));
 		p.equipItem(p.inventory.findItembyId("FireRune"));
 		p.updateGuiIcons(true);
-		p.setTarget(npc);
 		SimplePushButton magic = Game.find<SimplePushButton>("BtnMagic");
 		Assert.True(magic.isEnabled);
 		Game.tap(magic);
