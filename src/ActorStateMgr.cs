@@ -513,10 +513,17 @@ public class ActorStateMgr : GameBehaviour
 		readyState();
 	}
 
+	// the corpse is looted through a pooled container at it, holding the NPC's inventory
 	protected IEnumerator dead()
 	{
 		actorController.seekPos = m_actor.myTransform.position;
 		targetEnemy = null;
+		if (!m_actor.inventory.isLootEmpty())
+		{
+			GameObject objLoot = ObjectPoolMgr.instance.retrieveObject(LootDefMgr.POOL_LOOT_CONTAINER);
+			objLoot.transform.position = m_actor.collider.bounds.center;
+			objLoot.GetComponent<LootContainer>().setInventory(m_actor.inventory);
+		}
 		yield break;
 	}
 }

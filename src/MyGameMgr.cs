@@ -436,6 +436,7 @@ public class MyGameMgr : GameMgr {
 			if(GameMgr.findPersistentById(id) == null) {
 				GameObject prefabNpc = (GameObject)Instantiate(Resources.Load(GameActorNpc.RESOURCE_BASE + prefabName));	
 				prefabNpc.name = prefabName;
+				prefabNpc.GetComponent<GameActorNpc>().ID = id;
 			}
 		}
 	}

@@ -294,7 +294,8 @@ public class BootMenuSaveTests
 	public void J15_GameLoader()
 	{
 		Game.newGame();
-		Game.npc("Perdis", Vector3.zero);
+		Vector3 at = GameActorPlayer.instance.transform.position + new Vector3(3f, 0f, 4f);
+		Game.npc("Perdis", at).setCurrentHealth(90);
 		press("BtnSaveGame");
 		mark();
 		GameConfig.loadGame(0, null);
@@ -305,6 +306,9 @@ public class BootMenuSaveTests
 		Assert.False(MyGameMgr.getInstance().progress.gameObject.activeSelf);
 		Assert.Single(GameActorNpc.listAllNpc);
 		Assert.Equal("Perdis", GameActorNpc.listAllNpc[0].getSavedPrefabName());
+		// it comes back where and as it was saved
+		Assert.Equal(90, GameActorNpc.listAllNpc[0].currentHealth);
+		Assert.True(Vector3.Distance(at, GameActorNpc.listAllNpc[0].transform.position) < 0.1f, "not restored where saved");
 	}
 
 	[Fact]

@@ -283,6 +283,18 @@ public class ItemsTradeTests
 		Assert.Equal(2, inv.getItemsByType(ItemDef.ItemType.POTION).Count);
 		Assert.True(inv.findItembyId("HealthPotion").isStolen);
 		Assert.False(GameMgr.instance.isGamePaused());
+		// a killed goblin's corpse is offered under the reticle, and Take All moves its loot over
+		GameActorNpc goblin = Game.goblin(1.5f);
+		goblin.inventory.setGold(7);
+		goblin.onHitAbility(player, -10000, 0f);
+		InputHandler.inputMode = InputHandler.InputMode.MOUSE_AND_KEY;
+		Input.setAxis("Mouse Y", 3f); // the player looks down at it
+		EngineRunner.step(30);
+		Input.setAxis("Mouse Y", 0f);
+		Game.tap("BtnActivate");
+		press(btn("BtnTakeAll"));
+		Assert.Equal(gold + 37, inv.getGold());
+		Assert.NotNull(inv.findItembyId("RustyAxe"));
 		Game.noExceptions();
 	}
 
