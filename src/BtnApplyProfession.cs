@@ -12,6 +12,7 @@ public class BtnApplyProfession : SimpleEventHandler
     public override void onEvent(SimpleGUIElement elem)
     {
 		// The cycle index picks a key, which then picks the profession.
+		ProfessionInfo.loadProfessionInfo();
 		ProfessionInfo currentProfession = ProfessionInfo.professions [ProfessionInfo.PROFESSIONS [CycleProfession.currentProfession]];
 		currentProfession.applyBonuses();
     }

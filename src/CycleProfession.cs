@@ -21,6 +21,11 @@ public class CycleProfession : SimpleEventHandler
 			prevProfession ();
 		}	
 	}
+	
+	public override void onShowElement (SimpleGUIElement elem)
+	{
+		setProfession(currentProfession);
+	}
 	#endregion
 	
 	#region businesslogic

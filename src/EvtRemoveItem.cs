@@ -20,12 +20,12 @@ public class EvtRemoveItem : CutSceneEvent
 	
 	public override void onActivate(CutScene cs)
 	{
-		// Removes one instance per pass, stopping silently once the item runs out, so fewer than
+		// Removes one item per pass, stopping silently once the item runs out, so fewer than
 		// quantity may be removed.
 		for (int i = 0; i < this.quantity; i++) {
 			ItemInstance invItem = GameActorPlayer.instance.inventory.findItembyId(itemId);
 			if (invItem != null) {
-				GameActorPlayer.instance.inventory.removeItemInstance(invItem);
+				GameActorPlayer.instance.inventory.consumeItemInstance(invItem);
 			}
 		}
 

@@ -61,14 +61,17 @@ public class OptionsCharacterCustomize
 	public void J33_Profession()
 	{
 		GameActorPlayer p = customize();
-		// The profession adds 15 to its own weapon skill (the axe), and only to it.
+		// A profession adds 15 to its own weapon skill, and only to it.
 		Attribute.AttributeId[] all = { Attribute.AttributeId.BLADE, Attribute.AttributeId.AXE, Attribute.AttributeId.CROSSBOW, Attribute.AttributeId.MAGIC };
 		float[] before = System.Array.ConvertAll(all, id => p.attMgr.getAttribute(id).getBaseValue());
+		// the first profession is shown and applies without cycling (the knight's blade)
+		Assert.Equal("Knight", Game.find<SimpleText>("TxtProfession").text);
+		Game.tap("BtnApplyProfession");
 		Game.tap("CycleProfession");
 		Assert.Equal("Axeman", Game.find<SimpleText>("TxtProfession").text);
 		Game.tap("BtnApplyProfession");
 		for (int i = 0; i < all.Length; i++)
-			Assert.Equal(before[i] + (i == 1 ? 15f : 0f), p.attMgr.getAttribute(all[i]).getBaseValue(), 3);
+			Assert.Equal(before[i] + (i < 2 ? 15f : 0f), p.attMgr.getAttribute(all[i]).getBaseValue(), 3);
 		Game.noExceptions();
 	}
 

@@ -94,11 +94,12 @@ public class StoryCutScenesTests
 	static void CutSceneSimple()
 	{
 		GameActorNpc goblin = Game.npc("GoblinGrunt", ahead(6f));
-		give("JailCellKey");
+		give("Lockpick");
+		give("Lockpick"); // a stack of two, one is taken
 		ItemInstance sword = player.inventory.getEquippedItem(Inventory.EquipSlot.PRIMARY);
 		GameObject evts = events("Events",
 			() => EvtReward.create(0.5f, 25),
-			() => EvtRemoveItem.create("JailCellKey", 1, true),
+			() => EvtRemoveItem.create("Lockpick", 1, true),
 			() => EvtRemoveActor.create(goblin.name, false),
 			() => EvtSetActorFacing.create("Player", 90f, false),
 			() => EvtToggleWeaponVisible.create("Player", false),
@@ -118,7 +119,7 @@ public class StoryCutScenesTests
 		Assert.Contains("25 gold coins", RewardPanel.instance.txt.text);
 		Assert.True(ended());
 		Assert.False(RewardPanel.instance.isShown());
-		Assert.Equal(0, count("JailCellKey"));
+		Assert.Equal(1, count("Lockpick"));
 		Assert.True(goblin == null);
 		Assert.Equal(90f, player.transform.eulerAngles.y, 2);
 		Assert.Equal(MyGameMgr.LAYER_HIDDEN, sword.getPrefab().layer);
