@@ -127,6 +127,14 @@ public class BootMenuSaveTests
 		Assert.Equal("IronLongsword", p.inventory.getEquippedItem(Inventory.EquipSlot.PRIMARY).def.id);
 		Assert.True(p.questMgr.isStarted("TroubleInAven"));
 		Assert.Single(saves(0));
+		// the quest list opens the main quest at the step the quickstart reached
+		Game.tap("BtnInventory");
+		Game.tap("TabQuests");
+		GuiQuestList quests = Game.any<GuiQuestList>();
+		SimpleGUIContainer list = quests.GetComponent<SimpleGUIContainer>();
+		list.setSelection(list.getChildren().FindIndex(e => e.elemData1 == "Main"));
+		Assert.Contains("Tell Lamil the trainer.", quests.txtGoals.text);
+		Game.noExceptions();
 	}
 
 	/// After a new game in slot 0: a second save with 1234 gold (the first holds the starting 75), then back to the menu.

@@ -109,6 +109,7 @@ public class ItemsTradeTests
 		select(equip, sword);
 		press(equip.btnEquip);
 		Assert.Same(sword, inv.getEquippedItem(Inventory.EquipSlot.PRIMARY));
+		Assert.Same(sword.def, player.currentWeapon.getItemDefWeapon()); // in the hand
 		Assert.False(inv.isEquipped(intro));
 		press(equip.btnUnequip);
 		Assert.Null(inv.getEquippedItem(Inventory.EquipSlot.PRIMARY));
@@ -181,6 +182,14 @@ public class ItemsTradeTests
 		EngineRunner.step();
 		Assert.Equal(1, inv.findItembyId("Lockpick").currentQuantity);
 		Assert.True(item == null);
+		// furniture asks before it is taken
+		item = MyGameMgr.createWorldItem(ItemDefMgr.getItemDef("WoodenChair"), player.transform.position + Vector3.forward, Quaternion.identity);
+		EngineRunner.step();
+		item.SendMessage("onActivate");
+		Assert.Equal("Pick up this item?", GuiConfirmDialog.instance.txtConfirmMsg.text);
+		confirm();
+		Assert.NotNull(inv.findItembyId("WoodenChair"));
+		Assert.True(item == null);
 		Game.noExceptions();
 	}
 
@@ -193,7 +202,7 @@ public class ItemsTradeTests
 		EvtNpcTrade.create(perdis).onActivate(CutSceneDialog.instance);
 		EngineRunner.step();
 		GuiInventoryTrade trade = GuiInventoryTrade.instance;
-		Assert.Equal(8, listed(trade).Count);
+		Assert.Equal(12, listed(trade).Count);
 		int gold = inv.getGold();
 		select(trade, trade.shopInventory.findItembyId("IronLongsword"));
 		press(trade.btnBuy);

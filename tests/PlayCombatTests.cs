@@ -65,10 +65,13 @@ public class PlayCombatTests
 		touch(1, new Vector2(180f, 100f), TouchPhase.Moved);
 		touch(1, new Vector2(180f, 100f), TouchPhase.Moved);
 		InputHandler.inputMode = InputHandler.InputMode.MOUSE_AND_KEY;
+		Vector3 from = p.transform.position;
 		Game.tap(jump);
 		top = ground;
 		for (int i = 0; i < 15; i++) { EngineRunner.step(); top = Mathf.Max(top, p.transform.position.y); }
 		Assert.True(top < ground + 0.05f, "rolled into a jump");
+		// the roll carries the player sideways well past the strafe (about 1.4 m in that time)
+		Assert.True(Vector3.Dot(p.transform.position - from, p.transform.right) > 3f, "the roll did not move the player");
 		Assert.True(p.getGameModel().GetComponent<Animation>().IsPlaying(GameModel.ANIM_ROLL_RIGHT));
 		Game.noExceptions();
 	}
@@ -144,6 +147,10 @@ public class PlayCombatTests
 		Assert.True(Game.runUntil(() => p.timerAttack.isReady(), 60));
 		Game.tap(attack);
 		Assert.True(Game.runUntil(() => npc.currentHealth < hp, 60), "the swing did not hurt the goblin");
+		// the sword's roll, within 20% of its power, plus the blade skill (no strength or bonus yet, the goblin unarmoured)
+		float power = p.currentWeapon.getItemDefWeapon().power;
+		int blade = p.attMgr.getAttributeValueInt(Attribute.AttributeId.BLADE);
+		Assert.InRange(hp - npc.currentHealth, (int)(power * 0.8f) + blade, (int)(power * 1.2f) + blade);
 		Game.noExceptions();
 	}
 

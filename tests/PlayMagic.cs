@@ -63,6 +63,7 @@ public class PlayMagic
 	[InlineData("PowerRune")]
 	[InlineData("PowerRuneUnarmed")]
 	[InlineData("EnergyPotion")]
+	[InlineData("XpPotion")]
 	[InlineData("GoldChest")]
 	[InlineData("TalentScroll")]
 	[InlineData("ApprenticeStaff")]
@@ -142,6 +143,12 @@ public class PlayMagic
 			p.setCurrentMana(0);
 			use(item);
 			Assert.Equal(p.getMaxMana() / 2, p.currentMana);
+			Assert.Null(p.inventory.findItembyId(item));
+			break;
+		case "XpPotion": // 100 experience, a level's worth at the start
+			int level = p.level;
+			use(item);
+			Assert.Equal(level + 1, p.level);
 			Assert.Null(p.inventory.findItembyId(item));
 			break;
 		case "GoldChest":

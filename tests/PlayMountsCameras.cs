@@ -9,21 +9,27 @@ public class PlayMountsCameras
 	static GameActorPlayer player { get { return GameActorPlayer.instance; } }
 	static Transform cam { get { return Camera.main.transform; } }
 
+	/// Each mount from its own item on the quick slot (the whistle and the deeds are kept after use).
 	[Theory]
-	[InlineData("Horse", "horse", false)]
-	[InlineData("Horse2", "horse2", false)]
-	[InlineData("Baselisk", "baselisk", false)]
-	[InlineData("Ptero", "pteroMount", true)]
-	[InlineData("Falcon", "falconMount", true)]
-	public void J70_EveryMount(string effectId, string modelId, bool flies)
+	[InlineData("HorseWhistle", "horse", false)]
+	[InlineData("HorseDeed", "horse2", false)]
+	[InlineData("BaseliskDeed", "baselisk", false)]
+	[InlineData("PteroDeed", "pteroMount", true)]
+	[InlineData("FalconDeed", "falconMount", true)]
+	public void J70_EveryMount(string itemId, string modelId, bool flies)
 	{
 		Game.newGame();
 		Game.travel("EasternForest");
 		float ground = player.transform.position.y;
-		player.createEffect(effectId, 1); // as the item's use effect (or a loaded save) starts it
+		Transform model = player.getGameModel().transform;
+		player.inventory.addItemInstance(ItemDefMgr.getItemDef(itemId));
+		SimplePushButton slot = (SimplePushButton)player.actionPanel.actionButtons[0];
+		slot.elemData2 = itemId; // as the inventory's Link puts it on the quick slot
+		Game.tap(slot);
 		Assert.True(Game.runUntil(() => player.isRiding && !CutScene.cutSceneIsRunning, 300), "not riding");
 		GameModelRidable mount = player.getGameEffectRidable().getRidableModel();
 		Assert.Equal(modelId, mount.modelId);
+		Assert.Same(mount.getMountPointByName(mount.riderBoneName), model.parent);
 		Assert.Equal(mount.rideSpeed, player.baseSpeed);
 		Assert.Equal(mount.gravity, player.gravity);
 		Assert.Equal(flies, player.isFlying);
@@ -38,9 +44,11 @@ public class PlayMountsCameras
 		Assert.Equal(CameraMgr.Mode.Third, CameraMgr.instance.cameraModeId);
 		Assert.True(Game.runUntil(() => GameEventLog.instance.txtEvent.text == "You can't ride here.", 600), "no message");
 		Game.tap("BtnCameraMode");
-		Assert.False(player.isRiding);
+		Assert.False(player.isRiding || player.isFlying);
+		Assert.Same(player.transform, model.parent);
 		Assert.Equal(GameActorPlayer.DEFAULT_MOVE_SPEED, player.baseSpeed);
-		Assert.False(mount.gameObject.activeSelf);
+		Assert.False(mount.gameObject.activeSelf); // back in its pool
+		Assert.NotNull(player.inventory.findItembyId(itemId));
 		Game.noExceptions();
 	}
 

@@ -69,7 +69,7 @@ public class StoryWorldTests
 		EngineRunner.step(30);
 		Assert.Equal("E", Game.find<SimpleText>("CompassButton").text);
 		// the tracked step's marker, in the scene it names
-		player.questMgr.addQuest("Main");
+		player.questMgr.addQuest("Main", "GetReady"); // as Perdis gives the work
 		player.questMgr.trackQuest("Main");
 		player.currentScene = "aven_city_scaled";
 		new GameObject("Goblin Grunt").transform.position = player.transform.position + new Vector3(100f, 0f, 200f);
@@ -131,36 +131,6 @@ public class StoryWorldTests
 		tapLocation("SouthAven");
 		Assert.Equal("You cannot travel right now.", MyGameMgr.getInstance().txtGameMessage.text);
 		Assert.False(GuiConfirmDialog.instance.txtConfirmMsg.isEnabled);
-		Game.noExceptions();
-	}
-
-	[Fact]
-	public void J70_RideAndDismount()
-	{
-		Game.newGame();
-		Game.travel("EasternForest");
-		Transform model = player.getGameModel().transform;
-		link("HorseWhistle");
-		Assert.True(Game.runUntil(() => player.isRiding && !CutScene.cutSceneIsRunning, 300), "not riding");
-		GameModelRidable horse = player.getGameEffectRidable().getRidableModel();
-		Assert.Equal("horse", horse.modelId);
-		Assert.Same(player.transform, horse.transform.parent);
-		Assert.Same(horse.getMountPointByName(horse.riderBoneName), model.parent);
-		Assert.Equal(horse.rideSpeed, player.baseSpeed);
-		Assert.Equal(CameraMgr.Mode.Ride, CameraMgr.instance.cameraModeId);
-		Game.tap("BtnCameraMode");
-		Assert.False(player.isRiding);
-		Assert.Same(player.transform, model.parent);
-		Assert.Equal(GameActorPlayer.DEFAULT_MOVE_SPEED, player.baseSpeed);
-		Assert.False(horse.gameObject.activeSelf); // back in its pool
-		// a flying mount hangs under the camera control and lifts the rider
-		player.createEffect("Falcon", 1);
-		Assert.True(Game.runUntil(() => player.isRiding && !CutScene.cutSceneIsRunning, 300), "not flying");
-		Assert.Equal("falconMount", player.getGameEffectRidable().getRidableModel().modelId);
-		Assert.Same(player.getCamControlTransform(), player.getGameEffectRidable().getRidableModel().transform.parent);
-		Assert.True(player.isFlying);
-		player.dismount();
-		Assert.False(player.isFlying);
 		Game.noExceptions();
 	}
 
