@@ -57,7 +57,8 @@ public static class Build
 		return obj(name, parent).AddComponent<T>();
 	}
 
-	/// A GUI element at a GUI relative position ((0,0) upper left), shown with the tag's group.
+	/// A GUI element at a GUI relative position ((0,0) upper left), shown with the tag's group. A container's
+	/// entries hang from their upper left corner, as its layout stacks them.
 	public static T elem<T>(GameObject parent, string name, string tag, float x, float y) where T : SimpleGUIElement
 	{
 		GameObject go = obj(name, parent);
@@ -66,7 +67,8 @@ public static class Build
 		T e = go.AddComponent<T>();
 		e.isEnabled = false;
 		e.relPos = new Vector2(x, y);
-		e.anchorPoint = SimpleGUIElement.AnchorPoint.CENTER;
+		bool entry = parent != null && parent.GetComponent<SimpleGUIContainer>() != null;
+		e.anchorPoint = entry ? SimpleGUIElement.AnchorPoint.UPPER_LEFT : SimpleGUIElement.AnchorPoint.CENTER;
 		SimpleGUIMesh mesh = e as SimpleGUIMesh;
 		if (mesh != null) mesh.size = new Vector2(0.6f, 0.6f);
 		return e;
@@ -86,7 +88,7 @@ public static class Build
 	public static T panel<T>(GameObject parent, string name, string tag, Type poolEntry = null) where T : Component
 	{
 		SimpleGUIContainer container = elem<SimpleGUIContainer>(parent, name, tag, 0.5f, 0.5f);
-		if (poolEntry != null) container.prefabPoolGuiElement = Prefabs.guiEntry(poolEntry, tag);
+		if (poolEntry != null) list(container, 0.88f, 0.15f, 0.1f, 0.7f).prefabPoolGuiElement = Prefabs.guiEntry(poolEntry, tag);
 		GameObject go = container.gameObject;
 		T p = go.AddComponent<T>();
 		GameObject parts = obj(name + "Parts", parent);
@@ -112,6 +114,23 @@ public static class Build
 			else if (t == typeof(Texture)) f.SetValue(p, new Texture2D(64, 64));
 		}
 		return p;
+	}
+
+	/// A list whose entries are tapped: the area (GUI relative, from its upper left) that its layout fills
+	/// and that takes the taps.
+	public static SimpleGUIContainer list(SimpleGUIContainer c, float x, float y, float w, float h)
+	{
+		c.enableSelection = true;
+		c.relPos = new Vector2(x, y);
+		c.relSize = new Vector2(w, h);
+		return c;
+	}
+
+	/// Shown only by its panel's code, not with a screen's tag.
+	public static void untagged(SimpleGUIElement e)
+	{
+		e.gameObject.tag = "Untagged";
+		if (e.textLabel != null) e.textLabel.gameObject.tag = "Untagged";
 	}
 
 	/// The first component of type T under root (with that object name, if given), inactive ones too.

@@ -22,8 +22,10 @@ public static class GuiBuilder
 
 	public static void buildGame(GameObject mgrObj)
 	{
+		// One AudioSource plays the music (MusicMgr) and takes the options' volume (MyGameMgr.applyOptions).
 		mgrObj.AddComponent<AudioSource>();
 		MyGameMgr mgr = mgrObj.AddComponent<MyGameMgr>();
+		mgrObj.AddComponent<MusicMgr>();
 
 		Build.camera(mgrObj, "CameraCapture");
 		Build.camera(mgrObj, "CameraPostGui");
@@ -39,9 +41,6 @@ public static class GuiBuilder
 		Build.add<ObjectPoolMgr>(mgrObj, "ObjectPoolMgr");
 		Build.add<LootDefMgr>(mgrObj, "LootDefMgr");
 		Build.add<GuiFadeMgr>(mgrObj, "GuiFadeMgr").fadeTex = new Texture2D(4, 4);
-		GameObject music = Build.obj("MusicMgr", mgrObj);
-		music.AddComponent<AudioSource>();
-		music.AddComponent<MusicMgr>();
 		Build.add<SoundPoolMgr>(mgrObj, "SoundPoolMgr");
 		Build.add<WorldObjectStore>(mgrObj, "WorldObjectStore");
 		Build.camera(mgrObj, "WarmupCam").gameObject.AddComponent<WarmupCam>();
@@ -61,7 +60,7 @@ public static class GuiBuilder
 		hud = new Hud();
 		SwipeLook look = Build.elem<SwipeLook>(gui, "SwipeLook", GAME, 0.5f, 0.5f);
 		look.labelLookAt = Build.text(gui, "TxtLookAt", GAME, 0.5f, 0.45f);
-		look.lookLayers = new int[] { MyGameMgr.LAYER_ENEMY, MyGameMgr.LAYER_FRIENDLY, MyGameMgr.LAYER_ACTIVATABLE, MyGameMgr.LAYER_WORLD_OBJECT };
+		look.lookLayers = new int[] { MyGameMgr.LAYER_ENEMY, MyGameMgr.LAYER_FRIENDLY, MyGameMgr.LAYER_ACTIVATABLE, MyGameMgr.LAYER_WORLD_OBJECT, MyGameMgr.LAYER_WORLD_PHYSICS };
 
 		VirtualStick stick = Build.elem<VirtualStick>(gui, "BtnStick", GAME, 0.15f, 0.75f);
 		stick.gameObject.AddComponent<BtnPlayerStick>();
@@ -87,10 +86,18 @@ public static class GuiBuilder
 		Build.elem<SimpleQuad>(gui, "StatusHealth", GAME, 0.2f, 0.05f).gameObject.AddComponent<StatusBarHealth>();
 		Build.elem<SimpleQuad>(gui, "StatusBarMana", GAME, 0.8f, 0.05f);
 		Build.elem<SimpleQuad>(gui, "StatusMana", GAME, 0.8f, 0.05f).gameObject.AddComponent<StatusBarMana>();
-		Build.elem<SimpleText>(gui, "CompassButton", GAME, 0.5f, 0.05f).gameObject.AddComponent<Compass>();
+		// A tap on the compass shows the local map, another hides it (SceneStoryWorld sets what it toggles).
+		SimplePushButton compass = Build.elem<SimplePushButton>(gui, "CompassButton", GAME, 0.5f, 0.05f);
+		compass.textLabel = Build.text(compass.gameObject, "CompassText", GAME, 0.5f, 0.05f);
+		compass.textLabel.gameObject.AddComponent<Compass>();
+		compass.gameObject.AddComponent<BtnToggleElements>();
 
+		// The quick slots in a row at the bottom, where the panel stays (shown and hidden at the same place).
 		SimpleGUIContainer actions = Build.elem<SimpleGUIContainer>(gui, "ActionPanel", GAME, 0.5f, 0.9f);
+		actions.layoutMode = SimpleGUIContainer.LayoutMode.HORIZONTAL;
+		actions.vRelPadding = new Vector2(0.01f, 0f);
 		hud.actionPanel = actions.gameObject.AddComponent<ActionPanel>();
+		hud.actionPanel.posHidden = hud.actionPanel.posShown = new Vector2(0.45f, 0.9f);
 		hud.actionPanel.actionButtons = new SimpleGUIElement[4];
 		for (int i = 0; i < hud.actionPanel.actionButtons.Length; i++)
 			{
@@ -113,9 +120,10 @@ public static class GuiBuilder
 	/// The paused menus: tabs, the game menu (save, options, return to the main menu) and game over.
 	static void buildGameMenu(GameObject gui)
 	{
-		string[][] tabs = { new[] { "TabInventory", "GuiInventory" }, new[] { "TabStats", "GuiStats" }, new[] { "TabQuests", "GuiQuests" }, new[] { "TabGameMenu", "GuiGameMenu" } };
+		string[][] tabs = { new[] { "TabInventory", "GuiInventory" }, new[] { "TabStats", "GuiStats" }, new[] { "TabQuests", "GuiQuests" }, new[] { "TabGameMenu", "GuiGameMenu" },
+			new[] { "TabMap", "GuiMapWorld" }, new[] { "TabTalents", "GuiTalents" } };
 		for (int i = 0; i < tabs.Length; i++)
-			Build.elem<SimplePushButton>(gui, tabs[i][0], TABS, 0.2f + 0.15f * i, 0.05f).gameObject.AddComponent<BtnManageTaggedElements>().tagsToShow = new string[] { TABS, tabs[i][1] };
+			Build.elem<SimplePushButton>(gui, tabs[i][0], TABS, 0.2f + 0.1f * i, 0.05f).gameObject.AddComponent<BtnManageTaggedElements>().tagsToShow = new string[] { TABS, tabs[i][1] };
 		BtnManageTaggedElements resume = Build.elem<SimplePushButton>(gui, "TabContinue", TABS, 0.9f, 0.05f).gameObject.AddComponent<BtnManageTaggedElements>();
 		resume.tagsToShow = new string[] { GAME };
 		resume.setPauseState = true;
@@ -126,6 +134,10 @@ public static class GuiBuilder
 		options.background = Build.elem<SimpleQuad>(gui, "OptionsBackground", "GuiMenuOptions", 0.5f, 0.5f);
 		options.background2 = Build.elem<SimpleQuad>(gui, "OptionsBackground2", "GuiMenuOptions", 0.5f, 0.5f);
 		Build.button(gui, "BtnReturnToMainMenu", MENU, 0.5f, 0.6f, "Return").gameObject.AddComponent<BtnReturnToMainMenu>();
+		// Without the tabs (mouse and keys, BtnApplyOptions) the game menu itself goes back to play.
+		BtnManageTaggedElements play = Build.elem<SimplePushButton>(gui, "BtnResumeGame", MENU, 0.5f, 0.75f).gameObject.AddComponent<BtnManageTaggedElements>();
+		play.tagsToShow = new string[] { GAME };
+		play.setPauseState = true;
 
 		GameOverPanel over = Build.panel<GameOverPanel>(gui, "GameOverPanel", MyGameMgr.TAG_GUI_GAME_OVER);
 		Build.button(gui, "BtnGameOverContinue", MyGameMgr.TAG_GUI_GAME_OVER, 0.5f, 0.7f, "Continue", over.gameObject);

@@ -18,6 +18,9 @@ public static class GuiItemsTrade
 		equip.btnEnchant.elemData1 = "EnchantItem";
 		equip.btnRead.elemData1 = "ReadItem";
 		equip.btnDrop.elemData1 = "DropItem";
+		// The action buttons show as the selected item allows (GuiInventoryEquip.onSelect), not with the screen.
+		foreach (SimpleGUIElement b in new[] { equip.btnEquip, equip.btnUnequip, equip.btnLink, equip.btnEnchant, equip.btnRead, equip.btnDrop })
+			Build.untagged(b);
 		// Category filters (all, weapons, armour, other); their icons are the buttons' own.
 		for (int i = -1; i <= (int)ItemDef.ItemCategory.OTHER; i++) {
 			SimplePushButton filter = Build.button(equip.filterContainer.gameObject, "BtnFilter" + i, "GuiInventory", 0.1f + 0.1f * i, 0f, "Filter");
@@ -51,7 +54,7 @@ public static class GuiItemsTrade
 			new string[] { TABS, MyGameMgr.TAG_GUI_TRADE_SPECIAL };
 
 		GuiTrainSkillList train = Build.get<GuiTrainSkillList>(gui);
-		train.GetComponent<SimpleGUIContainer>().prefabPoolGuiElement = Prefabs.guiEntry(typeof(SimpleQuad), MyGameMgr.TAG_GUI_TRAINING);
+		Build.list(train.GetComponent<SimpleGUIContainer>(), 0.88f, 0.15f, 0.1f, 0.7f).prefabPoolGuiElement = Prefabs.guiEntry(typeof(SimpleQuad), MyGameMgr.TAG_GUI_TRAINING);
 		Build.button(gui, "BtnTrainSkill", MyGameMgr.TAG_GUI_TRAINING, 0.5f, 0.8f, "Train", train.gameObject);
 		Build.button(gui, "BtnTrainSkillDone", MyGameMgr.TAG_GUI_TRAINING, 0.8f, 0.8f, "trainDone", train.gameObject);
 
@@ -76,8 +79,7 @@ public static class GuiItemsTrade
 		enhance.btnOK.elemData1 = "EnchantItem";
 		Build.button(gui, "BtnEnhanceDone", GEM, 0.9f, 0.9f, "Done", enhance.gameObject);
 		EnhancementPanel slots = Build.panel<EnhancementPanel>(gui, "EnhancementPanel", GEM);
-		SimpleGUIContainer container = slots.GetComponent<SimpleGUIContainer>();
-		container.enableSelection = true;
+		SimpleGUIContainer container = Build.list(slots.GetComponent<SimpleGUIContainer>(), 0.02f, 0.15f, 0.1f, 0.5f);
 		slots.guiEnhance = enhance;
 		enhance.enhancementPanel = slots;
 		slots.objEnhanceSlots = new SimpleObject[3];

@@ -33,12 +33,12 @@ public static class Prefabs
 			string name = e.GetAttribute("name");
 			prefab(ParticleDef.RESOURCE_BASE + name, () => particle(name));
 		}
-		prefab(GuiInventory.PREFAB_MONEYBAG, () => meshObject("Moneybag"));
+		prefab(GuiInventory.PREFAB_MONEYBAG, () => guiModel("Moneybag"));
 		foreach (string file in ItemDefMgr.resourceFiles)
 			foreach (XmlElement item in dataElements(file, "/*/*")) {
 				string gui = item.GetAttribute("gui");
 				if (gui != "") {
-					prefab(ItemDefMgr.RESOURCE_GUI_BASE + gui, () => meshObject(gui));
+					prefab(ItemDefMgr.RESOURCE_GUI_BASE + gui, () => guiModel(gui));
 					prefab(ItemDefMgr.RESOURCE_WORLD_BASE + gui, () => { GameObject go = meshObject(gui); go.AddComponent<BoxCollider>(); return go; });
 				}
 				string type = item.GetAttribute("type");
@@ -186,6 +186,16 @@ public static class Prefabs
 		GameObject go = new GameObject(name);
 		go.AddComponent<MeshFilter>();
 		go.AddComponent<MeshRenderer>();
+		return go;
+	}
+
+	/// An item's model in the inventory lists: a box whose bounds give its list entry a size to tap.
+	static GameObject guiModel(string name)
+	{
+		GameObject go = meshObject(name);
+		Mesh box = new Mesh();
+		box.vertices = new[] { new Vector3(-0.3f, -0.3f, -0.3f), new Vector3(0.3f, 0.3f, 0.3f) };
+		go.GetComponent<MeshFilter>().sharedMesh = box;
 		return go;
 	}
 }

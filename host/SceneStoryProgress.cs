@@ -20,10 +20,13 @@ public static class SceneStoryProgress
 		});
 		options.prefabPoolGuiElement = (GameObject)Resources.Load("gui/DialogOptionButton");
 		GuiDialogOptionPanel panel = options.gameObject.AddComponent<GuiDialogOptionPanel>();
-		panel.panelDialogActions = Build.elem<SimpleGUIContainer>(gui, "DialogActions", tag, 0.5f, 0.9f);
+		// Bye, Trade and Train in a row beside the options; the panel adds the ones the dialog offers.
+		panel.panelDialogActions = Build.elem<SimpleGUIContainer>(gui, "DialogActions", tag, 0.65f, 0.88f);
+		panel.panelDialogActions.layoutMode = SimpleGUIContainer.LayoutMode.HORIZONTAL;
 		panel.elemBye = Build.button(panel.panelDialogActions.gameObject, "BtnBye", tag, 0.2f, 0f, "Bye", options.gameObject);
 		panel.elemTrade = Build.button(panel.panelDialogActions.gameObject, "BtnTrade", tag, 0.5f, 0f, "Trade", options.gameObject);
 		panel.elemTrain = Build.button(panel.panelDialogActions.gameObject, "BtnTrain", tag, 0.8f, 0f, "Train", options.gameObject);
+		foreach (SimpleGUIElement b in new[] { panel.elemBye, panel.elemTrade, panel.elemTrain }) Build.untagged(b);
 
 		GuiQuestList quests = Build.panel<GuiQuestList>(gui, "GuiQuestList", "GuiQuests", typeof(SimpleQuad));
 		quests.GetComponent<SimpleGUIContainer>().enableSelection = true;
@@ -33,17 +36,17 @@ public static class SceneStoryProgress
 			Build.button(gui, "Btn" + cmd, "GuiQuests", cmd == "TrackQuest" ? 0.6f : 0.8f, 0.9f, cmd, quests.gameObject);
 
 		GuiIncreaseAttsPanel atts = Build.panel<GuiIncreaseAttsPanel>(gui, "GuiIncreaseAttsPanel", "GuiIncreaseAtts");
-		atts.GetComponent<SimpleGUIContainer>().enableSelection = true;
+		Build.list(atts.GetComponent<SimpleGUIContainer>(), 0.05f, 0.3f, 0.2f, 0.5f);
 		string[] attIds = { "STRENGTH", "AGILITY", "ENDURANCE", "INTELLECT", "SPIRIT" };
 		for (int i = 0; i < attIds.Length; i++)
-			Build.text(atts.gameObject, "TxtAtt" + attIds[i], "GuiIncreaseAtts", 0.3f, 0.2f + 0.1f * i).elemData1 = attIds[i];
+			Build.elem<SimpleQuad>(atts.gameObject, "TxtAtt" + attIds[i], "GuiIncreaseAtts", 0.3f, 0.2f + 0.1f * i).elemData1 = attIds[i];
 		Build.button(gui, "BtnIncreaseAtt", "GuiIncreaseAtts", 0.7f, 0.8f, "IncreaseAtt", atts.gameObject);
 		Build.button(gui, "BtnStats", "GuiMenuTabs", 0.35f, 0.12f, "Stats").gameObject.AddComponent<BtnStats>();
 
 		GuiTalentsPanel talents = Build.panel<GuiTalentsPanel>(gui, "GuiTalentsPanel", "GuiTalents", typeof(SimpleQuad));
 		talents.GetComponent<SimpleGUIContainer>().enableSelection = true;
 		for (int i = 0; i < GuiTalentsPanel.TALENT_TAGS.Length; i++)
-			Build.button(gui, "BtnTalentTag" + i, "GuiTalents", 0.2f + 0.15f * i, 0.15f, "TalentTag", talents.gameObject).elemInt = i;
+			Build.button(gui, "BtnTalentTag" + i, "GuiTalents", 0.2f + 0.15f * i, 0.22f, "TalentTag", talents.gameObject).elemInt = i;
 		Build.button(gui, "BtnIncreaseTalent", "GuiTalents", 0.7f, 0.8f, "IncreaseTalent", talents.gameObject);
 	}
 }

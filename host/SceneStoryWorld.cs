@@ -12,11 +12,19 @@ public static class SceneStoryWorld
 		GuiMapLocalOverlay local = Build.get<GuiMapLocalOverlay>(gui);
 		EngineRunner.registerPrefab("gui/MapLabel", () => {
 			SimplePushButton b = Build.elem<SimplePushButton>(null, "MapLabel", "GuiMapLocal", 0f, 0f);
+			b.useAutoLayout = false; // at its map position (GuiMapLocalOverlay.createMapLabel), not in a list
 			b.textLabel = Build.text(b.gameObject, "MapLabelText", "GuiMapLocal", 0f, 0f);
 			return Build.serialized(b.gameObject);
 		});
 		local.GetComponent<SimpleGUIContainer>().prefabPoolGuiElement = (GameObject)Resources.Load("gui/MapLabel");
 		local.mapElem.gameObject.AddComponent<MeshRenderer>();
+		local.mapElem.relPos = Vector2.zero; // map positions count from its upper left corner
+		// The map, the player and the quest marker sit on the map container, which the compass shows and hides.
+		foreach (SimpleGUIElement e in new[] { local.mapElem, local.playerElem, local.questMarkerElem }) {
+			e.useAutoLayout = false;
+			e.transform.parent = local.transform;
+		}
+		Build.get<BtnToggleElements>(gui, "CompassButton").elements = new SimpleGUIElement[] { local.GetComponent<SimpleGUIContainer>() };
 
 		// The world map lies flat at its default height under the post-GUI camera, which looks straight down.
 		GuiMapWorld3D world = Build.get<GuiMapWorld3D>(gui);

@@ -65,16 +65,28 @@ public static class Game
 	}
 
 	/// A player's tap (mouse press and release) on the middle of a GUI element.
-	public static void tap(SimpleGUIElement elem)
+	public static void tap(SimpleGUIElement elem) { tapAt(elem.r.getCenter()); }
+
+	/// A tap on a screen point (what the GUI or the view has there takes it), and a frame for what it started
+	/// (a dialog frees the other elements a frame after it closes).
+	public static void tapAt(Vector2 pos)
 	{
-		Input.mousePosition = elem.r.getCenter();
+		Input.mousePosition = pos;
 		Input.setMouseButton(0, true);
 		EngineRunner.step();
 		Input.setMouseButton(0, false);
-		EngineRunner.step();
+		EngineRunner.step(2);
 	}
 
 	public static void tap(string objectName) { tap(find<SimpleGUIElement>(objectName)); }
+
+	/// A tap on the entry of a shown inventory screen's list that holds the item.
+	public static void tapItem(GuiInventory gui, ItemInstance item)
+	{
+		int index = gui.getItemIndex(item);
+		Assert.True(index >= 0, item.def.id + " not listed");
+		tap(gui.GetComponent<SimpleGUIContainer>().getChildren()[index]);
+	}
 
 	/// A press and release at the slider's relative position v.
 	public static void slide(SimpleSlider s, float v)

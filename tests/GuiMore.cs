@@ -141,8 +141,7 @@ public class GuiMoreTests
 			pos.groupId = "world";
 		});
 		EngineRunner.step(2);
-		SimpleGUI.instance.showElementsWithTag("GuiMapLocal");
-		EngineRunner.step(2);
+		Game.tap("CompassButton");
 		Assert.Equal(new Vector2((door.x + 1000f) / 2000f, (door.z + 1000f) / 2000f), GuiMapLocalOverlay.instance.playerMapPos);
 		Game.noExceptions();
 	}

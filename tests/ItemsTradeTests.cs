@@ -33,23 +33,13 @@ public class ItemsTradeTests
 		return l;
 	}
 
-	/// The player's tap on a list entry.
-	static void select(GuiInventory gui, ItemInstance item)
-	{
-		SimpleGUIContainer c = gui.GetComponent<SimpleGUIContainer>();
-		int index = gui.getItemIndex(item);
-		Assert.True(index >= 0, item.def.id + " not listed");
-		c.setSelection(index);
-		EngineRunner.step();
-	}
+	static void select(GuiInventory gui, ItemInstance item) { Game.tapItem(gui, item); }
 
-	/// A touch on the element itself (press and release); the host's panels overlap, so no hit test.
+	/// The player's tap on a shown element.
 	static void press(SimpleGUIElement e)
 	{
 		Assert.True(e.isEnabled, e.name + " not shown");
-		e.processActivated(e.r.getCenter(), 0);
-		e.processReleased(e.r.getCenter(), 0);
-		EngineRunner.step();
+		Game.tap(e);
 	}
 
 	static void confirm()
@@ -126,10 +116,11 @@ public class ItemsTradeTests
 		press(btn("TabInventory"));
 		ItemInstance bread = inv.findItembyId("Bread");
 		select(equip, bread);
+		Assert.False(equip.btnRead.isEnabled); // not a book
 		press(equip.btnDrop);
 		confirm();
 		Assert.False(inv.containsItemInstance(bread));
-		Assert.NotNull(GameObject.Find("Bread"));
+		Assert.Contains(Object.FindObjectsOfType(typeof(WorldItem)), w => ((WorldItem)w).itemId == "Bread");
 		Game.noExceptions();
 	}
 
@@ -141,7 +132,6 @@ public class ItemsTradeTests
 		player.setCurrentHealth(10);
 		SimplePushButton slot = (SimplePushButton)player.actionPanel.actionButtons[1];
 		slot.elemData2 = "HealthPotion";
-		slot.show(true);
 		press(slot);
 		Assert.Single(inv.getItemsByType(ItemDef.ItemType.POTION));
 		Assert.True(player.currentHealth >= 10 + player.getMaxHealth() / 2);
@@ -165,7 +155,7 @@ public class ItemsTradeTests
 		Assert.Equal("FireGem", sword.listEnhancements[0].defSrc.id);
 		Assert.Equal(1, inv.findItembyId("FireGem").currentQuantity);
 
-		enhance.enhancementPanel.GetComponent<SimpleGUIContainer>().setSelection(0);
+		Game.tap(enhance.enhancementPanel.objEnhanceSlots[0]);
 		confirm();
 		Assert.Empty(sword.listEnhancements);
 		Game.noExceptions();
@@ -175,10 +165,12 @@ public class ItemsTradeTests
 	public void J51_PickUpWorldItem()
 	{
 		play();
-		GameObject item = MyGameMgr.createWorldItem(ItemDefMgr.getItemDef("Lockpick"), player.transform.position + Vector3.forward, Quaternion.identity);
-		EngineRunner.step();
-		item.SendMessage("onActivate");
-		EngineRunner.step();
+		// on the view ray, within reach, as a dropped item lies
+		Transform cam = Camera.main.transform;
+		Vector3 reach = player.transform.position + Vector3.up;
+		GameObject item = MyGameMgr.createWorldItem(ItemDefMgr.getItemDef("Lockpick"), cam.position + cam.forward * Vector3.Dot(reach - cam.position, cam.forward), Quaternion.identity);
+		EngineRunner.step(2);
+		Game.tapAt(Camera.main.WorldToScreenPoint(item.transform.position));
 		Assert.Equal(1, inv.findItembyId("Lockpick").currentQuantity);
 		Assert.True(item == null);
 		Game.noExceptions();

@@ -89,12 +89,11 @@ public class OptionsCharacterMore
 		Assert.True(inv.isEquipped(armor));
 		Assert.Same(mat, body.sharedMaterial);
 		GuiInventoryEquip equip = Game.any<GuiInventoryEquip>();
-		equip.GetComponent<SimpleGUIContainer>().setSelection(equip.getItemIndex(armor));
-		EngineRunner.step();
-		equip.onEvent(equip.btnUnequip);
+		Game.tapItem(equip, armor);
+		Game.tap(equip.btnUnequip);
 		Assert.False(inv.isEquipped(armor));
 		Assert.Equal("Diffuse", body.sharedMaterial.name);
-		equip.onEvent(equip.btnEquip);
+		Game.tap(equip.btnEquip);
 		Assert.Same(mat, body.sharedMaterial);
 		Game.noExceptions();
 	}

@@ -66,6 +66,7 @@ public class OptionsCharacterOptions
 		openOptions();
 		SimpleSlider s = Game.find<SimpleSlider>("BtnVolumeSlider");
 		Assert.Equal(0.4f, s.elemFloat, 3);
+		Assert.Equal(0.4f, MusicMgr.instance.audio.volume, 3); // the music plays at the volume applied at start
 		Game.slide(s, 0.9f);
 		// Heard at once while dragging, then applied to the game's own source too.
 		Assert.Equal(s.elemFloat, MusicMgr.instance.audio.volume, 3);
@@ -209,6 +210,11 @@ public class OptionsCharacterOptions
 		Assert.Equal(Color.white, general.color);
 		Game.tap("BtnApplyOptions");
 		Assert.True(Game.find<SimplePushButton>("BtnSaveGame").isEnabled);
+		// with the mouse the game menu comes back without the tabs; it leads back to play itself
+		Assert.False(Game.find<SimplePushButton>("TabContinue").isEnabled);
+		Game.tap("BtnResumeGame");
+		Assert.True(Game.find<SimpleGUIElement>("BtnJump").isEnabled);
+		Assert.False(GameMgr.instance.isGamePaused());
 		Game.noExceptions();
 	}
 

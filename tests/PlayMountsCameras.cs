@@ -134,7 +134,8 @@ public class PlayMountsCameras
 		Assert.True(Mathf.Abs(Mathf.DeltaAngle(yaw, view.eulerAngles.y)) > 1f, "view not turned");
 		Assert.Equal(dist, Vector3.Distance(view.position, player.transform.position), 3);
 		// a tap beside the list clears its selection
-		list.setSelection(0);
+		Game.tap(entry);
+		Assert.Same(entry, list.getSelection());
 		Vector2 side = new Vector2(Screen.width * 0.02f, Screen.height * 0.5f);
 		drag(false, side);
 		Assert.Equal(-1, list.getSelectionIndex());

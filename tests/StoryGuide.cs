@@ -62,11 +62,8 @@ public class StoryGuideTests
 			break;
 		case "EquipSword": { // ends when the player equips the sword from the backpack
 			GuiInventoryEquip equip = Game.any<GuiInventoryEquip>();
-			SimpleGUIContainer list = equip.GetComponent<SimpleGUIContainer>();
-			list.setSelection(equip.getItemIndex(player.inventory.findItembyId("IronLongsword")));
-			EngineRunner.step();
-			equip.btnEquip.processActivated(equip.btnEquip.r.getCenter(), 0);
-			equip.btnEquip.processReleased(equip.btnEquip.r.getCenter(), 0);
+			Game.tapItem(equip, player.inventory.findItembyId("IronLongsword"));
+			Game.tap(equip.btnEquip);
 			break;
 		}
 		default: // a message the player reads and closes
@@ -161,11 +158,12 @@ public class StoryGuideTests
 		Assert.False(Game.find<SimpleGUIElement>("BtnSpendPoints").isEnabled);
 
 		Game.tap("TabInventory");
-		Assert.Equal(MyGameMgr.LAYER_PLAYER_MODEL, p.getGameModel().gameObject.layer);
 		GuiInventoryEquip equip = Game.any<GuiInventoryEquip>();
 		p.inventory.setGold(p.inventory.getGold() + 25);
 		Game.tap("BtnRefreshInventory");
 		Assert.Equal(p.inventory.getGold().ToString(), equip.elemGold.getTextElement().text);
+		Game.tap("TabContinue");
+		Assert.Equal(MyGameMgr.LAYER_PLAYER_MODEL, p.getGameModel().gameObject.layer);
 		Game.noExceptions();
 	}
 }

@@ -46,6 +46,8 @@ public class StoryProgressTests
 		SimplePushButton wares = option("Show me your wares.");
 		Assert.True(CutScene.cutSceneIsRunning);
 		Assert.NotNull(option("Is there any work?"));
+		Assert.True(Game.find<SimpleGUIElement>("BtnBye").isEnabled);
+		Assert.False(Game.find<SimpleGUIElement>("BtnTrain").isEnabled); // not a trainer
 		Game.tap(wares);
 		Assert.True(Game.runUntil(() => GuiInventoryTrade.instance.shopInventory.getAllItems().Count > 0, 300), "no trade");
 		Game.noExceptions();
@@ -72,7 +74,7 @@ public class StoryProgressTests
 		EngineRunner.step();
 		GuiQuestList list = Game.any<GuiQuestList>();
 		SimpleGUIContainer c = list.GetComponent<SimpleGUIContainer>();
-		Action selectBread = () => c.setSelection(c.getChildren().FindIndex(e => e.elemData1 == "Bread"));
+		Action selectBread = () => Game.tap(c.getChildren().Find(e => e.isEnabled && e.elemData1 == "Bread"));
 		selectBread();
 		Game.tap("BtnTrackQuest");
 		Assert.Equal("Bread", player.questMgr.getTrackedQuestId());
@@ -80,8 +82,7 @@ public class StoryProgressTests
 		Assert.Equal("You cannot abandon this quest.", MyGameMgr.getInstance().txtGameMessage.text); // Main is first now
 		selectBread();
 		Game.tap("BtnAbandonQuest");
-		GuiConfirmDialog.instance.onEvent(GuiConfirmDialog.instance.btnOK);
-		EngineRunner.step();
+		Game.tap(GuiConfirmDialog.instance.btnOK);
 		Assert.False(player.questMgr.isStarted("Bread"));
 		// the marker of the tracked step, in the scene it names
 		player.questMgr.trackQuest("Main");
@@ -120,12 +121,13 @@ public class StoryProgressTests
 	{
 		GameActorPlayer player = Game.newGame();
 		player.addXP(100);
-		float str = player.attMgr.getAttribute(Attribute.AttributeId.STRENGTH).getBaseValue();
+		float agility = player.attMgr.getAttribute(Attribute.AttributeId.AGILITY).getBaseValue();
 		SimpleGUI.instance.showOnlyElementsWithTag("GuiMenuTabs"); // the paused menu
 		EngineRunner.step();
 		Game.tap("BtnStats");
+		Game.tap("TxtAttAGILITY");
 		Game.tap("BtnIncreaseAtt");
-		Assert.Equal(str + 1, player.attMgr.getAttribute(Attribute.AttributeId.STRENGTH).getBaseValue());
+		Assert.Equal(agility + 1, player.attMgr.getAttribute(Attribute.AttributeId.AGILITY).getBaseValue());
 		Assert.Equal(0, player.attMgr.attributePointsToSpend);
 		Game.noExceptions();
 	}
@@ -146,11 +148,13 @@ public class StoryProgressTests
 	public void J65_Talents()
 	{
 		GameActorPlayer player = Game.newGame();
+		Game.travel("SouthAven"); // the backpack and its tabs open there
 		player.addXP(100);
-		SimpleGUI.instance.showOnlyElementsWithTag("GuiTalents");
-		EngineRunner.step();
+		Game.tap("BtnInventory");
+		Game.tap("TabTalents");
 		SimpleGUIContainer list = Game.any<GuiTalentsPanel>().GetComponent<SimpleGUIContainer>();
-		list.setSelection(0);
+		Game.tap(list.getChildren()[0]);
+		Assert.Equal(0, list.getSelectionIndex());
 		Game.tap("BtnIncreaseTalent");
 		Assert.Equal(0, player.talentMgr.getTalentInstance("Toughness").rank);
 		Assert.Equal(0, player.talentMgr.talentPointsToSpend);

@@ -37,8 +37,7 @@ public class StoryWorldTests
 		SimpleGUIElement[] shown = pages.getChildren().Where(e => e.isEnabled).ToArray();
 		Assert.Equal(2, shown.Length);
 		Assert.StartsWith("South Aven grew", GuiReadPanel.instance.txt.text);
-		pages.setSelection(pages.getChildren().IndexOf(shown.First(e => e.containerOrder == 1))); // the tap on "Page 2"
-		EngineRunner.step();
+		Game.tap(shown.First(e => e.containerOrder == 1)); // "Page 2"
 		Assert.StartsWith("North Aven rose", GuiReadPanel.instance.txt.text);
 		Game.noExceptions();
 	}
@@ -67,33 +66,30 @@ public class StoryWorldTests
 		Game.newGame();
 		player.setWorldRotation(Quaternion.Euler(0f, 90f, 0f));
 		EngineRunner.step(30);
-		Assert.Equal("E", Game.find<SimpleText>("CompassButton").text);
+		Assert.Equal("E", Game.find<SimpleText>("CompassText").text);
 		// the tracked step's marker, in the scene it names
 		player.questMgr.addQuest("Main");
 		player.questMgr.trackQuest("Main");
 		player.currentScene = "aven_city_scaled";
 		new GameObject("Goblin Grunt").transform.position = player.transform.position + new Vector3(100f, 0f, 200f);
 		GuiMapLocalOverlay map = GuiMapLocalOverlay.instance;
-		SimpleGUI.instance.showElementsWithTag("GuiMapLocal"); // the compass tap
-		EngineRunner.step(2);
-		Assert.Equal(LocationDefMgr.getLocationDefsByGroupId("world").Count, map.mapContainer.getChildren().Count(e => e.isEnabled));
+		Game.tap("CompassButton");
+		Assert.Equal(LocationDefMgr.getLocationDefsByGroupId("world").Count, map.mapContainer.getChildren().Count(e => e.isEnabled && e is SimplePushButton));
 		Vector3 p = player.transform.position;
 		Assert.Equal(new Vector2((p.x + 1000f) / 2000f, (p.z + 1000f) / 2000f), map.playerMapPos);
 		Assert.Equal(-90f, Mathf.DeltaAngle(0f, map.playerElem.transform.rotation.eulerAngles.z), 3);
 		Assert.True(map.questMarkerElem.isEnabled);
 		Assert.Equal(map.calcGuiMapPos(new Vector2((p.x + 1100f) / 2000f, (p.z + 1200f) / 2000f)), map.questMarkerElem.relPos);
+		Assert.All(map.mapContainer.getChildren().Where(e => e.isEnabled && e is SimplePushButton), e => Assert.True((map.calcGuiMapPos(LocationDefMgr.getLocationDef(e.elemData2).mapPos) - e.relPos).magnitude < 1e-4f));
+		Game.tap("CompassButton");
+		Assert.False(map.mapContainer.isEnabled || map.questMarkerElem.isEnabled);
 		Game.noExceptions();
 	}
 
 	/// The player's tap on a location of the shown world map.
 	static void tapLocation(string locationId)
 	{
-		Camera cam = MyGameMgr.getInstance().getPostGuiCam();
-		Input.mousePosition = cam.WorldToScreenPoint(GameObject.Find("MapLoc" + locationId).transform.position);
-		Input.setMouseButton(0, true);
-		EngineRunner.step();
-		Input.setMouseButton(0, false);
-		EngineRunner.step();
+		Game.tapAt(MyGameMgr.getInstance().getPostGuiCam().WorldToScreenPoint(GameObject.Find("MapLoc" + locationId).transform.position));
 	}
 
 	static bool onMap(string locationId)
@@ -108,8 +104,8 @@ public class StoryWorldTests
 		Game.travel("EasternForest");
 		Assert.True(player.achievementMgr.verifyAchievement(AchievementMgr.getAchievementUniqueId(AchievementMgr.AchType.LOCATION, "EasternForest")));
 		player.achievementMgr.ensureAchievement(AchievementMgr.getAchievementUniqueId(AchievementMgr.AchType.LOCATION, "SouthAven")); // visited before
-		SimpleGUI.instance.showOnlyElementsWithTag("GuiMapWorld");
-		EngineRunner.step(2);
+		Game.tap("BtnInventory");
+		Game.tap("TabMap");
 		Assert.True(onMap("EasternForest") && onMap("SouthAven"));
 		Assert.False(onMap("Meadowlands"));
 		tapLocation("SouthAven");
