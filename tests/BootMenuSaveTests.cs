@@ -132,7 +132,7 @@ public class BootMenuSaveTests
 		Game.tap("TabQuests");
 		GuiQuestList quests = Game.any<GuiQuestList>();
 		SimpleGUIContainer list = quests.GetComponent<SimpleGUIContainer>();
-		list.setSelection(list.getChildren().FindIndex(e => e.elemData1 == "Main"));
+		Game.tap(list.getChildren().Find(e => e.isEnabled && e.elemData1 == "Main"));
 		Assert.Contains("Tell Lamil the trainer.", quests.txtGoals.text);
 		Game.noExceptions();
 	}
