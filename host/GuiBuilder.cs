@@ -86,7 +86,7 @@ public static class GuiBuilder
 		Build.elem<SimpleQuad>(gui, "StatusHealth", GAME, 0.2f, 0.05f).gameObject.AddComponent<StatusBarHealth>();
 		Build.elem<SimpleQuad>(gui, "StatusBarMana", GAME, 0.8f, 0.05f);
 		Build.elem<SimpleQuad>(gui, "StatusMana", GAME, 0.8f, 0.05f).gameObject.AddComponent<StatusBarMana>();
-		// A tap on the compass shows the local map, another hides it (SceneStoryWorld sets what it toggles).
+		// A tap on the compass shows the local map, another hides it (GuiMaps sets what it toggles).
 		SimplePushButton compass = Build.elem<SimplePushButton>(gui, "CompassButton", GAME, 0.5f, 0.05f);
 		compass.textLabel = Build.text(compass.gameObject, "CompassText", GAME, 0.5f, 0.05f);
 		compass.textLabel.gameObject.AddComponent<Compass>();
@@ -108,13 +108,15 @@ public static class GuiBuilder
 		buildPanels(gui);
 		buildOptions(gui);
 		buildGameMenu(gui);
-		ScenePlayCombat.buildHud(gui);
+		buildHeldButtons(gui);
 		GuiOptionsCharacter.buildGui(gui);
-		SceneStoryWorld.buildGui(gui);
-		SceneStoryGuide.buildGui(gui);
-		ScenePlayMountsCameras.buildGui(gui);
-		SceneGuiMore.buildGui(gui);
-		SceneOptionsCharacterMore.buildGui(gui);
+		GuiMaps.buildGui(gui);
+		GuiPad.buildGui(gui);
+		GuiStats.buildGui(gui);
+		GuiItemsTrade.buildInventoryView(gui);
+		GuiDialogProgress.buildPressEffects(gui);
+		GuiMaps.buildFlatMap(gui);
+		GuiOptionsCharacter.buildCustomizeSwipe(gui);
 	}
 
 	/// The paused menus: tabs, the game menu (save, options, return to the main menu) and game over.
@@ -174,7 +176,7 @@ public static class GuiBuilder
 		Build.button(gui, "BtnCutSkip", CutScene.TAG_GUI_CUT_SKIP, 0.9f, 0.9f, "Skip", cut);
 		Build.panel<InfoPanel>(gui, "InfoPanel", "GuiInfo").elemBtnOK.elemData1 = "OK";
 		Build.panel<RewardPanel>(gui, "RewardPanel", MyGameMgr.TAG_GUI_REWARD).elemBtnOK.elemData1 = "OK";
-		SceneStoryProgress.buildPanels(gui);
+		GuiDialogProgress.buildPanels(gui);
 		Build.panel<GuiInventoryEquip>(gui, "GuiInventoryEquip", "GuiInventory", typeof(SimpleObject));
 		Build.panel<GuiInventoryLoot>(gui, "GuiInventoryLoot", MyGameMgr.TAG_GUI_LOOT, typeof(SimpleObject));
 		Build.panel<GuiInventoryTrade>(gui, "GuiInventoryTrade", MyGameMgr.TAG_GUI_TRADE, typeof(SimpleObject));
@@ -236,6 +238,17 @@ public static class GuiBuilder
 		gameList.elemLoadButton.textLabel = Build.text(games, "TxtSelectGame", "GuiSelectGame", 0.4f, 0.9f);
 		Build.button(games, "BtnEmailGame", "GuiSelectGame", 0.5f, 0.9f, "EmailGame", root);
 		Build.button(games, "BtnGameCancel", "GuiSelectGame", 0.6f, 0.9f, "Cancel", root);
-		SceneStoryWorld.buildMenuPad(root);
+		GuiPad.buildMenuPad(root);
+	}
+
+	/// The HUD's held buttons as the game's inspector sets them: jump, attack, magic, block and the camera button act
+	/// on the press (and the hold), so their handlers get the press event too; and the stealth button.
+	static void buildHeldButtons(GameObject gui)
+	{
+		foreach (SimplePushButton b in gui.GetComponentsInChildren<SimplePushButton>(true))
+			if (b.GetComponent<BtnJump>() != null || b.GetComponent<BtnAttack>() != null || b.GetComponent<BtnMagic>() != null
+					|| b.GetComponent<BtnBlock>() != null || b.GetComponent<BtnToggleCameraMode>() != null)
+				b.sendActivateEvent = true;
+		Build.elem<SimplePushButton>(gui, "BtnStealth", "GuiGame", 0.95f, 0.25f).gameObject.AddComponent<BtnToggleStealthMode>();
 	}
 }

@@ -112,4 +112,10 @@ public static class GuiOptionsCharacter
 		go.AddComponent<ModelEyes>().objEyes = eyes;
 		return go;
 	}
+
+	/// The customise screen's swipe area that turns the player.
+	public static void buildCustomizeSwipe(GameObject gui)
+	{
+		Build.elem<SwipeLookCustomize>(gui, "SwipeLookCustomize", "GuiCustomize", 0.5f, 0.5f);
+	}
 }

@@ -1,10 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Xml;
 using UnityEngine;
 
 /// <summary>
 /// What Resources.Load must hand back as GameObjects, made from the project's own components: the player's
-/// models and their customisation parts, sound pools, NPCs, the loot container, item models, mounts and
+/// models and their customisation parts, sound pools, NPCs with their AI, the loot container, item models, mounts and
 /// particles. No art: renderers and animations are blank.
 /// </summary>
 public static class Prefabs
@@ -55,7 +56,7 @@ public static class Prefabs
 				}
 			}
 		foreach (string name in new[] { "mainDudeFirst", "mainDudeThird", "mainDudeEquip" })
-			prefab(GameModel.RESOURCE_BASE + name, () => SceneOptionsCharacterMore.playerModel(model<GameModelPlayer>(name, "Player", SoundPoolCombatSource.PoolId.PLAYER, SoundPoolCombatTarget.PoolId.FLESH)));
+			prefab(GameModel.RESOURCE_BASE + name, () => playerModel(model<GameModelPlayer>(name, "Player", SoundPoolCombatSource.PoolId.PLAYER, SoundPoolCombatTarget.PoolId.FLESH)));
 		foreach (string[] parts in new[] { GameModel.CUSTOM_HEADS, GameModel.CUSTOM_BEARDS, GameModel.CUSTOM_HAIR })
 			foreach (string part in parts) {
 				string name = part;
@@ -130,7 +131,7 @@ public static class Prefabs
 				npc.npcId = id;
 				npc.prefabGameModel = Build.serialized(model<GameModel>("model_" + id, "Npc", SoundPoolCombatSource.PoolId.HUMAN, SoundPoolCombatTarget.PoolId.FLESH));
 				Build.obj("Hips", npc.prefabGameModel).AddComponent<Rigidbody>().isKinematic = true; // the ragdoll root of modelNpc's ragdollDeath
-				ScenePlayCombatAi.addStateMgr(go, id, stateMgr);
+				addStateMgr(go, id, stateMgr);
 				return go;
 			});
 		}
@@ -177,7 +178,7 @@ public static class Prefabs
 		foreach (string mount in mounts) Build.obj(mount, go);
 		// An imported rig's head bone is turned so that the first-person camera's offset (CameraModeFirst) looks ahead.
 		Build.get<Transform>(go, GameModel.MOUNT_HEAD).localRotation = Quaternion.Inverse(Quaternion.Euler(270f, 90f, 0f));
-		ScenePlayCombatMore.buildModel(go);
+		PrefabsWeapons.buildModel(go);
 		return go;
 	}
 
@@ -197,5 +198,34 @@ public static class Prefabs
 		box.vertices = new[] { new Vector3(-0.3f, -0.3f, -0.3f), new Vector3(0.3f, 0.3f, 0.3f) };
 		go.GetComponent<MeshFilter>().sharedMesh = box;
 		return go;
+	}
+
+	/// The AI each NPC prefab carries (an inspector choice, not in the NPC data): the plain enemies and friendlies
+	/// keep their file's kind; these get their own state manager and its inspector fields.
+	static readonly Dictionary<string, Type> kinds = new Dictionary<string, Type> {
+		{ "GoblinArcher", typeof(ActorMeleeAndRangedEnemyStateMgr) }, { "GoblinRaider", typeof(ActorMeleeAndRangedEnemyIntroStateMgr) },
+		{ "Harpy", typeof(ActorMeleeFlyingEnemyStateMgr) }, { "Troll", typeof(ActorMeleeHugeEnemyStateMgr) },
+		{ "Boar", typeof(ActorAnimalStateMgr) }, { "DemonLord", typeof(ActorDemonLordStateMgr) }, { "Gulch", typeof(ActorGulchStateMgr) },
+		{ "Kavanaugh", typeof(ActorKavanaughStateMgr) }, { "PhineusStone", typeof(ActorPhineusStateMgr) },
+		{ "Soldier", typeof(ActorAllyStateMgr) }, { "CityGuard", typeof(ActorCityGuardStateMgr) }, { "Jailer", typeof(ActorJailerStateMgr) }
+	};
+
+	static void addStateMgr(GameObject go, string npcId, Type fallback)
+	{
+		Type kind;
+		go.AddComponent(kinds.TryGetValue(npcId, out kind) ? kind : fallback);
+		if (npcId == "Harpy") go.GetComponent<GameActorNpc>().isFlying = true;
+		if (npcId == "Gulch") { // the meteors it calls down
+			GameObject meteor = new GameObject("Meteor");
+			meteor.AddComponent<ParticleEmitter>();
+			go.GetComponent<ActorGulchStateMgr>().prefabSpecial = meteor;
+		}
+	}
+
+	/// The inventory (equip) model driven by a ManualAnimator, so its pose keeps moving while the game is paused.
+	static GameObject playerModel(GameObject model)
+	{
+		if (model.name == "mainDudeEquip") model.AddComponent<ManualAnimator>();
+		return model;
 	}
 }

@@ -23,11 +23,11 @@ public static class Scenes
 			EngineRunner.registerScene(name, () => buildLevel(name));
 		}
 		Prefabs.registerAll();
-		ScenePlayCombat.registerPrefabs();
-		ScenePlayMagic.registerPrefabs();
+		PrefabsMagic.registerSpellProjectiles();
+		PrefabsMagic.registerPrefabs();
 		GuiOptionsCharacter.registerPrefabs();
-		SceneStoryCutScenes.registerPrefabs();
-		ScenePlayCombatMore.registerPrefabs();
+		PrefabsWeapons.registerBow();
+		PrefabsWeapons.registerPrefabs();
 	}
 
 	/// Builds the first scene (the logo), as the player starts it; its LogoInit loads the rest.
@@ -54,7 +54,7 @@ public static class Scenes
 		cc.objNo = Build.obj("No", logo);
 		cc.objText = Build.obj("Text", logo);
 		foreach (GameObject go in new[] { cc.objYes, cc.objNo, cc.objText }) go.AddComponent<GUITexture>();
-		SceneBootMenuSave.controllerChoice(cc);
+		controllerChoice(cc);
 		Build.activate();
 	}
 
@@ -70,9 +70,9 @@ public static class Scenes
 		GameObject player = Build.root("Player");
 		GameObject mgr = Build.root("GameMgr");
 		GuiBuilder.buildGame(mgr);
-		if (name == "StartGame_controller") SceneStoryWorld.buildControllerHud(mgr);
+		if (name == "StartGame_controller") GuiPad.buildControllerHud(mgr);
 		Prefabs.buildPlayer(player, GuiBuilder.hud);
-		ScenePlayCombatMore.buildStartGame(mgr, player);
+		buildCombatFeedback(mgr, player);
 
 		Build.root("DefinitionLoader").AddComponent<DefinitionLoader>();
 		Build.root("StartGame").AddComponent<StartGame>();
@@ -123,7 +123,50 @@ public static class Scenes
 		}
 		Build.root("RestoreNpcs").AddComponent<RestoreNpcs>();
 		GuiOptionsCharacter.buildLevel(sceneName);
-		SceneStoryWorld.buildLevel(sceneName);
+		buildLevelParts(sceneName);
 		Build.activate();
+	}
+
+	/// Boot scene parts: the controller question's Yes and No buttons (GUITextures in viewport space with a pixel size).
+	static void controllerChoice(ControllerConfigure cc)
+	{
+		cc.objYes.transform.position = new Vector3(0.35f, 0.4f, 0f);
+		cc.objNo.transform.position = new Vector3(0.65f, 0.4f, 0f);
+		cc.objText.transform.position = new Vector3(0.5f, 0.6f, 0f);
+		foreach (GameObject go in new[] { cc.objYes, cc.objNo, cc.objText })
+			go.GetComponent<GUITexture>().pixelInset = new Rect(-60f, -25f, 120f, 50f);
+	}
+
+	/// StartGame's combat feedback: the target ring and bars, the blood splatter and the player's footsteps.
+	static void buildCombatFeedback(GameObject mgr, GameObject player)
+	{
+		GameObject gui = Build.get<SimpleGUI>(mgr).gameObject;
+		GameObject ring = Build.obj("TargetHilight", mgr);
+		ring.AddComponent<MeshFilter>();
+		ring.AddComponent<MeshRenderer>();
+		TargetHilight hilight = ring.AddComponent<TargetHilight>();
+		hilight.targetHealthBarBg = Build.elem<SimpleQuad>(gui, "StatusBarTargetHealth", "Untagged", 0.5f, 0.1f);
+		hilight.targetHealthBar = Build.elem<SimpleQuad>(gui, "StatusTargetHealth", "Untagged", 0.5f, 0.1f);
+		hilight.targetHealthBar.gameObject.AddComponent<StatusBarTargetHealth>();
+		Build.elem<SimpleGUIContainer>(gui, "GuiBloodSplatter", "GuiBloodSplatter", 0.5f, 0.5f).gameObject.AddComponent<GuiBloodSplatterPanel>();
+
+		GameObject steps = Build.obj("Footstep", player);
+		AudioSource loop = steps.AddComponent<AudioSource>();
+		loop.clip = Resources.Load<AudioClip>("sounds/footsteps");
+		loop.loop = true;
+		player.GetComponent<GameActorPlayer>().footstep = steps.AddComponent<Footstep>();
+	}
+
+	/// A level's music, a local map region and the light manager.
+	static void buildLevelParts(string sceneName)
+	{
+		Build.root("Music").AddComponent<MusicConfig>().musicClip = Resources.Load<AudioClip>("music/" + sceneName);
+		Build.root("LightMgr").AddComponent<LightMgr>();
+		GameObject region = Build.root("MapRegion");
+		region.transform.position = new Vector3(0f, GameActorPlayer.instance.transform.position.y, 0f);
+		BoxCollider area = region.AddComponent<BoxCollider>();
+		area.isTrigger = true;
+		area.size = new Vector3(2000f, 400f, 2000f);
+		region.AddComponent<MapLocalRegion>().groupId = "world";
 	}
 }

@@ -117,7 +117,7 @@ public class GuiMoreTests
 		Input.mousePosition = option.r.getCenter();
 		Input.setMouseButton(0, true);
 		EngineRunner.step();
-		Assert.Equal(SceneGuiMore.PRESSED, option.color);
+		Assert.Equal(GuiDialogProgress.PRESSED, option.color);
 		Input.setMouseButton(0, false);
 		EngineRunner.step(30); // the tint fades back
 		Assert.Equal(Color.white, option.color);
@@ -151,7 +151,7 @@ public class GuiMoreTests
 	{
 		Game.newGame();
 		player.achievementMgr.ensureAchievement(AchievementMgr.getAchievementUniqueId(AchievementMgr.AchType.LOCATION, "SouthAven"));
-		SimpleGUI.instance.showOnlyElementsWithTag(SceneGuiMore.TAG_MAP_2D);
+		SimpleGUI.instance.showOnlyElementsWithTag(GuiMaps.TAG_MAP_2D);
 		EngineRunner.step(2);
 		GuiMapWorldOverlay map = Game.any<GuiMapWorldOverlay>();
 		SimplePushButton[] shown = map.mapContainer.getChildren().OfType<SimplePushButton>().Where(b => b.isEnabled).ToArray();

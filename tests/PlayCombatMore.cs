@@ -29,7 +29,7 @@ public class PlayCombatMoreTests
 		Transform mount = p.getGameModel().getMountPointByName(GameModel.MOUNT_RIGHT_WEAPON);
 		Assert.True(p.sheathedWeapons);
 		Assert.Same(p.getGameModel().getMountPointByName(GameModel.MOUNT_SPINE), mount.parent);
-		Assert.Equal(ScenePlayCombatMore.sheathedOffset, mount.localPosition); // the weapon's sheathed placement
+		Assert.Equal(PrefabsWeapons.sheathedOffset, mount.localPosition); // the weapon's sheathed placement
 		Assert.Equal(1, w.mountAmmo.childCount); // loaded when equipped
 
 		GameActorNpc npc = Game.goblin(6f);

@@ -5,7 +5,7 @@ using UnityEngine;
 /// and skill texts, the achievements button and the spend-points button shown while points are left), the
 /// inventory's refresh button and the HUD's XP and target health bars.
 /// </summary>
-public static class SceneStoryGuide
+public static class GuiStats
 {
 	public static void buildGui(GameObject gui)
 	{

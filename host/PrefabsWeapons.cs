@@ -1,11 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// More of combat as the inspectors set it: the crossbow and the blunderbuss (preloaded ranged weapons with their
-/// bolt or shot, placed on the back when sheathed), the fire gem's hit effect, the weapon mounts that move to the
-/// back, the target ring with the target's health bar, the blood splatter and the player's footsteps.
+/// The weapon prefabs as their inspectors set them: the crossbow and the blunderbuss (preloaded ranged weapons with
+/// their bolt or shot, placed on the back when sheathed), the bow with its arrow, the fire gem's hit effect, and the
+/// weapon mounts of a model that move to the back.
 /// </summary>
-public static class ScenePlayCombatMore
+public static class PrefabsWeapons
 {
 	/// Where a sheathed crossbow or gun sits on the back.
 	public static readonly Vector3 sheathedOffset = new Vector3(0.1f, 0.2f, -0.15f);
@@ -37,6 +37,27 @@ public static class ScenePlayCombatMore
 		});
 	}
 
+	/// The bow as its prefab's inspector sets it: the ranged weapon with its arrow (a kinematic body with a small
+	/// trigger, flown by its projectile script) held at the bow.
+	public static void registerBow()
+	{
+		EngineRunner.registerPrefab(ItemDefMgr.RESOURCE_BASE_EQUIP + "LightElmBow", () => {
+			GameObject go = new GameObject("LightElmBow");
+			go.AddComponent<MeshFilter>();
+			go.AddComponent<MeshRenderer>();
+			go.AddComponent<BoxCollider>().isTrigger = true;
+			ActorWeaponRange bow = go.AddComponent<ActorWeaponRange>();
+			bow.mountAmmo = go.transform;
+			GameObject arrow = new GameObject("Arrow");
+			arrow.AddComponent<Rigidbody>().isKinematic = true;
+			arrow.AddComponent<SphereCollider>().radius = 0.1f;
+			arrow.collider.isTrigger = true;
+			arrow.AddComponent<GameTriggerProjectile>();
+			bow.projectilePrefab = Build.serialized(arrow);
+			return Build.serialized(go);
+		});
+	}
+
 	/// The weapon mounts of an actor model: drawn at the hand, sheathed on the spine.
 	public static void buildModel(GameObject model)
 	{
@@ -47,23 +68,4 @@ public static class ScenePlayCombatMore
 		}
 	}
 
-	/// The StartGame scene's parts: the target ring and bars, the blood splatter and the player's footsteps.
-	public static void buildStartGame(GameObject mgr, GameObject player)
-	{
-		GameObject gui = Build.get<SimpleGUI>(mgr).gameObject;
-		GameObject ring = Build.obj("TargetHilight", mgr);
-		ring.AddComponent<MeshFilter>();
-		ring.AddComponent<MeshRenderer>();
-		TargetHilight hilight = ring.AddComponent<TargetHilight>();
-		hilight.targetHealthBarBg = Build.elem<SimpleQuad>(gui, "StatusBarTargetHealth", "Untagged", 0.5f, 0.1f);
-		hilight.targetHealthBar = Build.elem<SimpleQuad>(gui, "StatusTargetHealth", "Untagged", 0.5f, 0.1f);
-		hilight.targetHealthBar.gameObject.AddComponent<StatusBarTargetHealth>();
-		Build.elem<SimpleGUIContainer>(gui, "GuiBloodSplatter", "GuiBloodSplatter", 0.5f, 0.5f).gameObject.AddComponent<GuiBloodSplatterPanel>();
-
-		GameObject steps = Build.obj("Footstep", player);
-		AudioSource loop = steps.AddComponent<AudioSource>();
-		loop.clip = Resources.Load<AudioClip>("sounds/footsteps");
-		loop.loop = true;
-		player.GetComponent<GameActorPlayer>().footstep = steps.AddComponent<Footstep>();
-	}
 }

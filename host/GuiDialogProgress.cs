@@ -1,11 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// The story and progress screens of the StartGame GUI: the dialog options (pooled option buttons with their
-/// handler, bye/trade/train buttons), the quest list, the attribute-point and talent panels.
+/// The dialog options (pooled option buttons with their handler and press effects, bye/trade/train buttons) and the
+/// progress screens of the StartGame GUI: the quest list, the attribute-point and talent panels.
 /// </summary>
-public static class SceneStoryProgress
+public static class GuiDialogProgress
 {
+	public static readonly Color PRESSED = new Color(1f, 0.8f, 0.2f, 1f);
+
 	public static void buildPanels(GameObject gui)
 	{
 		string tag = MyGameMgr.TAG_GUI_DIALOG_OPTIONS;
@@ -48,5 +50,20 @@ public static class SceneStoryProgress
 		for (int i = 0; i < GuiTalentsPanel.TALENT_TAGS.Length; i++)
 			Build.button(gui, "BtnTalentTag" + i, "GuiTalents", 0.2f + 0.15f * i, 0.22f, "TalentTag", talents.gameObject).elemInt = i;
 		Build.button(gui, "BtnIncreaseTalent", "GuiTalents", 0.7f, 0.8f, "IncreaseTalent", talents.gameObject);
+	}
+
+	/// The dialog option buttons' press effects: a tint while held, fading back on release.
+	public static void buildPressEffects(GameObject gui)
+	{
+		GuiDialogOptionPanel options = Build.get<GuiDialogOptionPanel>(gui);
+		GUIEffectBasic press = options.gameObject.AddComponent<GUIEffectBasic>();
+		press.doSetMeshColor = true;
+		press.targetColor = PRESSED;
+		GUIEffectBasic release = options.gameObject.AddComponent<GUIEffectBasic>();
+		release.doAnimateColor = true;
+		release.animColors = new Color[] { Color.white };
+		release.animColorTimes = new float[] { 0.2f };
+		options.btnEffectActivate = press;
+		options.btnEffectReleased = release;
 	}
 }

@@ -2,9 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// The spell particles that carry a trigger (ice bolt, flame spray, lightning strike, telekinesis, the legendary sword's
-/// ground wave) and the magic staffs with their projectiles, as their prefabs' inspectors set them.
+/// ground wave), the magic staffs with their projectiles and the spell projectiles (fireball, ice bolt), as their prefabs' inspectors set them.
 /// </summary>
-public static class ScenePlayMagic
+public static class PrefabsMagic
 {
 	public static void registerPrefabs()
 	{
@@ -22,6 +22,24 @@ public static class ScenePlayMagic
 		particle("SwordWave", go => projectile(go).AddComponent<GameEffectProjectileGroundTrigger>());
 		staff("ApprenticeStaff", () => projectile(new GameObject("MagicBolt")).AddComponent<GameTriggerProjectile>().gameObject);
 		staff("FireStaff", () => projectile(new GameObject("FireBomb")).AddComponent<GameTriggerProjectileExplosive>().gameObject);
+	}
+
+	/// The spell projectiles: a kinematic body with a trigger that the projectile script flies at its target.
+	public static void registerSpellProjectiles()
+	{
+		foreach (string name in new[] { "Fireball", "IceBolt" }) {
+			string n = name;
+			EngineRunner.registerPrefab(ParticleDef.RESOURCE_BASE + n, () => {
+				GameObject go = new GameObject(n);
+				go.AddComponent<ParticleEmitter>();
+				go.AddComponent<Rigidbody>().isKinematic = true;
+				go.AddComponent<SphereCollider>().isTrigger = true;
+				go.transform.localScale = Vector3.one * 0.3f;
+				if (n == "IceBolt") go.AddComponent<GameEffectProjectileTriggerIce>();
+				else go.AddComponent<GameEffectProjectileTrigger>();
+				return Build.serialized(go);
+			});
+		}
 	}
 
 	static void particle(string name, System.Action<GameObject> setup)
