@@ -42,6 +42,9 @@ public static class GuiItemsTrade
 		trade.shopInventory = Build.add<Inventory>(gui, "ShopInventory");
 		trade.btnBuy.elemData1 = DialogOption.CMD_BUY;
 		trade.btnSell.elemData1 = DialogOption.CMD_SELL;
+		// Buy and Sell show as the selected item and the trade mode allow (GuiInventoryTrade.onSelect), not with the screen.
+		Build.untagged(trade.btnBuy);
+		Build.untagged(trade.btnSell);
 		string[] modes = { DialogOption.CMD_TRADE_MODE_BUY, DialogOption.CMD_TRADE_MODE_SELL, DialogOption.CMD_TRADE_DONE };
 		for (int i = 0; i < modes.Length; i++)
 			Build.button(gui, "BtnTrade" + modes[i], MyGameMgr.TAG_GUI_TRADE, 0.3f + 0.2f * i, 0.1f, modes[i], trade.gameObject);
@@ -49,6 +52,7 @@ public static class GuiItemsTrade
 		GuiInventoryTradeSpecial shop = Build.get<GuiInventoryTradeSpecial>(gui);
 		shop.shopInventory = Build.add<Inventory>(gui, "ShopSpecialInventory");
 		shop.btnBuy.elemData1 = DialogOption.CMD_BUY;
+		Build.untagged(shop.btnBuy); // shown when a product is selected (GuiInventoryTradeSpecial.onSelect)
 		Build.button(gui, "BtnShopDone", MyGameMgr.TAG_GUI_TRADE_SPECIAL, 0.9f, 0.1f, DialogOption.CMD_TRADE_DONE, shop.gameObject);
 		Build.elem<SimplePushButton>(gui, "TabShop", TABS, 0.8f, 0.05f).gameObject.AddComponent<BtnManageTaggedElements>().tagsToShow =
 			new string[] { TABS, MyGameMgr.TAG_GUI_TRADE_SPECIAL };

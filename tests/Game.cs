@@ -101,6 +101,28 @@ public static class Game
 		tap(gui.GetComponent<SimpleGUIContainer>().getChildren()[index]);
 	}
 
+	/// The player turns to a world object with the mouse (as a desktop player looks around) until the look holds it
+	/// under the reticle, then taps the activate button the look offers for it, or else the object itself.
+	public static void activate(Component obj)
+	{
+		Transform cam = Camera.main.transform;
+		SimpleText label = find<SimpleText>("TxtLookAt");
+		float degPerFrame = GameActorPlayer.instance.getSwipeLook().sensitivity * EngineRunner.frameTime; // a unit of axis, one frame
+		for (int i = 0; i < 5 && !label.text.StartsWith(obj.name); i++) {
+			Vector3 to = Quaternion.LookRotation(obj.collider.bounds.center - cam.position).eulerAngles;
+			Input.setAxis("Mouse X", Mathf.DeltaAngle(cam.eulerAngles.y, to.y) / degPerFrame);
+			Input.setAxis("Mouse Y", Mathf.DeltaAngle(cam.eulerAngles.x, to.x) / degPerFrame);
+			EngineRunner.step();
+			Input.setAxis("Mouse X", 0f);
+			Input.setAxis("Mouse Y", 0f);
+			EngineRunner.step(40);
+		}
+		Assert.True(label.text.StartsWith(obj.name), obj.name + " not under the reticle");
+		SimpleGUIElement button = find<SimpleGUIElement>("BtnActivate");
+		if (button.isEnabled) tap(button);
+		else tapAt(Camera.main.WorldToScreenPoint(obj.collider.bounds.center));
+	}
+
 	/// A press and release at the slider's relative position v.
 	public static void slide(SimpleSlider s, float v)
 	{

@@ -111,7 +111,7 @@ public class GuiMoreTests
 	{
 		Game.newGame();
 		Transform p = player.transform;
-		Game.npc("Perdis", p.position + p.forward * 2f).GetComponent<ActorFriendlyStateMgr>().onActivate();
+		Game.activate(Game.npc("Perdis", p.position + p.forward * 2f));
 		Assert.True(Game.runUntil(() => GuiDialogOptionPanel.instance.GetComponentsInChildren<SimplePushButton>().Any(b => b.isEnabled), 900), "no options");
 		SimplePushButton option = GuiDialogOptionPanel.instance.GetComponentsInChildren<SimplePushButton>().First(b => b.isEnabled);
 		Input.mousePosition = option.r.getCenter();

@@ -56,7 +56,8 @@ public class ItemsTradeTests
 
 	static LootChest chest(bool stolen, KeyLock.LockLevel lockLevel)
 	{
-		GameObject go = Game.place("Chest", player.transform.position + Vector3.forward, c => {
+		GameObject go = Game.place("Chest", player.transform.position + new Vector3(0f, 0.5f, 1.5f), c => { // on the ground before the player
+			c.layer = MyGameMgr.LAYER_ACTIVATABLE;
 			c.AddComponent<BoxCollider>();
 			c.AddComponent<LootChest>().itemsTakenAreStolen = stolen;
 			if (lockLevel != KeyLock.LockLevel.Unlocked) c.AddComponent<KeyLock>().lockLevel = lockLevel;
@@ -68,6 +69,14 @@ public class ItemsTradeTests
 		content.addItemInstances(ItemDefMgr.getItemDef("HealthPotion"), 2);
 		content.addItemInstance(ItemDefMgr.getItemDef("AvenHistory"));
 		return go.GetComponent<LootChest>();
+	}
+
+	/// The player talks to the NPC under the reticle and taps the dialog's button (Trade, Train).
+	static void talk(GameActorNpc npc, string button)
+	{
+		Game.activate(npc);
+		Assert.True(Game.runUntil(() => btn(button).isEnabled, 900), button + " not offered");
+		press(btn(button));
 	}
 
 	static string message() { return MyGameMgr.getInstance().txtGameMessage.text; }
@@ -166,18 +175,20 @@ public class ItemsTradeTests
 	public void J51_PickUpWorldItem()
 	{
 		play();
-		// on the view ray, within reach, as a dropped item lies
+		// on the view ray, within reach, as a dropped item lies; the player taps it
 		Transform cam = Camera.main.transform;
 		Vector3 reach = player.transform.position + Vector3.up;
-		GameObject item = MyGameMgr.createWorldItem(ItemDefMgr.getItemDef("Lockpick"), cam.position + cam.forward * Vector3.Dot(reach - cam.position, cam.forward), Quaternion.identity);
-		EngineRunner.step(2);
-		Game.tapAt(Camera.main.WorldToScreenPoint(item.transform.position));
+		System.Func<string, GameObject> tapDropped = id => {
+			GameObject go = MyGameMgr.createWorldItem(ItemDefMgr.getItemDef(id), cam.position + cam.forward * Vector3.Dot(reach - cam.position, cam.forward), Quaternion.identity);
+			EngineRunner.step(2);
+			Game.tapAt(Camera.main.WorldToScreenPoint(go.transform.position));
+			return go;
+		};
+		GameObject item = tapDropped("Lockpick");
 		Assert.Equal(1, inv.findItembyId("Lockpick").currentQuantity);
 		Assert.True(item == null);
 		// furniture asks before it is taken
-		item = MyGameMgr.createWorldItem(ItemDefMgr.getItemDef("WoodenChair"), player.transform.position + Vector3.forward, Quaternion.identity);
-		EngineRunner.step();
-		item.SendMessage("onActivate");
+		item = tapDropped("WoodenChair");
 		Assert.Equal("Pick up this item?", GuiConfirmDialog.instance.txtConfirmMsg.text);
 		confirm();
 		Assert.NotNull(inv.findItembyId("WoodenChair"));
@@ -191,10 +202,10 @@ public class ItemsTradeTests
 		play();
 		GameActorNpc perdis = Game.npc("Perdis", player.transform.position + 2f * Vector3.forward);
 		perdis.merchantLootDefId = "MerchantPerdis";
-		EvtNpcTrade.create(perdis).onActivate(CutSceneDialog.instance);
-		EngineRunner.step();
+		talk(perdis, "BtnTrade");
 		GuiInventoryTrade trade = GuiInventoryTrade.instance;
 		Assert.Equal(12, listed(trade).Count);
+		Assert.False(trade.btnBuy.isEnabled); // nothing selected yet
 		int gold = inv.getGold();
 		select(trade, trade.shopInventory.findItembyId("IronLongsword"));
 		press(trade.btnBuy);
@@ -221,9 +232,7 @@ public class ItemsTradeTests
 	public void J53_TrainSkillForGold()
 	{
 		play();
-		GameActorNpc lamil = Game.npc("Lamil", player.transform.position + 2f * Vector3.forward);
-		EvtNpcTrain.create(lamil).onActivate(CutSceneDialog.instance);
-		EngineRunner.step();
+		talk(Game.npc("Lamil", player.transform.position + 2f * Vector3.forward), "BtnTrain");
 		int blade = player.attMgr.getAttributeValueInt(Attribute.AttributeId.BLADE), gold = inv.getGold();
 		// At level 1 the skill is at its cap (5 per level).
 		press(btn("BtnTrainSkill"));
@@ -251,6 +260,7 @@ public class ItemsTradeTests
 		GoogleIAB.purchaseFailedEvent += onFail;
 		try {
 			int gold = inv.getGold(), items = inv.getItemCount(), talents = player.talentMgr.talentPointsToSpend;
+			Assert.False(shop.btnBuy.isEnabled); // nothing selected yet
 			select(shop, listed(shop)[0]);
 			press(shop.btnBuy);
 			EngineRunner.step(10);
@@ -271,8 +281,7 @@ public class ItemsTradeTests
 		play();
 		LootChest box = chest(true, KeyLock.LockLevel.Unlocked);
 		int gold = inv.getGold();
-		box.SendMessage("onActivate");
-		EngineRunner.step(3);
+		Game.activate(box);
 		GuiInventoryLoot loot = GuiInventoryLoot.instance;
 		Assert.True(GameMgr.instance.isGamePaused());
 		Assert.Equal(3, listed(loot).Count);
@@ -288,11 +297,8 @@ public class ItemsTradeTests
 		GameActorNpc goblin = Game.goblin(1.5f);
 		goblin.inventory.setGold(7);
 		goblin.onHitAbility(player, -10000, 0f);
-		InputHandler.inputMode = InputHandler.InputMode.MOUSE_AND_KEY;
-		Input.setAxis("Mouse Y", 3f); // the player looks down at it
-		EngineRunner.step(30);
-		Input.setAxis("Mouse Y", 0f);
-		Game.tap("BtnActivate");
+		EngineRunner.step(10);
+		Game.activate(Game.any<LootContainer>());
 		press(btn("BtnTakeAll"));
 		Assert.Equal(gold + 37, inv.getGold());
 		Assert.NotNull(inv.findItembyId("RustyAxe"));
@@ -305,14 +311,12 @@ public class ItemsTradeTests
 		play();
 		LootChest box = chest(false, KeyLock.LockLevel.Average);
 		KeyLock keyLock = box.GetComponent<KeyLock>();
-		box.SendMessage("onActivate");
-		EngineRunner.step();
+		Game.activate(box);
 		Assert.Equal("You need a lockpick.", message());
 		Assert.False(GuiLockpick.instance.isEnabled);
 
 		give("Lockpick");
-		box.SendMessage("onActivate");
-		EngineRunner.step();
+		Game.activate(box);
 		Assert.True(GuiLockpick.instance.isEnabled);
 		Game.pickLock(keyLock);
 		Assert.False(keyLock.isLocked());
@@ -323,14 +327,14 @@ public class ItemsTradeTests
 	public void J57_Pickpocket()
 	{
 		play();
-		// Out of sight range, so the take is not seen.
-		GameActorNpc perdis = Game.npc("Perdis", player.transform.position + 30f * Vector3.forward);
+		// Behind her back, with a master's stealth, so the take is not seen.
+		player.attMgr.setAttribute(Attribute.AttributeId.STEALTH, 100f);
+		GameActorNpc perdis = Game.npc("Perdis", player.transform.position + 1.5f * player.transform.forward);
 		perdis.inventory.setGold(12);
 		perdis.inventory.addItemInstance(ItemDefMgr.getItemDef("Lockpick"));
 		int gold = inv.getGold(), reputation = player.getReputation();
 		player.isSneaking = true;
-		perdis.SendMessage("onActivate");
-		EngineRunner.step();
+		Game.activate(perdis);
 		Assert.EndsWith("[Pickpocket]", GuiInventoryLoot.instance.txtTitle.text);
 		press(btn("BtnTakeAll"));
 		Assert.Equal(gold + 12, inv.getGold());

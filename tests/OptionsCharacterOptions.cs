@@ -165,11 +165,17 @@ public class OptionsCharacterOptions
 		Game.noExceptions();
 	}
 
-	/// Quick-starts a game (the main menu's Quickstart, a debug start in the city).
+	/// Quick-starts a game (the main menu's Quickstart, a debug start in the city). The full menu that holds it
+	/// shows when there are saves: an earlier game's save is left in slot 1.
 	static void play()
 	{
-		Game.boot();
-		Game.any<MainMenuPanel>().onEvent(Game.find<SimplePushButton>("BtnQuickstart"));
+		Game.reset();
+		string save = System.IO.Path.Combine(Application.persistentDataPath, "Slot1", "Save_638000000000000000_5400_2");
+		System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(save));
+		System.IO.File.WriteAllBytes(save, new byte[32]);
+		Scenes.startFirstScene();
+		Assert.True(Game.runUntil(() => GameObject.Find("BtnQuickstart") != null && Game.find<SimpleGUIElement>("BtnQuickstart").isEnabled), "no Quickstart");
+		Game.tap("BtnQuickstart");
 		Assert.True(Game.runUntil(() => Application.loadedLevelName == "aven_city_scaled" && MyGameMgr.globalState == MyGameMgr.GlobalState.PLAY && !CutScene.cutSceneIsRunning, 400));
 		EngineRunner.step(10);
 	}

@@ -154,7 +154,7 @@ public class PlayCombatAiTests
 			break;
 		case "Perdis": // friendly: greets the player who activates it and talks
 			n = npc(id, ahead(2f));
-			n.SendMessage("onActivate");
+			Game.activate(n);
 			Assert.True(run(n, () => n.getStateMgr().getCurrentStateId() == ActorState.StateId.TALK, 30), "no talk");
 			Assert.Equal(new[] { ActorState.StateId.GUARD, ActorState.StateId.GREET, ActorState.StateId.TALK }, seen);
 			Assert.Same(CutSceneDialog.instance, CutScene.currentCutScene);
@@ -183,14 +183,13 @@ public class PlayCombatAiTests
 	{
 		Game.newGame();
 		Jail j = jail(ahead(-30f));
-		GameObject box = Game.place("Chest", ahead(1f), c => { c.AddComponent<BoxCollider>(); c.AddComponent<LootChest>(); c.AddComponent<KeyLock>().lockLevel = KeyLock.LockLevel.Average; });
+		GameObject box = Game.place("Chest", ahead(1.5f) + Vector3.up * 0.5f, c => { c.layer = MyGameMgr.LAYER_ACTIVATABLE; c.AddComponent<BoxCollider>(); c.AddComponent<LootChest>(); c.AddComponent<KeyLock>().lockLevel = KeyLock.LockLevel.Average; });
 		GameActorNpc guard = npc("CityGuard", ahead(3f, 1f));
 		p.inventory.addItemInstance(ItemDefMgr.getItemDef("Lockpick"));
 		p.inventory.addItemInstance(ItemDefMgr.getItemDef("JailCellKey"));
 		p.inventory.addItemInstance(ItemDefMgr.getItemDef("IronLongsword")).isStolen = true;
 		int items = p.inventory.getItemCount() - 3;
-		box.SendMessage("onActivate");
-		EngineRunner.step();
+		Game.activate(box.collider);
 		KeyLock keyLock = box.GetComponent<KeyLock>();
 		Game.pickLock(keyLock);
 		Assert.False(keyLock.isLocked());

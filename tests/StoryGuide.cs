@@ -117,6 +117,7 @@ public class StoryGuideTests
 	public void J63_StatsScreens()
 	{
 		GameActorPlayer p = Game.newGame();
+		Game.travel("SouthAven"); // the backpack and its tabs open there
 		p.addXP(150); // level 2 with 50 XP and one attribute point to spend
 		p.applyHealthChange(-5, null);
 		p.setReputation(350);
@@ -127,8 +128,7 @@ public class StoryGuideTests
 		Assert.Equal(50, Game.find<StatusBarXP>("StatusXP").varPercent);
 		Assert.Equal((int)(100f * goblin.currentHealth / goblin.getMaxHealth()), Game.find<StatusBarTargetHealth>("StatusTargetHealth").varPercent);
 
-		SimpleGUI.instance.showOnlyElementsWithTag(GuiCommon.TAG_GUI_MENU_TABS); // the paused menu
-		EngineRunner.step();
+		Game.tap("BtnInventory"); // the paused menu
 		Game.tap("TabStats");
 		EngineRunner.step();
 		Assert.Equal(MyGameMgr.LAYER_POST_GUI, p.getGameModel().gameObject.layer); // the player model beside the stats

@@ -41,8 +41,7 @@ public class StoryProgressTests
 	public void J59_TalkToNpc()
 	{
 		Game.newGame();
-		GameActorNpc perdis = npc("Perdis");
-		perdis.GetComponent<ActorFriendlyStateMgr>().onActivate();
+		Game.activate(npc("Perdis"));
 		SimplePushButton wares = option("Show me your wares.");
 		Assert.True(CutScene.cutSceneIsRunning);
 		Assert.NotNull(option("Is there any work?"));
@@ -57,8 +56,8 @@ public class StoryProgressTests
 	public void J60_Quests()
 	{
 		GameActorPlayer player = Game.newGame();
-		GameActorNpc perdis = npc("Perdis");
-		perdis.GetComponent<ActorFriendlyStateMgr>().onActivate();
+		Game.travel("SouthAven"); // the backpack and its tabs open there
+		Game.activate(npc("Perdis"));
 		Game.tap(option("Is there any work?"));
 		Assert.True(player.questMgr.isStepActive("Main", "GetReady"));
 		Assert.Equal("Main", player.questMgr.getTrackedQuestId());
@@ -70,8 +69,8 @@ public class StoryProgressTests
 		Assert.True(Game.runUntil(() => player.questMgr.isStepActive("Main", "FindLamil"), 200));
 		player.questMgr.addQuest("Bread");
 		// the quest list: track, then abandon (Main cannot be abandoned)
-		SimpleGUI.instance.showOnlyElementsWithTag("GuiQuests");
-		EngineRunner.step();
+		Game.tap("BtnInventory");
+		Game.tap("TabQuests");
 		GuiQuestList list = Game.any<GuiQuestList>();
 		SimpleGUIContainer c = list.GetComponent<SimpleGUIContainer>();
 		Action selectBread = () => Game.tap(c.getChildren().Find(e => e.isEnabled && e.elemData1 == "Bread"));
@@ -86,11 +85,11 @@ public class StoryProgressTests
 		Assert.False(player.questMgr.isStarted("Bread"));
 		// the marker of the tracked step, in the scene it names
 		player.questMgr.trackQuest("Main");
-		player.currentScene = "aven_city_scaled";
-		GameObject lamil = npc("Lamil").gameObject;
-		Assert.Same(lamil, player.questMgr.getTrackedQuestMarker());
+		Game.tap("TabContinue");
+		GameActorNpc lamil = Game.npc("Lamil", player.transform.position - 2f * player.transform.forward); // behind, Perdis stands ahead
+		Assert.Same(lamil.gameObject, player.questMgr.getTrackedQuestMarker());
 		// complete: Lamil's option (shown only on step FindLamil) completes and rewards
-		lamil.GetComponent<ActorFriendlyStateMgr>().onActivate();
+		Game.activate(lamil);
 		Game.tap(option("The goblin is dead."));
 		Assert.True(player.questMgr.isComplete("Main"));
 		Assert.True(Game.runUntil(() => player.inventory.findItembyId("Lockpick") != null, 600));
@@ -120,10 +119,10 @@ public class StoryProgressTests
 	public void J63_SpendAttributePoints()
 	{
 		GameActorPlayer player = Game.newGame();
+		Game.travel("SouthAven"); // the backpack and its tabs open there
 		player.addXP(100);
 		float agility = player.attMgr.getAttribute(Attribute.AttributeId.AGILITY).getBaseValue();
-		SimpleGUI.instance.showOnlyElementsWithTag("GuiMenuTabs"); // the paused menu
-		EngineRunner.step();
+		Game.tap("BtnInventory"); // the paused menu
 		Game.tap("BtnStats");
 		Game.tap("TxtAttAGILITY");
 		Game.tap("BtnIncreaseAtt");

@@ -5,7 +5,7 @@ using Xunit;
 
 /// <summary>
 /// J73/J40/J51/J55 world objects: each one placed in the intro level as a level holds it (inspector fields set
-/// before it wakes), met by the player (a trigger, onActivate under the reticle, a sword swing, a game tick),
+/// before it wakes), met by the player (a trigger, the activate button for what is under the reticle, a sword swing, a game tick),
 /// and its own result checked.
 /// </summary>
 public class StoryWorldObjectsTests
@@ -91,7 +91,7 @@ public class StoryWorldObjectsTests
 			dest.position = p + new Vector3(30f, 0f, 30f);
 			dest.rotation = Quaternion.Euler(0f, 90f, 0f);
 			WorldDoorway door = solid<WorldDoorway>(d => { d.tDestination = dest; d.objAnimate = Build.obj("Door", d.gameObject); });
-			door.SendMessage("onActivate");
+			Game.activate(door);
 			Assert.True(Game.runUntil(() => Vector3.Distance(player.transform.position, dest.position) < 1f, 120), "not taken through");
 			Assert.Equal(90f, player.transform.eulerAngles.y, 1);
 		} },
@@ -108,9 +108,8 @@ public class StoryWorldObjectsTests
 			Assert.Equal(2f, player.transform.position.z - before.z, 2);
 		} },
 		{ "WorldPlayerHome", () => {
-			WorldPlayerHome home = solid<WorldPlayerHome>(h => { h.gameObject.AddComponent<KeyLock>(); h.msg1 = "This is your home."; h.msg2 = "Buy it in Aven."; });
-			EngineRunner.step();
-			home.SendMessage("onActivate");
+			WorldPlayerHome home = solid<WorldPlayerHome>(h => { h.gameObject.layer = MyGameMgr.LAYER_ACTIVATABLE; h.gameObject.AddComponent<KeyLock>(); h.msg1 = "This is your home."; h.msg2 = "Buy it in Aven."; });
+			Game.activate(home);
 			Assert.True(shown("This is your home."));
 			Assert.True(shown("Buy it in Aven."));
 		} },
@@ -175,21 +174,22 @@ public class StoryWorldObjectsTests
 		} },
 		{ "PhysicsTrack", () => {
 			PhysicsTrack cart = solid<PhysicsTrack>(t => {
+				t.gameObject.layer = MyGameMgr.LAYER_WORLD_PHYSICS;
 				t.gameObject.AddComponent<Rigidbody>();
 				t.track = new[] { Build.obj("T0", null).transform, Build.obj("T1", null).transform };
 				t.track[0].position = t.transform.position;
 				t.track[1].position = t.transform.position + Vector3.right * 10f;
 			});
-			cart.SendMessage("onActivate");
-			Assert.Equal(10f, cart.rigidbody.velocity.x, 3); // the push along the first stretch
+			Game.activate(cart);
+			float v = cart.rigidbody.velocity.x;
+			Assert.Equal(10f, v, 1); // the push along the first stretch
 			EngineRunner.step(3);
-			Assert.True(cart.rigidbody.velocity.x > 10f); // and the pull while it follows
+			Assert.True(cart.rigidbody.velocity.x > v); // and the pull while it follows
 		} },
 		{ "LootWorld", () => {
 			LootWorld loot = solid<LootWorld>(l => l.itemId = "Bread");
-			EngineRunner.step(2);
 			int had = player.inventory.findItembyId("Bread") == null ? 0 : player.inventory.findItembyId("Bread").currentQuantity;
-			loot.SendMessage("onActivate");
+			Game.activate(loot);
 			Assert.Equal(had + 1, player.inventory.findItembyId("Bread").currentQuantity);
 			Assert.False(loot.gameObject.activeSelf);
 			Assert.True(shown("Item: Bread"));

@@ -29,9 +29,11 @@ public class StoryWorldTests
 	public void J61_JournalAndBooks()
 	{
 		Game.newGame();
-		GuiReadPanel.instance.setJournalEntryId("AvenHistory"); // the inventory's Read on the book
-		SimpleGUI.instance.showOnlyElementsWithTags("GuiMenuTabs", "GuiRead");
-		EngineRunner.step();
+		Game.travel("SouthAven"); // the intro allows no backpack
+		ItemInstance book = player.inventory.addItemInstance(ItemDefMgr.getItemDef("AvenHistory"));
+		Game.tap("BtnInventory");
+		Game.tapItem(Game.any<GuiInventoryEquip>(), book);
+		Game.tap(Game.any<GuiInventoryEquip>().btnRead);
 		Assert.True(player.achievementMgr.verifyAchievement("Read_AvenHistory"));
 		SimpleGUIContainer pages = GuiReadPanel.instance.GetComponent<SimpleGUIContainer>();
 		SimpleGUIElement[] shown = pages.getChildren().Where(e => e.isEnabled).ToArray();
@@ -120,10 +122,11 @@ public class StoryWorldTests
 	[Fact]
 	public void J14_FastTravelNotAllowedHere()
 	{
-		Game.newGame(); // the intro level allows no fast travel
+		Game.newGame();
+		Game.travel("TrollCaves"); // a cave allows no fast travel
 		player.achievementMgr.ensureAchievement(AchievementMgr.getAchievementUniqueId(AchievementMgr.AchType.LOCATION, "SouthAven"));
-		SimpleGUI.instance.showOnlyElementsWithTag("GuiMapWorld");
-		EngineRunner.step(2);
+		Game.tap("BtnInventory");
+		Game.tap("TabMap");
 		tapLocation("SouthAven");
 		Assert.Equal("You cannot travel right now.", MyGameMgr.getInstance().txtGameMessage.text);
 		Assert.False(GuiConfirmDialog.instance.txtConfirmMsg.isEnabled);
