@@ -123,9 +123,9 @@ public static class GuiBuilder
 	static void buildGameMenu(GameObject gui)
 	{
 		string[][] tabs = { new[] { "TabInventory", "GuiInventory" }, new[] { "TabStats", "GuiStats" }, new[] { "TabQuests", "GuiQuests" }, new[] { "TabGameMenu", "GuiGameMenu" },
-			new[] { "TabMap", "GuiMapWorld" }, new[] { "TabTalents", "GuiTalents" } };
+			new[] { "TabMap", "GuiMapWorld" }, new[] { "TabTalents", "GuiTalents" }, new[] { "TabMapFlat", GuiMaps.TAG_MAP_2D } };
 		for (int i = 0; i < tabs.Length; i++)
-			Build.elem<SimplePushButton>(gui, tabs[i][0], TABS, 0.2f + 0.1f * i, 0.05f).gameObject.AddComponent<BtnManageTaggedElements>().tagsToShow = new string[] { TABS, tabs[i][1] };
+			Build.elem<SimplePushButton>(gui, tabs[i][0], TABS, 0.1f + 0.1f * i, 0.05f).gameObject.AddComponent<BtnManageTaggedElements>().tagsToShow = new string[] { TABS, tabs[i][1] };
 		BtnManageTaggedElements resume = Build.elem<SimplePushButton>(gui, "TabContinue", TABS, 0.9f, 0.05f).gameObject.AddComponent<BtnManageTaggedElements>();
 		resume.tagsToShow = new string[] { GAME };
 		resume.setPauseState = true;

@@ -20,6 +20,7 @@ public static class GuiMaps
 		local.GetComponent<SimpleGUIContainer>().prefabPoolGuiElement = (GameObject)Resources.Load("gui/MapLabel");
 		local.mapElem.gameObject.AddComponent<MeshRenderer>();
 		local.mapElem.relPos = Vector2.zero; // map positions count from its upper left corner
+		local.mapElem.size = new Vector2(8f, 8f);
 		// The map, the player and the quest marker sit on the map container, which the compass shows and hides.
 		foreach (SimpleGUIElement e in new[] { local.mapElem, local.playerElem, local.questMarkerElem }) {
 			e.useAutoLayout = false;
@@ -60,6 +61,7 @@ public static class GuiMaps
 	{
 		GuiMapWorldOverlay map = Build.panel<GuiMapWorldOverlay>(gui, "GuiMapWorldOverlay", TAG_MAP_2D);
 		map.btnMat = Build.material("mapButton", 64);
+		map.mapElem.size = new Vector2(8f, 8f); // most of the screen's height: the locations' map positions spread over it
 		map.btnTravel.elemData1 = "QuickTravel";
 		// The travel panel shows and hides with its container only.
 		foreach (SimpleGUIElement e in new SimpleGUIElement[] { map.travelContainer, map.txtLoc, map.btnTravel }) {

@@ -150,14 +150,15 @@ public class GuiMoreTests
 	public void J14_FlatWorldMapTravel()
 	{
 		Game.newGame();
+		Game.travel("EasternForest");
 		player.achievementMgr.ensureAchievement(AchievementMgr.getAchievementUniqueId(AchievementMgr.AchType.LOCATION, "SouthAven"));
-		SimpleGUI.instance.showOnlyElementsWithTag(GuiMaps.TAG_MAP_2D);
-		EngineRunner.step(2);
+		Game.tap("BtnInventory");
+		Game.tap("TabMapFlat");
 		GuiMapWorldOverlay map = Game.any<GuiMapWorldOverlay>();
 		SimplePushButton[] shown = map.mapContainer.getChildren().OfType<SimplePushButton>().Where(b => b.isEnabled).ToArray();
-		Assert.Equal(new[] { "SouthAven" }, shown.Select(b => b.elemData2));
+		Assert.Equal(new[] { "EasternForest", "SouthAven" }, shown.Select(b => b.elemData2));
 		Assert.False(map.travelContainer.isEnabled);
-		Game.tap(shown[0]);
+		Game.tap(shown[1]);
 		Assert.Equal("South Aven", map.txtLoc.text);
 		Assert.True(map.travelContainer.isEnabled);
 		Game.tap(map.btnTravel);
