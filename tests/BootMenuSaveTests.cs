@@ -39,10 +39,12 @@ public class BootMenuSaveTests
 		EngineRunner.step(3);
 	}
 
-	static void press(string handlerObject)
+	/// A tap on a button of the paused game menu, opened from the backpack (which the intro level does not allow).
+	static void menu(string button)
 	{
-		GameObject go = GameObject.Find(handlerObject);
-		go.GetComponent<SimpleEventHandler>().onEvent(go.GetComponent<SimpleGUIElement>());
+		Game.tap("BtnInventory");
+		Game.tap("TabGameMenu");
+		Game.tap(button);
 	}
 
 	[Fact]
@@ -137,14 +139,16 @@ public class BootMenuSaveTests
 		Game.noExceptions();
 	}
 
-	/// After a new game in slot 0: a second save with 1234 gold (the first holds the starting 75), then back to the menu.
-	static void menuWithTwoSaves(System.Action beforeReturn = null)
+	/// After a new game in slot 0 and a travel (saved before it): a newest save in South Aven with 1234 gold (the older
+	/// ones hold the starting 75), then back to the menu.
+	static void menuWithSaves(System.Action beforeReturn = null)
 	{
 		Game.newGame();
+		Game.travel("SouthAven"); // saved before the travel
 		GameActorPlayer.instance.inventory.setGold(1234);
-		press("BtnSaveGame");
+		menu("BtnSaveGame");
 		if (beforeReturn != null) beforeReturn();
-		press("BtnReturnToMainMenu");
+		menu("BtnReturnToMainMenu");
 		Game.tap(GuiConfirmDialog.instance.btnOK);
 		Assert.True(Game.runUntil(() => Application.loadedLevelName == "MainMenu" && Game.find<SimpleGUIElement>("BtnContinue").isEnabled), "menu not shown");
 	}
@@ -153,13 +157,13 @@ public class BootMenuSaveTests
 	public void J7_Continue()
 	{
 		// The newest save moves to slot 2, so only the newest across slots has 1234 gold.
-		menuWithTwoSaves(() => {
+		menuWithSaves(() => {
 			string newest = saves(0).Last();
 			File.Move(dataPath("Slot0/" + newest), dataPath("Slot2/" + newest));
 		});
 		mark();
 		Game.tap("BtnContinue");
-		enterLevel(GameConfig.INTRO_SCENE);
+		enterLevel("aven_city_scaled");
 		Assert.Equal(2, GameConfig.activeSlotIndex);
 		Assert.Equal(1234, GameActorPlayer.instance.inventory.getGold());
 	}
@@ -167,12 +171,12 @@ public class BootMenuSaveTests
 	[Fact]
 	public void J8_LoadChosenSave()
 	{
-		menuWithTwoSaves();
+		menuWithSaves();
 		Game.tap("BtnLoad");
-		Assert.EndsWith(" minutes\nHeronmar", Game.find<SimpleGUIElement>("BtnSlot0").textLabel.text);
+		Assert.EndsWith(" minutes\nSouth Aven", Game.find<SimpleGUIElement>("BtnSlot0").textLabel.text);
 		Assert.Equal("Empty", Game.find<SimpleGUIElement>("BtnSlot1").textLabel.text);
 		Game.tap("BtnSlot0");
-		Assert.Null(Game.find<SimpleGUIElement>("GameEntry2").elemData2);
+		Assert.Null(Game.find<SimpleGUIElement>("GameEntry3").elemData2);
 		// The list rows overlap at their edges: the tap goes to the part only the second row covers.
 		SimpleGUIElement row = Game.find<SimpleGUIElement>("GameEntry1");
 		Input.mousePosition = new Vector2(row.r.getCenter().x, row.r.bottom + (row.r.top - row.r.bottom) * 0.2f);
@@ -190,7 +194,7 @@ public class BootMenuSaveTests
 	[Fact]
 	public void J9_ExportSave()
 	{
-		menuWithTwoSaves();
+		menuWithSaves();
 		Game.tap("BtnLoad");
 		Game.tap("BtnSlot0");
 		Game.tap("GameEntry0");
@@ -202,9 +206,10 @@ public class BootMenuSaveTests
 	public void J11_ManualSave()
 	{
 		Game.newGame();
-		press("BtnSaveGame");
-		Assert.Equal(2, saves(0).Length);
-		Assert.Equal(2, Directory.GetFiles(FileMgr.getTempDirName(0)).Length);
+		Game.travel("SouthAven"); // saved before the travel
+		menu("BtnSaveGame");
+		Assert.Equal(3, saves(0).Length);
+		Assert.Equal(3, Directory.GetFiles(FileMgr.getTempDirName(0)).Length);
 		Assert.Equal("Game Saved", MyGameMgr.getInstance().txtGameMessage.text);
 		Assert.True(MyGameMgr.getInstance().txtGameMessage.isEnabled);
 	}
@@ -311,15 +316,17 @@ public class BootMenuSaveTests
 	public void J15_GameLoader()
 	{
 		Game.newGame();
+		Game.travel("SouthAven");
 		Vector3 at = GameActorPlayer.instance.transform.position + new Vector3(3f, 0f, 4f);
 		Game.npc("Perdis", at).setCurrentHealth(90);
-		press("BtnSaveGame");
+		menu("BtnSaveGame");
+		Game.tap("TabContinue");
 		mark();
 		GameConfig.loadGame(0, null);
 		GameConfig.launchGameLoader();
 		bool barShown = Game.runUntil(() => MyGameMgr.getInstance().progress.gameObject.activeSelf && Time.timeScale == 0f, 30);
 		Assert.True(barShown, "no progress bar while loading");
-		enterLevel(GameConfig.INTRO_SCENE);
+		enterLevel("aven_city_scaled");
 		Assert.False(MyGameMgr.getInstance().progress.gameObject.activeSelf);
 		Assert.Single(GameActorNpc.listAllNpc);
 		Assert.Equal("Perdis", GameActorNpc.listAllNpc[0].getSavedPrefabName());
@@ -332,12 +339,13 @@ public class BootMenuSaveTests
 	public void J16_ReturnToMainMenu()
 	{
 		Game.newGame();
-		press("BtnReturnToMainMenu");
+		Game.travel("SouthAven"); // saved before the travel
+		menu("BtnReturnToMainMenu");
 		Assert.Equal("Quit without saving?", GuiConfirmDialog.instance.txtConfirmMsg.text);
 		Game.tap(GuiConfirmDialog.instance.btnOK);
 		Assert.True(Game.runUntil(() => Application.loadedLevelName == "MainMenu" && Game.find<SimpleGUIElement>("BtnContinue").isEnabled), "menu not shown");
 		Assert.Equal(MyGameMgr.GlobalState.MAIN_MENU, MyGameMgr.globalState);
-		Assert.Single(saves(0));
+		Assert.Equal(2, saves(0).Length);
 		Game.noExceptions();
 	}
 
@@ -364,7 +372,7 @@ public class BootMenuSaveTests
 		GameObject btn = new GameObject("BtnLoadMeadow");
 		btn.AddComponent<SimplePushButton>();
 		btn.AddComponent<BtnLoadLevel>().levelName = "meadow";
-		press("BtnLoadMeadow");
+		btn.GetComponent<BtnLoadLevel>().onEvent(btn.GetComponent<SimplePushButton>()); // a level's own button
 		Assert.True(Game.runUntil(() => Application.loadedLevelName == "meadow", 60), "button did not load");
 
 		GameObject trigger = new GameObject("LevelTrigger");
