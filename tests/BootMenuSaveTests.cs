@@ -177,13 +177,8 @@ public class BootMenuSaveTests
 		Assert.Equal("Empty", Game.find<SimpleGUIElement>("BtnSlot1").textLabel.text);
 		Game.tap("BtnSlot0");
 		Assert.Null(Game.find<SimpleGUIElement>("GameEntry3").elemData2);
-		// The list rows overlap at their edges: the tap goes to the part only the second row covers.
 		SimpleGUIElement row = Game.find<SimpleGUIElement>("GameEntry1");
-		Input.mousePosition = new Vector2(row.r.getCenter().x, row.r.bottom + (row.r.top - row.r.bottom) * 0.2f);
-		Input.setMouseButton(0, true);
-		EngineRunner.step();
-		Input.setMouseButton(0, false);
-		EngineRunner.step();
+		Game.tap(row);
 		Assert.Same(row, Game.find<SimpleGUIContainer>("GameList").getSelection());
 		mark();
 		Game.tap("BtnSelectGame");
