@@ -315,11 +315,12 @@ public class BootMenuSaveTests
 		Vector3 at = GameActorPlayer.instance.transform.position + new Vector3(3f, 0f, 4f);
 		Game.npc("Perdis", at).setCurrentHealth(90);
 		menu("BtnSaveGame");
-		Game.tap("TabContinue");
+		Game.tap("BtnReturnToMainMenu");
+		Game.tap(GuiConfirmDialog.instance.btnOK);
+		Assert.True(Game.runUntil(() => Application.loadedLevelName == "MainMenu" && Game.find<SimpleGUIElement>("BtnContinue").isEnabled), "menu not shown");
 		mark();
-		GameConfig.loadGame(0, null);
-		GameConfig.launchGameLoader();
-		bool barShown = Game.runUntil(() => MyGameMgr.getInstance().progress.gameObject.activeSelf && Time.timeScale == 0f, 30);
+		Game.tap("BtnContinue");
+		bool barShown = Game.runUntil(() => MyGameMgr.getInstance().progress.gameObject.activeSelf && Time.timeScale == 0f, 300);
 		Assert.True(barShown, "no progress bar while loading");
 		enterLevel("aven_city_scaled");
 		Assert.False(MyGameMgr.getInstance().progress.gameObject.activeSelf);
