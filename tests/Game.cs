@@ -123,6 +123,20 @@ public static class Game
 		else tapAt(Camera.main.WorldToScreenPoint(obj.collider.bounds.center));
 	}
 
+	/// The item put on the first quick slot with the backpack's Link, then used with a tap on the slot.
+	public static void useFromQuickSlot(ItemInstance item)
+	{
+		tap("BtnInventory");
+		GuiInventoryEquip equip = any<GuiInventoryEquip>();
+		tapItem(equip, item);
+		tap(equip.btnLink);
+		SimpleGUIElement slot = GameActorPlayer.instance.actionPanel.actionButtons[0];
+		tap(slot);
+		Assert.Equal(item.def.id, slot.elemData2);
+		tap("TabContinue");
+		tap(slot);
+	}
+
 	/// A press and release at the slider's relative position v.
 	public static void slide(SimpleSlider s, float v)
 	{

@@ -140,9 +140,7 @@ public class ItemsTradeTests
 		play();
 		give("HealthPotion", "HealthPotion");
 		player.setCurrentHealth(10);
-		SimplePushButton slot = (SimplePushButton)player.actionPanel.actionButtons[1];
-		slot.elemData2 = "HealthPotion";
-		press(slot);
+		Game.useFromQuickSlot(inv.findItembyId("HealthPotion"));
 		Assert.Single(inv.getItemsByType(ItemDef.ItemType.POTION));
 		Assert.True(player.currentHealth >= 10 + player.getMaxHealth() / 2);
 		Game.noExceptions();

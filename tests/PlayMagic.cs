@@ -32,13 +32,13 @@ public class PlayMagic
 		press("BtnMagic", false);
 	}
 
-	/// A consumable used from the quick slot.
-	static void use(string itemId)
+	/// A consumable linked from the backpack (which the intro does not allow) and used from the quick slot; setup
+	/// runs after the travel.
+	static void use(string itemId, System.Action setup = null)
 	{
-		p.inventory.addItemInstance(ItemDefMgr.getItemDef(itemId));
-		SimplePushButton slot = (SimplePushButton)p.actionPanel.actionButtons[0];
-		slot.elemData2 = itemId; // as the inventory's Link puts it on the quick slot
-		Game.tap(slot);
+		Game.travel("SouthAven");
+		if (setup != null) setup();
+		Game.useFromQuickSlot(p.inventory.addItemInstance(ItemDefMgr.getItemDef(itemId)));
 	}
 
 	/// A staff drawn with the first press of the attack button, then charged and released at the target.
@@ -140,8 +140,7 @@ public class PlayMagic
 			Assert.Equal(mana, p.currentMana);
 			break;
 		case "EnergyPotion": // restores half the energy, and the potion is used up
-			p.setCurrentMana(0);
-			use(item);
+			use(item, () => p.setCurrentMana(0));
 			Assert.Equal(p.getMaxMana() / 2, p.currentMana);
 			Assert.Null(p.inventory.findItembyId(item));
 			break;

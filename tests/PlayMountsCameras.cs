@@ -22,10 +22,7 @@ public class PlayMountsCameras
 		Game.travel("EasternForest");
 		float ground = player.transform.position.y;
 		Transform model = player.getGameModel().transform;
-		player.inventory.addItemInstance(ItemDefMgr.getItemDef(itemId));
-		SimplePushButton slot = (SimplePushButton)player.actionPanel.actionButtons[0];
-		slot.elemData2 = itemId; // as the inventory's Link puts it on the quick slot
-		Game.tap(slot);
+		Game.useFromQuickSlot(player.inventory.addItemInstance(ItemDefMgr.getItemDef(itemId)));
 		Assert.True(Game.runUntil(() => player.isRiding && !CutScene.cutSceneIsRunning, 300), "not riding");
 		GameModelRidable mount = player.getGameEffectRidable().getRidableModel();
 		Assert.Equal(modelId, mount.modelId);

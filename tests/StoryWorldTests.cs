@@ -10,14 +10,6 @@ using Xunit;
 public class StoryWorldTests
 {
 	static GameActorPlayer player { get { return GameActorPlayer.instance; } }
-	static void link(string itemId)
-	{
-		player.inventory.addItemInstance(ItemDefMgr.getItemDef(itemId));
-		SimplePushButton slot = (SimplePushButton)player.actionPanel.actionButtons[0];
-		slot.elemData2 = itemId; // as the inventory's Link puts it on the quick slot
-		Game.tap(slot);
-	}
-
 	static int count(string itemId)
 	{
 		return player.inventory.getAllItems().Where(i => i.def.id == itemId).Sum(i => i.currentQuantity);
@@ -136,8 +128,9 @@ public class StoryWorldTests
 	[Fact]
 	public void J70_RidingNotAllowedHere()
 	{
-		Game.newGame(); // the intro level allows no riding
-		link("HorseWhistle");
+		Game.newGame();
+		Game.travel("SouthAven"); // the city allows no riding
+		Game.useFromQuickSlot(player.inventory.addItemInstance(ItemDefMgr.getItemDef("HorseWhistle")));
 		EngineRunner.step(5);
 		Assert.Equal("You can't ride here.", eventText());
 		Assert.False(player.isRiding);
