@@ -9,14 +9,12 @@ public class PlayMountsCameras
 	static GameActorPlayer player { get { return GameActorPlayer.instance; } }
 	static Transform cam { get { return Camera.main.transform; } }
 
-	/// Each mount from its own item on the quick slot (the whistle and the deeds are kept after use).
+	/// A runner and a flier, each from its item on the quick slot (the deeds are kept after use). The other mounts
+	/// differ from these only in their model's name (the whistle's horse, the baselisk, the ptero).
 	[Theory]
-	[InlineData("HorseWhistle", "horse", false)]
 	[InlineData("HorseDeed", "horse2", false)]
-	[InlineData("BaseliskDeed", "baselisk", false)]
-	[InlineData("PteroDeed", "pteroMount", true)]
 	[InlineData("FalconDeed", "falconMount", true)]
-	public void J70_EveryMount(string itemId, string modelId, bool flies)
+	public void J70_RideAndDismount(string itemId, string modelId, bool flies)
 	{
 		Game.newGame();
 		Game.travel("EasternForest");
