@@ -117,10 +117,10 @@ public static class Build
 	}
 
 	/// A list whose entries are tapped: the area (GUI relative, from its upper left) that its layout fills
-	/// and that takes the taps.
+	/// and that takes the taps; a drag scrolls the entries that do not fit.
 	public static SimpleGUIContainer list(SimpleGUIContainer c, float x, float y, float w, float h)
 	{
-		c.enableSelection = true;
+		c.enableSelection = c.scrollable = true;
 		c.relPos = new Vector2(x, y);
 		c.relSize = new Vector2(w, h);
 		return c;

@@ -93,12 +93,30 @@ public static class Game
 
 	public static void tap(string objectName) { tap(find<SimpleGUIElement>(objectName)); }
 
-	/// A tap on the entry of a shown inventory screen's list that holds the item.
+	/// A tap on the entry of a shown inventory screen's list that holds the item, once a finger has dragged the
+	/// list until the entry is in its area.
 	public static void tapItem(GuiInventory gui, ItemInstance item)
 	{
 		int index = gui.getItemIndex(item);
 		Assert.True(index >= 0, item.def.id + " not listed");
-		tap(gui.GetComponent<SimpleGUIContainer>().getChildren()[index]);
+		SimpleGUIContainer list = gui.GetComponent<SimpleGUIContainer>();
+		SimpleGUIElement entry = list.getChildren()[index];
+		for (int i = 0; i < 10; i++) {
+			entry.calcScreenRect();
+			float y = entry.r.getCenter().y;
+			if (y > list.r.bottom && y < list.r.top) break;
+			Vector2 at = list.r.getCenter(), step = new Vector2(0f, y < list.r.bottom ? 8f : -8f);
+			Input.mousePosition = at;
+			Input.setMouseButton(0, true);
+			EngineRunner.step();
+			for (int f = 1; f <= 25; f++) {
+				Input.mousePosition = at + step * f;
+				EngineRunner.step();
+			}
+			Input.setMouseButton(0, false);
+			EngineRunner.step(30);
+		}
+		tap(entry);
 	}
 
 	/// The player turns to a world object with the mouse (as a desktop player looks around) until the look holds it

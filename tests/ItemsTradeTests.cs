@@ -94,6 +94,13 @@ public class ItemsTradeTests
 		press(btn("BtnFilter" + (int)ItemDef.ItemCategory.ARMOR));
 		Assert.Equal(4, listed(equip).Count);
 		Assert.All(listed(equip), ii => Assert.Equal(ItemDef.ItemCategory.ARMOR, ii.def.getCategory()));
+		// more items than the list's area shows: the list scrolls to the last one
+		press(btn("TabInventory"));
+		give("IronLongsword", "ElvenDagger", "RustyAxe", "WarShield", "FireRune", "IceRune", "FireGem", "AvenHistory", "XpPotion", "TalentScroll", "Lockpick", "HorseDeed");
+		Game.tap("BtnRefreshInventory");
+		ItemInstance last = listed(equip)[listed(equip).Count - 1];
+		select(equip, last);
+		Assert.Same(last, equip.GetComponent<SimpleGUIContainer>().getSelection().getDataObject());
 		Game.noExceptions();
 	}
 
