@@ -22,6 +22,8 @@ public static class GuiPad
 		GuiConfirmDialog confirm = Build.get<GuiConfirmDialog>(gui);
 		confirm.btnOK.controlBtnPress = InputHandler.ControllerInput.BtnDown;
 		confirm.btnCancel.controlBtnPress = InputHandler.ControllerInput.BtnRight;
+		// B leaves the options screen, applying them
+		Build.get<SimpleButton>(gui, "BtnApplyOptions").controlBtnPress = InputHandler.ControllerInput.BtnRight;
 	}
 
 	/// The pad's scene shows the view-only button (its right thumb) in play, beside the camera button.

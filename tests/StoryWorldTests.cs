@@ -292,16 +292,17 @@ public class StoryWorldTests
 	static void padPress(string input) { pad(input, true); pad(input, false); }
 
 	/// Yes to the pad at boot, then the pad alone on the menu of a player with a save in slot 1: the stick moves down
-	/// to New, A takes it, the stick moves down to slot 1, A picks it and A again confirms the overwrite; in play the
-	/// stick walks, Y jumps, the right trigger attacks, the left trigger blocks, the right thumb switches the view.
-	/// Each row gives a pad's own names for A, Y, the right thumb and the left and right triggers.
+	/// to Options, A opens them and B leaves them; the stick moves down to New, A takes it, the stick moves down to
+	/// slot 1, A picks it and A again confirms the overwrite; in play the stick walks, Y jumps, the right trigger
+	/// attacks, the left trigger blocks, the right thumb switches the view.
+	/// Each row gives a pad's own names for A, B, Y, the right thumb and the left and right triggers.
 	[Theory]
-	[InlineData("Generic X-Box pad", InputHandler.InputControllerType.AndroidXBox, "Button0", "Button4", "Button14", "Axis3", "Axis6")]
-	[InlineData("NVIDIA_Joypad", InputHandler.InputControllerType.ProjectShield, "Button0", "Button4", "Button14", "Axis7", "Axis8")]
-	[InlineData("OUYA Game Controller", InputHandler.InputControllerType.OUYA, "Button0", "Button2", "Button7", "Axis5", "Axis6")]
-	[InlineData("Sony PLAYSTATION(R)3 Controller", InputHandler.InputControllerType.AndroidPS3, "Button14", "Button12", "Button2", "Axis5", "Axis6")]
-	[InlineData("USB Controller", InputHandler.InputControllerType.AndroidGeneric, "Button2", "Button0", "Button11", "Button6", "Button7")]
-	public void J74_GamepadInput(string joystick, InputHandler.InputControllerType type, string a, string y, string rThumb, string lTrigger, string rTrigger)
+	[InlineData("Generic X-Box pad", InputHandler.InputControllerType.AndroidXBox, "Button0", "Button1", "Button4", "Button14", "Axis3", "Axis6")]
+	[InlineData("NVIDIA_Joypad", InputHandler.InputControllerType.ProjectShield, "Button0", "Button1", "Button4", "Button14", "Axis7", "Axis8")]
+	[InlineData("OUYA Game Controller", InputHandler.InputControllerType.OUYA, "Button0", "Button3", "Button2", "Button7", "Axis5", "Axis6")]
+	[InlineData("Sony PLAYSTATION(R)3 Controller", InputHandler.InputControllerType.AndroidPS3, "Button14", "Button13", "Button12", "Button2", "Axis5", "Axis6")]
+	[InlineData("USB Controller", InputHandler.InputControllerType.AndroidGeneric, "Button2", "Button1", "Button0", "Button11", "Button6", "Button7")]
+	public void J74_GamepadInput(string joystick, InputHandler.InputControllerType type, string a, string b, string y, string rThumb, string lTrigger, string rTrigger)
 	{
 		Game.reset();
 		System.IO.Directory.CreateDirectory(Application.persistentDataPath + "/Slot1");
@@ -318,6 +319,15 @@ public class StoryWorldTests
 			EngineRunner.step(3);
 			Assert.Equal(InputHandler.InputMode.CONTROLLER, InputHandler.inputMode);
 			Assert.Equal(type, InputHandler.controllerType);
+			for (int i = 0; i < 3; i++) { // down to Options, which B leaves
+				Input.setAxis("Vertical", -1f);
+				EngineRunner.step();
+				pad("Vertical", false);
+			}
+			padPress(a);
+			Assert.True(Game.find<SimpleGUIElement>("BtnApplyOptions").isEnabled, "options not shown");
+			padPress(b);
+			Assert.True(Game.runUntil(() => Game.find<SimpleGUIElement>("BtnContinue").isEnabled, 10), "menu not back");
 			for (int i = 0; i < 2; i++) {
 				Input.setAxis("Vertical", -1f); // the stick down one entry
 				EngineRunner.step();
