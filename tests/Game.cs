@@ -23,6 +23,7 @@ public static class Game
 		// The game's own statics outlive a test, as they would not outlive a program run.
 		MyGameMgr.globalState = MyGameMgr.GlobalState.MAIN_MENU;
 		CutScene.cutSceneIsRunning = false;
+		InputHandler.enableControllers = true; // the pad choice at boot
 		CutScene.currentCutScene = null;
 		foreach (string f in new[] { "timeLastTick", "isPaused" }) // the game clock's tick and pause
 			typeof(GameMgr).GetField(f, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, f == "isPaused" ? (object)false : 0f);
