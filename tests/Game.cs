@@ -209,6 +209,18 @@ public static class Game
 		return npc;
 	}
 
+	/// Attack-button taps at the player's target until it dies (at most 20 swings).
+	public static void swingUntilDead(GameActorNpc npc)
+	{
+		GameActorPlayer p = GameActorPlayer.instance;
+		for (int i = 0; i < 20 && !npc.isDead(); i++) {
+			Assert.True(runUntil(() => p.timerAttack.isReady(), 60));
+			tap("BtnAttack");
+			EngineRunner.step(20);
+		}
+		Assert.True(npc.isDead(), "the swings did not kill the goblin");
+	}
+
 	/// A level object with a trigger box of the given size around pos, its inspector fields set before it wakes.
 	public static T zone<T>(Vector3 pos, float size, Action<T> setup = null) where T : Component
 	{

@@ -159,12 +159,7 @@ public class PlayCombatTests
 		Game.tap("BtnInventory");
 		Game.tap("TabContinue");
 		npc = Game.goblin(1.2f);
-		for (int i = 0; i < 20 && !npc.isDead(); i++) {
-			Assert.True(Game.runUntil(() => p.timerAttack.isReady(), 60));
-			Game.tap(attack);
-			EngineRunner.step(20);
-		}
-		Assert.True(npc.isDead(), "the swings did not kill the goblin");
+		Game.swingUntilDead(npc);
 		Assert.Equal(MyGameMgr.calcXpNpcKill(1, npc.level, MyGameMgr.getBaseKillXpValue(1)), p.xp, 3);
 		Game.noExceptions();
 	}

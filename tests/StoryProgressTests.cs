@@ -100,15 +100,17 @@ public class StoryProgressTests
 	public void J62_XpAndLevelUp()
 	{
 		GameActorPlayer player = Game.newGame();
-		player.applyHealthChange(-5, null);
-		GameActorNpc goblin = npc("GoblinGrunt");
-		killed(goblin);
-		float xp = MyGameMgr.calcXpNpcKill(1, goblin.level, 50f);
-		Assert.Equal(xp, player.xp);
-		player.createEffect("Xp", 1); // an XP potion: 100 more
-		EngineRunner.step(2);
+		float xp = 0f;
+		// goblins killed with the sword until a level's worth (100) comes in
+		for (int i = 0; i < 5 && player.level == 1; i++) {
+			player.transform.position += player.transform.right * 3f; // a goblin on the same spot would be the dead one (its id)
+			GameActorNpc goblin = Game.goblin(1.2f);
+			player.applyHealthChange(-5, null);
+			Game.swingUntilDead(goblin);
+			xp += MyGameMgr.calcXpNpcKill(1, goblin.level, 50f);
+		}
 		Assert.Equal(2, player.level);
-		Assert.Equal(xp, player.xp, 3);
+		Assert.Equal(xp - 100f, player.xp, 3);
 		Assert.Equal(1, player.attMgr.attributePointsToSpend);
 		Assert.Equal(1, player.talentMgr.talentPointsToSpend);
 		Assert.Equal(player.getMaxHealth(), player.currentHealth);
