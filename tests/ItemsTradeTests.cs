@@ -301,7 +301,7 @@ public class ItemsTradeTests
 		// a killed goblin's corpse is offered under the reticle, and Take All moves its loot over
 		GameActorNpc goblin = Game.goblin(1.5f);
 		goblin.inventory.setGold(7);
-		goblin.onHitAbility(player, -10000, 0f);
+		Game.swingUntilDead(goblin);
 		EngineRunner.step(10);
 		Game.activate(Game.any<LootContainer>());
 		press(btn("BtnTakeAll"));

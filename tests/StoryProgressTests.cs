@@ -33,7 +33,7 @@ public class StoryProgressTests
 
 	static void killed(GameActorNpc enemy)
 	{
-		enemy.onHitAbility(GameActorPlayer.instance, -10000, 0f);
+		Game.swingUntilDead(enemy);
 		EngineRunner.step(2);
 	}
 
@@ -65,7 +65,7 @@ public class StoryProgressTests
 		Game.tap("BtnBye");
 		Assert.True(Game.runUntil(() => !CutScene.cutSceneIsRunning, 600), "dialog not ended");
 		// automatic advance: the kill meets the step's condition on the next game tick
-		killed(npc("GoblinGrunt"));
+		killed(Game.goblin(1.2f));
 		Assert.True(Game.runUntil(() => player.questMgr.isStepActive("Main", "FindLamil"), 200));
 		player.questMgr.addQuest("Bread");
 		// the quest list: track, then abandon (Main cannot be abandoned)
