@@ -31,7 +31,6 @@ public static class GuiDialogProgress
 		foreach (SimpleGUIElement b in new[] { panel.elemBye, panel.elemTrade, panel.elemTrain }) Build.untagged(b);
 
 		GuiQuestList quests = Build.panel<GuiQuestList>(gui, "GuiQuestList", "GuiQuests", typeof(SimpleQuad));
-		quests.GetComponent<SimpleGUIContainer>().enableSelection = true;
 		SimpleGUIContainer steps = Build.elem<SimpleGUIContainer>(gui, "QuestSteps", "GuiQuests", 0.7f, 0.3f);
 		quests.txtQuestSteps.transform.parent = steps.transform;
 		foreach (string cmd in new[] { "TrackQuest", "AbandonQuest" })
@@ -46,7 +45,6 @@ public static class GuiDialogProgress
 		Build.button(gui, "BtnStats", "GuiMenuTabs", 0.35f, 0.12f, "Stats").gameObject.AddComponent<BtnStats>();
 
 		GuiTalentsPanel talents = Build.panel<GuiTalentsPanel>(gui, "GuiTalentsPanel", "GuiTalents", typeof(SimpleQuad));
-		talents.GetComponent<SimpleGUIContainer>().enableSelection = true;
 		for (int i = 0; i < GuiTalentsPanel.TALENT_TAGS.Length; i++)
 			Build.button(gui, "BtnTalentTag" + i, "GuiTalents", 0.2f + 0.15f * i, 0.22f, "TalentTag", talents.gameObject).elemInt = i;
 		Build.button(gui, "BtnIncreaseTalent", "GuiTalents", 0.7f, 0.8f, "IncreaseTalent", talents.gameObject);

@@ -29,8 +29,6 @@ public static class Game
 			typeof(GameMgr).GetField(f, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, f == "isPaused" ? (object)false : 0f);
 		// The last test's save folder goes with the next test, the final one with the test run.
 		removeSaveFolder();
-		if (!cleanupAtExit) AppDomain.CurrentDomain.ProcessExit += (s, e) => removeSaveFolder();
-		cleanupAtExit = true;
 		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		EngineRunner.persistentDataPath = dir;
@@ -38,7 +36,10 @@ public static class Game
 		Scenes.registerAll();
 	}
 
-	static bool cleanupAtExit;
+	static Game()
+	{
+		AppDomain.CurrentDomain.ProcessExit += (s, e) => removeSaveFolder();
+	}
 
 	static void removeSaveFolder()
 	{
@@ -107,14 +108,9 @@ public static class Game
 			float y = entry.r.getCenter().y;
 			if (y > list.r.bottom && y < list.r.top) break;
 			Vector2 at = list.r.getCenter(), step = new Vector2(0f, y < list.r.bottom ? 8f : -8f);
-			Input.mousePosition = at;
-			Input.setMouseButton(0, true);
-			EngineRunner.step();
-			for (int f = 1; f <= 25; f++) {
-				Input.mousePosition = at + step * f;
-				EngineRunner.step();
-			}
-			Input.setMouseButton(0, false);
+			Vector2[] path = new Vector2[26];
+			for (int f = 0; f < path.Length; f++) path[f] = at + step * f;
+			drag(false, path);
 			EngineRunner.step(30);
 		}
 		tap(entry);
@@ -154,6 +150,21 @@ public static class Game
 		Assert.Equal(item.def.id, slot.elemData2);
 		tap("TabContinue");
 		tap(slot);
+	}
+
+	/// A press, moves and release at screen points (a finger on a phone, else the mouse).
+	public static void drag(bool touch, params Vector2[] path)
+	{
+		InputHandler.inputMode = touch ? InputHandler.InputMode.TOUCH : InputHandler.InputMode.MOUSE_AND_KEY;
+		for (int i = 0; i <= path.Length; i++) {
+			Vector2 at = path[Mathf.Min(i, path.Length - 1)];
+			TouchPhase phase = i == 0 ? TouchPhase.Began : i == path.Length ? TouchPhase.Ended : TouchPhase.Moved;
+			if (touch) Input.setTouches(new Touch(0, at, phase, i == 0 || i == path.Length ? Vector2.zero : at - path[i - 1], 1));
+			else { Input.mousePosition = at; Input.setMouseButton(0, phase != TouchPhase.Ended); }
+			EngineRunner.step();
+		}
+		Input.setTouches();
+		InputHandler.inputMode = InputHandler.InputMode.MOUSE_AND_KEY;
 	}
 
 	/// A press and release at the slider's relative position v.

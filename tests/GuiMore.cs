@@ -24,13 +24,7 @@ public class GuiMoreTests
 	static void drag(SimpleGUIElement e, float dy)
 	{
 		Vector2 at = e.r.getCenter();
-		Input.mousePosition = at;
-		Input.setMouseButton(0, true);
-		EngineRunner.step();
-		Input.mousePosition = at + new Vector2(0f, dy);
-		EngineRunner.step();
-		Input.setMouseButton(0, false);
-		EngineRunner.step();
+		Game.drag(false, at, at + new Vector2(0f, dy));
 	}
 
 	[Fact]

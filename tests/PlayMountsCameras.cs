@@ -101,21 +101,6 @@ public class PlayMountsCameras
 		Game.noExceptions();
 	}
 
-	/// A press, moves and release at screen points (a finger on a phone, else the mouse).
-	static void drag(bool touch, params Vector2[] path)
-	{
-		InputHandler.inputMode = touch ? InputHandler.InputMode.TOUCH : InputHandler.InputMode.MOUSE_AND_KEY;
-		for (int i = 0; i <= path.Length; i++) {
-			Vector2 at = path[Mathf.Min(i, path.Length - 1)];
-			TouchPhase phase = i == 0 ? TouchPhase.Began : i == path.Length ? TouchPhase.Ended : TouchPhase.Moved;
-			if (touch) Input.setTouches(new Touch(0, at, phase, i == 0 || i == path.Length ? Vector2.zero : at - path[i - 1], 1));
-			else { Input.mousePosition = at; Input.setMouseButton(0, phase != TouchPhase.Ended); }
-			EngineRunner.step();
-		}
-		Input.setTouches();
-		InputHandler.inputMode = InputHandler.InputMode.MOUSE_AND_KEY;
-	}
-
 	[Fact]
 	public void J47_InventoryScreenElements()
 	{
@@ -132,14 +117,14 @@ public class PlayMountsCameras
 		Transform view = GameObject.Find("CameraPostGui").transform;
 		float yaw = view.eulerAngles.y, dist = Vector3.Distance(view.position, player.transform.position);
 		Vector2 mid = new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
-		drag(true, mid, mid + new Vector2(30f, 0f), mid + new Vector2(60f, 0f), mid + new Vector2(90f, 0f));
+		Game.drag(true, mid, mid + new Vector2(30f, 0f), mid + new Vector2(60f, 0f), mid + new Vector2(90f, 0f));
 		Assert.True(Mathf.Abs(Mathf.DeltaAngle(yaw, view.eulerAngles.y)) > 1f, "view not turned");
 		Assert.Equal(dist, Vector3.Distance(view.position, player.transform.position), 3);
 		// a tap beside the list clears its selection
 		Game.tap(entry);
 		Assert.Same(entry, list.getSelection());
 		Vector2 side = new Vector2(Screen.width * 0.02f, Screen.height * 0.5f);
-		drag(false, side);
+		Game.drag(false, side);
 		Assert.Equal(-1, list.getSelectionIndex());
 		Game.noExceptions();
 	}
