@@ -111,12 +111,12 @@ public static class GuiBuilder
 		buildHeldButtons(gui);
 		GuiOptionsCharacter.buildGui(gui);
 		GuiMaps.buildGui(gui);
-		GuiPad.buildGui(gui);
 		GuiStats.buildGui(gui);
 		GuiItemsTrade.buildInventoryView(gui);
 		GuiDialogProgress.buildPressEffects(gui);
 		GuiMaps.buildFlatMap(gui);
 		GuiOptionsCharacter.buildCustomizeSwipe(gui);
+		GuiPad.buildGui(gui);
 	}
 
 	/// The paused menus: tabs, the game menu (save, options, return to the main menu) and game over.

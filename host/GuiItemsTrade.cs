@@ -37,6 +37,10 @@ public static class GuiItemsTrade
 		GuiInventoryLoot loot = Build.get<GuiInventoryLoot>(gui);
 		Build.button(loot.actionContainer.gameObject, "BtnTakeItem", MyGameMgr.TAG_GUI_LOOT, 0f, 0f, "TakeItem", loot.gameObject);
 		Build.button(loot.actionContainer.gameObject, "BtnTakeAll", MyGameMgr.TAG_GUI_LOOT, 0.1f, 0f, "TakeAll", loot.gameObject);
+		// Done leaves what is left and goes back to play.
+		BtnManageTaggedElements done = Build.button(gui, "BtnLootDone", MyGameMgr.TAG_GUI_LOOT, 0.9f, 0.1f, "Done").gameObject.AddComponent<BtnManageTaggedElements>();
+		done.tagsToShow = new string[] { MyGameMgr.TAG_GUI_GAME };
+		done.setPauseState = true;
 
 		GuiInventoryTrade trade = Build.get<GuiInventoryTrade>(gui);
 		trade.shopInventory = Build.add<Inventory>(gui, "ShopInventory");

@@ -29,6 +29,7 @@ public class EvtNpcTrade : CutSceneEvent
 
 	public override void onDeactivate(CutScene cs)
 	{
+		GuiInventoryTrade.instance.hideItemInfo(); // Buy and Sell too, which the selection showed
 		SimpleGUI.instance.hideElementsWithTag(MyGameMgr.TAG_GUI_TRADE);
 	}
 }

@@ -393,9 +393,15 @@ public class SimpleGUI : MonoBehaviour
 			elem.processMouseAndKey();
 	}
 
+	/// <summary>
+	/// The pad goes to the shown input elements and to the swipe panels, which read it while their target
+	/// container is shown (BtnSwipeContainer.processController), as the modal state allows.
+	/// </summary>
 	protected void processController()
 	{
-		foreach (SimpleGUIElement elem in getActiveInputElements())
+		List<SimpleGUIElement> elems = getActiveInputElements();
+		elems.AddRange(listSwipeElements.Where(e => e != null && !elems.Contains(e) && (listModal.Count == 0 || listModal.Contains(e))));
+		foreach (SimpleGUIElement elem in elems)
 			elem.processController();
 	}
 }

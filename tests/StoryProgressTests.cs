@@ -48,7 +48,14 @@ public class StoryProgressTests
 		Assert.True(Game.find<SimpleGUIElement>("BtnBye").isEnabled);
 		Assert.False(Game.find<SimpleGUIElement>("BtnTrain").isEnabled); // not a trainer
 		Game.tap(wares);
-		Assert.True(Game.runUntil(() => GuiInventoryTrade.instance.shopInventory.getAllItems().Count > 0, 300), "no trade");
+		GuiInventoryTrade trade = GuiInventoryTrade.instance;
+		Assert.True(Game.runUntil(() => trade.shopInventory.getAllItems().Count > 0, 300), "no trade");
+		// Done goes back to the options, and Buy (shown by the selection) goes with the trade screen
+		Game.tapItem(trade, trade.shopInventory.getAllItems()[0]);
+		Assert.True(trade.btnBuy.isEnabled);
+		Game.tap("BtnTrade" + DialogOption.CMD_TRADE_DONE);
+		Assert.NotNull(option("Is there any work?"));
+		Assert.False(trade.btnBuy.isEnabled);
 		Game.noExceptions();
 	}
 

@@ -291,18 +291,50 @@ public class StoryWorldTests
 
 	static void padPress(string input) { pad(input, true); pad(input, false); }
 
+	/// The pad's own name for one of the game's inputs, as its mapping gives it.
+	static string padName(InputHandler.ControllerInput input) { return InputHandler.instance.mapControllerInput[input].inputName; }
+
+	static void padPress(InputHandler.ControllerInput input) { padPress(padName(input)); }
+
+	/// A stick pushed one way for a frame (up and right are +1) and let go.
+	static void flick(InputHandler.ControllerInput axis, float v)
+	{
+		Input.setAxis(padName(axis), v);
+		EngineRunner.step();
+		pad(padName(axis), false);
+	}
+
+	/// The right stick turns the view until the look holds the object under the reticle.
+	static void aim(Component obj)
+	{
+		Transform cam = Camera.main.transform;
+		SimpleText label = Game.find<SimpleText>("TxtLookAt");
+		for (int i = 0; i < 300 && !label.text.StartsWith(obj.name); i++) {
+			Vector3 to = Quaternion.LookRotation(obj.collider.bounds.center - cam.position).eulerAngles;
+			Input.setAxis(padName(InputHandler.ControllerInput.RStickX), Mathf.Clamp(Mathf.DeltaAngle(cam.eulerAngles.y, to.y) / 20f, -1f, 1f));
+			Input.setAxis(padName(InputHandler.ControllerInput.RStickY), Mathf.Clamp(Mathf.DeltaAngle(cam.eulerAngles.x, to.x) / 20f, -1f, 1f));
+			EngineRunner.step();
+		}
+		pad(padName(InputHandler.ControllerInput.RStickX), false);
+		pad(padName(InputHandler.ControllerInput.RStickY), false);
+		Assert.StartsWith(obj.name, label.text);
+	}
+
 	/// Yes to the pad at boot, then the pad alone on the menu of a player with a save in slot 1: the stick moves down
 	/// to Options, A opens them and B leaves them; the stick moves down to New, A takes it, the stick moves down to
 	/// slot 1, A picks it and A again confirms the overwrite; in play the stick walks, Y jumps, the right trigger
-	/// attacks, the left trigger blocks, the right thumb switches the view.
-	/// Each row gives a pad's own names for A, B, Y, the right thumb and the left and right triggers.
+	/// attacks, the left trigger blocks, the right thumb switches the view. In South Aven: B opens the backpack, the
+	/// stick selects, A unequips and equips, X links a potion, the dpad and the right bumper put it on the first quick
+	/// slot, B goes back to play and the right bumper drinks it; the right stick aims at an NPC, A talks, the stick and
+	/// A take a dialog option, B says bye; A opens a chest and X takes all.
+	/// Each row gives a pad's own names for A, B, Y, the right thumb, the left and right triggers and the dpad's right.
 	[Theory]
-	[InlineData("Generic X-Box pad", InputHandler.InputControllerType.AndroidXBox, "Button0", "Button1", "Button4", "Button14", "Axis3", "Axis6")]
-	[InlineData("NVIDIA_Joypad", InputHandler.InputControllerType.ProjectShield, "Button0", "Button1", "Button4", "Button14", "Axis7", "Axis8")]
-	[InlineData("OUYA Game Controller", InputHandler.InputControllerType.OUYA, "Button0", "Button3", "Button2", "Button7", "Axis5", "Axis6")]
-	[InlineData("Sony PLAYSTATION(R)3 Controller", InputHandler.InputControllerType.AndroidPS3, "Button14", "Button13", "Button12", "Button2", "Axis5", "Axis6")]
-	[InlineData("USB Controller", InputHandler.InputControllerType.AndroidGeneric, "Button2", "Button1", "Button0", "Button11", "Button6", "Button7")]
-	public void J74_GamepadInput(string joystick, InputHandler.InputControllerType type, string a, string b, string y, string rThumb, string lTrigger, string rTrigger)
+	[InlineData("Generic X-Box pad", InputHandler.InputControllerType.AndroidXBox, "Button0", "Button1", "Button4", "Button14", "Axis3", "Axis6", "Axis7")]
+	[InlineData("NVIDIA_Joypad", InputHandler.InputControllerType.ProjectShield, "Button0", "Button1", "Button4", "Button14", "Axis7", "Axis8", "Axis5")]
+	[InlineData("OUYA Game Controller", InputHandler.InputControllerType.OUYA, "Button0", "Button3", "Button2", "Button7", "Axis5", "Axis6", "Button11")]
+	[InlineData("Sony PLAYSTATION(R)3 Controller", InputHandler.InputControllerType.AndroidPS3, "Button14", "Button13", "Button12", "Button2", "Axis5", "Axis6", "Button5")]
+	[InlineData("USB Controller", InputHandler.InputControllerType.AndroidGeneric, "Button2", "Button1", "Button0", "Button11", "Button6", "Button7", "Axis5")]
+	public void J74_GamepadInput(string joystick, InputHandler.InputControllerType type, string a, string b, string y, string rThumb, string lTrigger, string rTrigger, string dpadRight)
 	{
 		Game.reset();
 		System.IO.Directory.CreateDirectory(Application.persistentDataPath + "/Slot1");
@@ -361,6 +393,60 @@ public class StoryWorldTests
 			Assert.Equal(CameraMgr.Mode.Third, CameraMgr.instance.cameraModeId);
 			padPress(rThumb);
 			Assert.Equal(CameraMgr.Mode.First, CameraMgr.instance.cameraModeId);
+
+			Game.travel("SouthAven"); // the intro allows no backpack
+			ItemInstance potion = player.inventory.addItemInstance(ItemDefMgr.getItemDef("HealthPotion"));
+			padPress(b);
+			Assert.True(GameMgr.instance.isGamePaused(), "backpack not shown");
+			GuiInventoryEquip equip = Game.any<GuiInventoryEquip>();
+			SimpleGUIContainer items = equip.GetComponent<SimpleGUIContainer>();
+			flick(InputHandler.ControllerInput.LStickY, -1f); // past the moneybag to the worn shield
+			ItemInstance shield = (ItemInstance)items.getSelection().getDataObject();
+			padPress(a);
+			Assert.False(player.inventory.isEquipped(shield));
+			padPress(a);
+			Assert.True(player.inventory.isEquipped(shield));
+			while (items.getSelectionIndex() < equip.getItemIndex(potion)) flick(InputHandler.ControllerInput.LStickY, -1f);
+			padPress(InputHandler.ControllerInput.BtnLeft);
+			padPress(dpadRight);
+			padPress(InputHandler.ControllerInput.RBumper);
+			Assert.Equal("HealthPotion", player.actionPanel.actionButtons[0].elemData2);
+			padPress(b);
+			Assert.False(GameMgr.instance.isGamePaused());
+			player.applyHealthChange(-20, null);
+			float health = player.currentHealth;
+			padPress(InputHandler.ControllerInput.RBumper);
+			Assert.True(player.currentHealth > health, "the quick slot's potion not drunk");
+			Assert.Null(player.inventory.findItembyId("HealthPotion"));
+
+			Transform p = player.transform;
+			aim(Game.npc("Perdis", p.position + p.right * 2f));
+			padPress(a);
+			SimpleGUIContainer options = GuiDialogOptionPanel.instance.GetComponent<SimpleGUIContainer>();
+			Assert.True(Game.runUntil(() => options.isEnabled, 900), "no dialog");
+			flick(InputHandler.ControllerInput.LStickY, -1f);
+			Assert.Equal("Is there any work?", ((DialogOption)options.getSelection().getDataObject()).getText());
+			padPress(a);
+			Assert.True(player.questMgr.isStepActive("Main", "GetReady"));
+			Assert.True(Game.runUntil(() => !GuiDialogOptionPanel.instance.isDone, 300), "options not offered again");
+			padPress(b);
+			Assert.True(Game.runUntil(() => !CutScene.cutSceneIsRunning, 600), "dialog not ended");
+
+			GameObject chest = Game.place("Chest", p.position - p.right * 2f + Vector3.up * 0.5f, c => {
+				c.layer = MyGameMgr.LAYER_ACTIVATABLE;
+				c.AddComponent<BoxCollider>();
+				c.AddComponent<LootChest>();
+			});
+			EngineRunner.step(5);
+			chest.GetComponent<Inventory>().clear();
+			chest.GetComponent<Inventory>().setGold(30);
+			int gold = player.inventory.getGold();
+			aim(chest.GetComponent<LootChest>());
+			padPress(a);
+			Assert.True(GuiInventoryLoot.instance.GetComponent<SimpleGUIElement>().isEnabled, "loot not shown");
+			padPress(InputHandler.ControllerInput.BtnLeft);
+			Assert.Equal(gold + 30, player.inventory.getGold());
+			Assert.False(GameMgr.instance.isGamePaused());
 			Game.noExceptions();
 		}
 		finally {
