@@ -48,6 +48,19 @@ public class StoryCutScenesTests
 		EngineRunner.step(2);
 	}
 
+	/// A cut scene around the player that waits for the key (keyCond) to run its events; not started without it.
+	static T keyedCut<T>(string id, GameObject evts) where T : CutSceneSimple
+	{
+		T cs = cut<T>(c => {
+			c.cutSceneID = id;
+			c.objEvents = new[] { evts };
+			c.startCondDef = keyCond;
+		});
+		EngineRunner.step(5);
+		Assert.False(CutScene.cutSceneIsRunning);
+		return cs;
+	}
+
 	static bool started() { return Game.runUntil(() => CutScene.cutSceneIsRunning, 10); }
 	static bool ended(int frames = 600) { return Game.runUntil(() => !CutScene.cutSceneIsRunning, frames); }
 
@@ -137,13 +150,7 @@ public class StoryCutScenesTests
 			() => EvtPlayAudioClip.create(radio.gameObject, clip),
 			() => EvtShowInfo.create("Listen", "A song plays.", false, Vector2.zero, false),
 			() => EvtStopAudioClip.create(radio.gameObject));
-		cut<CutSceneSimpleContinuous>(c => {
-			c.cutSceneID = "Radio";
-			c.objEvents = new[] { evts };
-			c.startCondDef = keyCond;
-		});
-		EngineRunner.step(5);
-		Assert.False(CutScene.cutSceneIsRunning);
+		keyedCut<CutSceneSimpleContinuous>("Radio", evts);
 		give("JailCellKey");
 		Assert.True(started(), "not started while inside");
 		Assert.True(Game.runUntil(() => InfoPanel.instance.isShown(), 20), "no info");
@@ -165,13 +172,7 @@ public class StoryCutScenesTests
 			() => EvtPlayerMove.create(true, 0.5f));
 		player.achievementMgr.ensureAchievement("CutScene_Heal");
 		player.setCurrentHealth(1);
-		cut<CutSceneSimpleContinuousAlways>(c => {
-			c.cutSceneID = "Heal";
-			c.objEvents = new[] { evts };
-			c.startCondDef = keyCond;
-		});
-		EngineRunner.step(5);
-		Assert.False(CutScene.cutSceneIsRunning);
+		keyedCut<CutSceneSimpleContinuousAlways>("Heal", evts);
 		give("JailCellKey");
 		Assert.True(started(), "not started while inside");
 		Assert.True(ended());
@@ -214,13 +215,7 @@ public class StoryCutScenesTests
 		GameObject evts = events("Events",
 			() => EvtTriggerSpawn.create(new[] { spawn }),
 			() => EvtTransferChestContents.create(camp, false));
-		CutSceneNomadCamp cs = cut<CutSceneNomadCamp>(c => {
-			c.cutSceneID = "Nomads";
-			c.objEvents = new[] { evts };
-			c.startCondDef = keyCond;
-		});
-		EngineRunner.step(5);
-		Assert.False(CutScene.cutSceneIsRunning);
+		CutSceneNomadCamp cs = keyedCut<CutSceneNomadCamp>("Nomads", evts);
 		Assert.Empty(GameActorNpc.listAllNpc);
 		give("JailCellKey");
 		reenter(cs);
