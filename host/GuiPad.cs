@@ -28,8 +28,8 @@ public static class GuiPad
 		press(gui, Pad.BtnLeft, "BtnMagic");
 		press(gui, Pad.BtnBack, "CompassButton");
 		GuiConfirmDialog confirm = Build.get<GuiConfirmDialog>(gui);
-		confirm.btnOK.controlBtnPress = Pad.BtnDown;
-		confirm.btnCancel.controlBtnPress = Pad.BtnRight;
+		press(confirm.btnOK, Pad.BtnDown);
+		press(confirm.btnCancel, Pad.BtnRight);
 		// B leaves the options screen, applying them
 		press(gui, Pad.BtnRight, "BtnApplyOptions");
 
@@ -54,12 +54,12 @@ public static class GuiPad
 		equip.filterContainer.controlAxis = Pad.LStickX;
 		equip.filterContainer.autoSelectIndex = 0; // all, as the screen shows
 		foreach (SimpleGUIElement b in new[] { equip.btnEquip, equip.btnUnequip, equip.btnRead })
-			((SimpleButton)b).controlBtnPress = Pad.BtnDown;
-		((SimpleButton)equip.btnLink).controlBtnPress = Pad.BtnLeft;
-		((SimpleButton)equip.btnDrop).controlBtnPress = Pad.BtnUp;
-		((SimpleButton)equip.btnEnchant).controlBtnPress = Pad.LBumper;
+			press(b, Pad.BtnDown);
+		press(equip.btnLink, Pad.BtnLeft);
+		press(equip.btnDrop, Pad.BtnUp);
+		press(equip.btnEnchant, Pad.LBumper);
 		selection(equip.inventoryEnhance);
-		((SimpleButton)equip.inventoryEnhance.btnOK).controlBtnPress = Pad.BtnDown;
+		press(equip.inventoryEnhance.btnOK, Pad.BtnDown);
 		equip.inventoryEnhance.enhancementPanel.GetComponent<SimpleGUIContainer>().controlAxis = Pad.RStickY;
 
 		selection(Build.get<GuiInventoryLoot>(gui));
@@ -68,13 +68,14 @@ public static class GuiPad
 		press(gui, Pad.BtnRight, "BtnLootDone");
 		GuiInventoryTrade trade = Build.get<GuiInventoryTrade>(gui);
 		selection(trade);
-		((SimpleButton)trade.btnBuy).controlBtnPress = ((SimpleButton)trade.btnSell).controlBtnPress = Pad.BtnDown;
+		press(trade.btnBuy, Pad.BtnDown);
+		press(trade.btnSell, Pad.BtnDown);
 		press(gui, Pad.LBumper, "BtnTrade" + DialogOption.CMD_TRADE_MODE_BUY);
 		press(gui, Pad.RBumper, "BtnTrade" + DialogOption.CMD_TRADE_MODE_SELL);
 		press(gui, Pad.BtnRight, "BtnTrade" + DialogOption.CMD_TRADE_DONE);
 		GuiInventoryTradeSpecial shop = Build.get<GuiInventoryTradeSpecial>(gui);
 		selection(shop);
-		((SimpleButton)shop.btnBuy).controlBtnPress = Pad.BtnDown;
+		press(shop.btnBuy, Pad.BtnDown);
 		selection(Build.get<GuiTrainSkillList>(gui));
 		press(gui, Pad.BtnDown, "BtnTrainSkill");
 		press(gui, Pad.BtnRight, "BtnTrainSkillDone");
@@ -94,14 +95,14 @@ public static class GuiPad
 		options.enableSelection = true;
 		options.autoSelectIndex = 0;
 		options.controlBtnPress = Pad.BtnDown;
-		((SimpleButton)dialog.elemBye).controlBtnPress = Pad.BtnRight;
-		((SimpleButton)dialog.elemTrade).controlBtnPress = Pad.BtnLeft;
-		((SimpleButton)dialog.elemTrain).controlBtnPress = Pad.BtnUp;
+		press(dialog.elemBye, Pad.BtnRight);
+		press(dialog.elemTrade, Pad.BtnLeft);
+		press(dialog.elemTrain, Pad.BtnUp);
 		press(gui, Pad.BtnDown, "BtnGameOverContinue");
 		press(gui, Pad.BtnDown, "BtnCutContinue");
 		press(gui, Pad.BtnRight, "BtnCutSkip");
-		((SimpleButton)Build.get<InfoPanel>(gui).elemBtnOK).controlBtnPress = Pad.BtnDown;
-		((SimpleButton)Build.get<RewardPanel>(gui).elemBtnOK).controlBtnPress = Pad.BtnDown;
+		press(Build.get<InfoPanel>(gui).elemBtnOK, Pad.BtnDown);
+		press(Build.get<RewardPanel>(gui).elemBtnOK, Pad.BtnDown);
 	}
 
 	/// The pad's scene shows the view-only button (its right thumb) in play, beside the camera button.
@@ -159,6 +160,12 @@ public static class GuiPad
 
 	static void press(GameObject root, Pad button, string name)
 	{
-		Build.get<SimpleButton>(root, name).controlBtnPress = button;
+		press(Build.get<SimpleButton>(root, name), button);
+	}
+
+	/// The pad button that presses a button of the scene (a panel's field or one found by name).
+	static void press(SimpleGUIElement button, Pad pad)
+	{
+		((SimpleButton)button).controlBtnPress = pad;
 	}
 }
