@@ -71,7 +71,7 @@ public class ActorDemonLordStateMgr : ActorMeleeEnemyStateMgr
 	{
 		// A player hit without the Ravensword gives the damage back as health. Abs keeps the
 		// refund positive whatever sign the damage arrives with.
-		if (actorSource.isPlayer() && !actorSource.asPlayer().hasRavenswordEquipped())
+		if (actorSource != null && actorSource.isPlayer() && !actorSource.asPlayer().hasRavenswordEquipped())
 		{
 			m_actor.applyHealthChange(Mathf.Abs(damage), null);
 		}
