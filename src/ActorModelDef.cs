@@ -45,6 +45,7 @@ public class ActorModelDef
 		ActorModelDef newInst = new ActorModelDef(id);
 		newInst.dictAnimMove = dictAnimMove;
 		newInst.dictAnimSound = dictAnimSound;
+		newInst.ragdollDeath = ragdollDeath;
 		return newInst;
 	}
 
