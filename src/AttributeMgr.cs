@@ -87,7 +87,7 @@ public class AttributeMgr : MonoBehaviour
             return result;
         }
 
-        return 0;
+        return 1;
     }
 
     /** Gets the attribute value as a fraction (ex: +50% = 0.5) */
