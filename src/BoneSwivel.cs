@@ -30,13 +30,12 @@ public class BoneSwivel : MonoBehaviour {
         dir.y = 0;
         dir = dir.normalized;
         angle = Vector3.Angle(myTransform.forward, dir);
-        // t is taken before timeStart changes this frame, so it lags one frame and is clamped to 1
-        // only while in range.
+        // t is taken before timeStart changes this frame, so it lags one frame.
         t = timeStart / 1;
         // Inside maxAngle the turn ramps in over about one second; outside it the timer ramps back
         // down to zero.
         if (angle < maxAngle) {
-            timeStart += Time.deltaTime;
+            timeStart = Mathf.Min(timeStart + Time.deltaTime, 1);
             if (t > 1) {
                 t = 1;
             }
