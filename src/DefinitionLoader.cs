@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.IO;
 using System.Xml;
+using System.Globalization;
 
 /// <summary>
 /// Runs every definition parser in a fixed order when the component wakes. Each manager is cleared
@@ -208,9 +209,9 @@ public class DefinitionLoader : MonoBehaviour
                         curdef = new ItemDefWeapon (xmlReader ["id"], xmlReader ["name"], ItemDef.convertItemType(xmlReader ["type"]), ItemDef.convertItemGrade(xmlReader ["grade"]), ItemDefWeapon.convertDamageType(xmlReader["damageType"]));
                         // Unlike generic items, weapons need power, variance and weight.
                         // float.Parse throws if any of them is missing.
-                        curdef.power = float.Parse(xmlReader ["power"]);
-                        curdef.variance = float.Parse(xmlReader ["variance"]);
-                        curdef.weight = float.Parse(xmlReader ["weight"]);
+                        curdef.power = float.Parse(xmlReader ["power"], CultureInfo.InvariantCulture);
+                        curdef.variance = float.Parse(xmlReader ["variance"], CultureInfo.InvariantCulture);
+                        curdef.weight = float.Parse(xmlReader ["weight"], CultureInfo.InvariantCulture);
                         curdef.range = getAttValue(xmlReader, "range", 2.5f);
                         curdef.enhancementSlots = getAttValue(xmlReader, "enhanceSlots", 0);
                         curdef.data = getAttValue(xmlReader, "data", null);
@@ -234,10 +235,10 @@ public class DefinitionLoader : MonoBehaviour
                         break;
                     case "ItemArmor":
                         curdef = new ItemDefArmor (xmlReader ["id"], xmlReader ["name"], ItemDef.convertItemType (xmlReader ["type"]), ItemDef.convertItemGrade(xmlReader ["grade"]));
-                        curdef.power = float.Parse(xmlReader ["power"]);
+                        curdef.power = float.Parse(xmlReader ["power"], CultureInfo.InvariantCulture);
                         // Armor variance is always 1, whatever the XML says.
                         curdef.variance = 1f;
-                        curdef.weight = float.Parse(xmlReader ["weight"]);
+                        curdef.weight = float.Parse(xmlReader ["weight"], CultureInfo.InvariantCulture);
                         curdef.questId = getAttValue(xmlReader, "quest", null);
                         curdef.myGoldValue = getAttValue(xmlReader, "value", 0);
                         curdef.data = getAttValue(xmlReader, "data", null);
@@ -959,7 +960,7 @@ public class DefinitionLoader : MonoBehaviour
         if (att == null) {
             return defaultVal;
         } else {
-            return float.Parse (att);
+            return float.Parse (att, CultureInfo.InvariantCulture);
         }
     }
 

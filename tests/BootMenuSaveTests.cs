@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -83,6 +84,22 @@ public class BootMenuSaveTests
 			Game.noExceptions();
 		}
 		finally { Input.setJoystickNames(); }
+	}
+
+	/// On a phone whose language writes decimals with a comma, the definitions still read theirs with a point.
+	[Fact]
+	public void J1_BootUnderCommaDecimals()
+	{
+		CultureInfo was = CultureInfo.CurrentCulture;
+		CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		comma.NumberFormat.NumberGroupSeparator = ".";
+		CultureInfo.CurrentCulture = comma;
+		try {
+			Game.boot();
+			Assert.Equal(0.2f, ItemDefMgr.getItemDef("GemSwordIntro").variance);
+		}
+		finally { CultureInfo.CurrentCulture = was; }
 	}
 
 	[Fact]
