@@ -86,7 +86,7 @@ public class EnhancementPanel : SimpleEventHandler, ContainerListener
 				print ("remove enhancement index: " + index);
 				// Only selections that map to an existing enhancement open the confirm dialog; the
 				// actual removal waits for the confirm event.
-				if (index < currentItem.listEnhancements.Count) {
+				if (currentItem != null && index < currentItem.listEnhancements.Count) {
 					GuiConfirmDialog.instance.showConfirmDialog (this, false, "Destroy this enhancement?", null, "DestroyEnhancementConfirm", "Cancel", 1f);
 				
 				}
