@@ -20,7 +20,7 @@ public class EvtSetActorFacing : CutSceneEvent
 
 	public override void onActivate(CutScene cs)
 	{
-		// With lerp set, nothing happens and the event never completes, stalling the cut scene.
+		// With lerp set, nothing happens and the event completes at once, since lerp is not supported.
 		if (!lerp) {
 			GameActor actor = GameObject.Find(actorObjName).GetComponent<GameActor>();
 			if (actor.isPlayer()) {
@@ -32,7 +32,7 @@ public class EvtSetActorFacing : CutSceneEvent
 			}
 
 			
-			setComplete();
 		}
+		setComplete();
 	}
 }
