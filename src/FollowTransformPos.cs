@@ -36,7 +36,15 @@ public class FollowTransformPos : MonoBehaviour
 		{
 			if (tFollowName != null && tFollowName != string.Empty)
 			{
-				tFollow = GameUtil.FindFromBase(GameObject.Find("Player"), tFollowName).transform;
+				GameObject objBase = GameObject.Find("Player");
+				if (objBase != null)
+				{
+					GameObject found = GameUtil.FindFromBase(objBase, tFollowName);
+					if (found != null)
+					{
+						tFollow = found.transform;
+					}
+				}
 			}
 			
 			if (tFollow == null)
