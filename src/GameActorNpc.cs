@@ -129,6 +129,7 @@ public class GameActorNpc : GameActor
 			}
 			// Overrides from the definition are applied last, so they win over the values derived
 			// from level.
+			if (def != null)
 			foreach (AttConfig attConfig in def.listAttConfig)
 			{
 				attMgr.setAttribute(attConfig.attId, attConfig.val);
@@ -144,7 +145,7 @@ public class GameActorNpc : GameActor
 			inventory.addListener(this);
 	
 			// generate inventory
-			LootDef lootDef = LootDefMgr.getLootDef(getNpcDef().lootId);
+			LootDef lootDef = (getNpcDef() != null) ? LootDefMgr.getLootDef(getNpcDef().lootId) : null;
 			if (lootDef != null)
 			{
 				inventory.setGold(lootDef.generateGold());
@@ -512,6 +513,7 @@ public class GameActorNpc : GameActor
 		if (dt == null)
 		{
 			LogMgr.log(MyGameMgr.LOG_DATA, "data table is null for game object: " + gameObject.name);
+			return;
 		}
 		
 		// The table is cleared so only the removed flag is left; restoreData sees that flag and
