@@ -550,7 +550,7 @@ public class GameActorPlayer : GameActor {
 		} else if (attackBtnState == SimpleButton.ButtonState.BTN_ACTIVATED) {
 			timeSheatheWeapons = Time.time + 2f;
 		} else if (actorTarget != null) {
-			timeSheatheWeapons++;
+			timeSheatheWeapons = Time.time + 1f;
 		}
 		
 		// During a cut scene the sheathed flag is left as it was, so scripted scenes control

@@ -45,9 +45,9 @@ public class PlayMagic
 	static void shootStaff(string staff, GameActor target)
 	{
 		equip(staff);
-		p.setTarget(target);
 		Game.tap("BtnAttack");
 		Assert.Equal(GameActor.CombatState.MAGIC_IDLE, p.combatState);
+		p.setTarget(target);
 		Assert.True(Game.runUntil(() => p.timerAttack.isReady(), 60));
 		press("BtnAttack", true);
 		EngineRunner.step(5);
