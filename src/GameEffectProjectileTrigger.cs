@@ -97,7 +97,7 @@ public class GameEffectProjectileTrigger : MonoBehaviour {
 		print ("projectile "+gameObject.name+" hit: "+other.gameObject.name+" root object: "+ObjectPoolMgr.findRootObject(other.gameObject).name);
 		if (other.gameObject.layer == MyGameMgr.LAYER_WORLD || other.gameObject.layer == MyGameMgr.LAYER_WORLD_OBJECT) {
 		}
-		else if (gameObject.layer == MyGameMgr.LAYER_NPC_MODEL) {
+		else if (other.gameObject.layer == MyGameMgr.LAYER_NPC_MODEL) {
 			actorHit = ObjectPoolMgr.findRootObject(other.gameObject).GetComponent<GameActor>();
 		}
 		else {
