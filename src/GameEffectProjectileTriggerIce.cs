@@ -107,7 +107,7 @@ public class GameEffectProjectileTriggerIce : MonoBehaviour {
 			resetProjectile(4f);
 			return;
 		}
-		else if (gameObject.layer == MyGameMgr.LAYER_NPC_MODEL) {
+		else if (other.gameObject.layer == MyGameMgr.LAYER_NPC_MODEL) {
 			actorHit = ObjectPoolMgr.findRootObject(other.gameObject).GetComponent<GameActor>();
 		}
 		else {
