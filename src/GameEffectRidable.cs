@@ -87,6 +87,7 @@ public class GameEffectRidable : GameEffect
 		
 		srcActor.baseSpeed = GameActorPlayer.DEFAULT_MOVE_SPEED; 
 		srcActor.gravity = GameActorPlayer.DEFAULT_GRAVITY; 
+		srcActor.resetSpeed(); 
 		
 		srcActor.isFlying = false; 
 		if (srcActor.isPlayer())
