@@ -147,9 +147,9 @@ public class GameEffectSprayTrigger : MonoBehaviour {
 		if (other.gameObject.layer == MyGameMgr.LAYER_WORLD || other.gameObject.layer == MyGameMgr.LAYER_WORLD_OBJECT) {
 			gameEffect.onTriggerEffectRemove(other.gameObject);
 		}
-		else if (gameObject.layer == MyGameMgr.LAYER_NPC_MODEL) {
-			// Exit uses a different actor lookup from enter: it looks on the root only for this
-			// object's own layer and otherwise on the collider itself.
+		else if (other.gameObject.layer == MyGameMgr.LAYER_NPC_MODEL) {
+			// Exit uses a different actor lookup from enter: it looks on the root only for the
+			// collider's NPC model layer and otherwise on the collider itself.
 			actorHit = other.transform.root.GetComponent<GameActor>();
 		}
 		else {
