@@ -393,7 +393,8 @@ public class GameModel : ActorModel
         init();
         findMountPoints();
         // Get all active model renderers
-        listRenderers.Add(getSkinnedMeshRenderer());
+        if (getSkinnedMeshRenderer() != null)
+            listRenderers.Add(getSkinnedMeshRenderer());
         for (int i = 0; i < modelRenderers.Length; i++)
         {
             if (!listRenderers.Contains(modelRenderers[i]))
