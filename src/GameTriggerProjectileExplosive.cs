@@ -55,7 +55,7 @@ public class GameTriggerProjectileExplosive : GameTriggerProjectile
 
 		    // Only actors on layers the owner's weapon affects cause an explosion; other actors
 		    // let the projectile pass.
-		    if (actorOwner.getWeaponEffectLayerList().containsLayer(actorHit.gameObject.layer))
+		    else if (actorOwner.getWeaponEffectLayerList().containsLayer(actorHit.gameObject.layer))
 		    {
 				bExplode = true;				
 
