@@ -105,6 +105,8 @@ public class GuiInventoryEnhance : GuiInventory
 					if(itemTarget.addEnhancement(new ItemEnhancement(iiSelected.def, iiSelected.def.charges), out msgFail)) {
 						GameActorPlayer.instance.inventory.consumeItemInstance(itemToRemove);
 						inventoryToDisplay.consumeItemInstance(iiSelected);
+						currentSelection = null;
+						hideItemInfo();
 						
 						refreshContents();
 					}
