@@ -124,6 +124,10 @@ public class GuiInventoryTrade : GuiInventory
 
 	public void onSellConfirm(ItemInstance item)
 	{		
+		if (!GameActorPlayer.instance.inventory.containsItemInstance(item))
+		{
+			return;
+		}
 		int index  = myContainer.getSelectionIndex();
 		
 		GameActorPlayer.instance.inventory.modifyGold(item.getGoldValue(GOLD_FACTOR_SELL));
