@@ -75,6 +75,9 @@ public class GuiMapLocalOverlay : SimpleEventHandler, ContainerListener
 	}
 	
 	public void postShowContents(SimpleGUIContainer container) {
+		if (currentRegion==null) {
+			return;	
+		}
 		updateQuestMarker();
 	}
 	
