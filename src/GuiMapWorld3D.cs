@@ -68,6 +68,7 @@ public class GuiMapWorld3D : SimpleEventHandler, ContainerListener
 		if (elemBackground!=null) {
 			elemBackground.gameObject.layer = MyGameMgr.LAYER_GUI0;
 		}
+		elemBottomBar.show(true);
 	}
 	
 	public void selectionChanged(SimpleGUIContainer container) {
