@@ -159,13 +159,13 @@ public class GuiTrainSkillList : SimpleEventHandler, ContainerListener
 			Attribute.AttributeId attId = Attribute.convertAttributeId(myContainer.getSelection().elemData1);
 			// Cost is read before incrementing; gold is only consumed if increment() reports
 			// success.
-			if (GameActorPlayer.instance.inventory.hasGold(getTrainingCost(attId)))
+			int trainCost = getTrainingCost(attId);
+			if (GameActorPlayer.instance.inventory.hasGold(trainCost))
 			{
 				if (GameActorPlayer.instance.attMgr.getAttribute(attId).increment())
 				{
-					// Cost is recomputed here after the increment, so it is charged at the new
-					// level, e.g. level 4 to 5 charges 25, not the 20 checked.
-					GameActorPlayer.instance.inventory.consumeGold(getTrainingCost(attId));
+					// Cost is charged at the level it was checked at, e.g. level 4 to 5 charges 20.
+					GameActorPlayer.instance.inventory.consumeGold(trainCost);
 					MyGameMgr.getInstance().showMessage("Your skill increased: " + attId);
 					onSelect();
 				}

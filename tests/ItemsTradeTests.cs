@@ -248,7 +248,7 @@ public class ItemsTradeTests
 		press(btn("BtnTrainSkill"));
 		confirm();
 		Assert.Equal(blade + 1, player.attMgr.getAttributeValueInt(Attribute.AttributeId.BLADE));
-		Assert.Equal(gold - 5 * (blade + 1), inv.getGold());
+		Assert.Equal(gold - 5 * blade, inv.getGold());
 		Game.noExceptions();
 	}
 
