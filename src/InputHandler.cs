@@ -356,6 +356,14 @@ public class InputHandler {
 			// Must run before the map is built. It sets controllerType and fills the matching
 			// static name table that initialize reads.
 			detectControllerType();
+			if (controllerType==InputControllerType.None) {
+				// No known layout for this controller: use the platform's own input mode instead.
+				bool prevEnable = enableControllers;
+				enableControllers = false;
+				init();
+				enableControllers = prevEnable;
+				return;
+			}
 
 			mapControllerInput = new Dictionary<ControllerInput, ControllerInputInfo>();
 			// Walks every enum value from LStickX to Touchpanel, so a new ControllerInput added
@@ -377,9 +385,8 @@ public class InputHandler {
 				} else if (controllerType==InputControllerType.MogaPro) {
 					mapControllerInput[i] = new ControllerInputMogaPro();
 				}
-				// Throws on a null reference when controllerType matched none of the branches
-				// above, because no entry was stored for i. The subclass initialize also throws
-				// KeyNotFoundException if its static initializeInput has not filled mapInput.
+				// The subclass initialize throws KeyNotFoundException if its static
+				// initializeInput has not filled mapInput.
 				mapControllerInput[i].initialize(i.ToString());
 			}
 

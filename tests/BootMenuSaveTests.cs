@@ -86,6 +86,26 @@ public class BootMenuSaveTests
 		finally { Input.setJoystickNames(); }
 	}
 
+	/// A pad with no known layout: the player says Yes, and the game runs on the platform's mouse and keys.
+	[Fact]
+	public void J2_UnknownPadFallsBackToMouseAndKeys()
+	{
+		Game.reset();
+		Input.setJoystickNames("Unknown pad");
+		try {
+			Scenes.startFirstScene();
+			EngineRunner.step(5);
+			ControllerConfigure cc = Game.any<ControllerConfigure>();
+			Input.setTouches(new Touch(0, cc.objYes.guiTexture.GetScreenRect(cc.guiTextureCam).center, TouchPhase.Began));
+			EngineRunner.step();
+			Input.setTouches();
+			Assert.True(Game.runUntil(() => Application.loadedLevelName == "MainMenu"), "main menu not reached");
+			Assert.Equal(InputHandler.InputMode.MOUSE_AND_KEY, InputHandler.inputMode);
+			Game.noExceptions();
+		}
+		finally { Input.setJoystickNames(); }
+	}
+
 	/// On a phone whose language writes decimals with a comma, the definitions still read theirs with a point.
 	[Fact]
 	public void J1_BootUnderCommaDecimals()
