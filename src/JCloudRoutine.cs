@@ -33,11 +33,9 @@ public class JCloudRoutine
         this.cancel = true;
     }
 	
-    private static JCloudRoutine own = new JCloudRoutine();
-
     public static IEnumerator Run(IEnumerator extendedCoRoutine)
     {
-        return own.Execute(extendedCoRoutine);
+        return new JCloudRoutine().Execute(extendedCoRoutine);
     }
 
     public static JCloudRoutine Create(IEnumerator extendedCoRoutine)
