@@ -122,7 +122,16 @@ public class MainMenuPanel : SimpleEventHandler
 		}
 		else if (actionData == "EmailGame")
 		{
+			if (containerLoadGameDetails.getSelection() == null)
+			{
+				return;
+			}
 			MainMenuInit.instance.filenameToLoad = containerLoadGameDetails.getSelection().elemData2;
+			if (MainMenuInit.instance.filenameToLoad == null)
+			{
+				print ("save game file does not exist");
+				return;
+			}
 
 			byte[] fileBytes = JCloudDocument.FileReadAllBytes(MainMenuInit.instance.filenameToLoad);
 			print ("saving game for email, bytes: " + fileBytes.Length);
