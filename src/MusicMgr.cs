@@ -7,6 +7,10 @@ public class MusicMgr : MonoBehaviour
 	
 	protected AudioClip clipDefault;
 	
+	private int fadeId;
+	private bool fading;
+	private float restoreVolume;
+	
 	void Awake() {
 		instance = this;
 	}
@@ -31,12 +35,18 @@ public class MusicMgr : MonoBehaviour
 			return;	
 		}
 		
-		// Earlier fades are not stopped, so rapid calls can run overlapping fades.
+		// A newer call supersedes any earlier fade and keeps the original level.
+		if(!fading) {
+			restoreVolume = audio.volume;
+		}
+		fading = true;
+		fadeId++;
 		StartCoroutine(doPlayClip(clip));
 	}
 	
 	IEnumerator doPlayClip(AudioClip clip) {
-		// Volume before fade-out is restored on fade-in, so one-second fades out and in keep the
+		int id = fadeId;
+		// Volume before the first fade-out is restored on fade-in, so one-second fades out and in keep the
 		// level.
 		float startVolume = audio.volume;
 
@@ -56,6 +66,9 @@ public class MusicMgr : MonoBehaviour
 			}
 			audio.volume = Mathf.Lerp(startVolume, 0, t);
 			yield return null;
+			if(id != fadeId) {
+				yield break;
+			}
 		}
 		
 		// play clip
@@ -63,7 +76,7 @@ public class MusicMgr : MonoBehaviour
 		audio.Play();
 		
 		// fade in
-		float targetVolume = startVolume;
+		float targetVolume = restoreVolume;
 		timeElapsed = 0f;
 		rate = 1.0f; // how many seconds to complete lerp
 		done = false;
@@ -77,6 +90,10 @@ public class MusicMgr : MonoBehaviour
 			}
 			audio.volume = Mathf.Lerp(0, targetVolume, t);
 			yield return null;
+			if(id != fadeId) {
+				yield break;
+			}
 		}
+		fading = false;
 	}
 }
