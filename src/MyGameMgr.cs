@@ -1134,6 +1134,7 @@ public class MyGameMgr : GameMgr {
 			ensureWorldPhysics(obj);
 			
 			obj.rigidbody.useGravity = true;
+			float startY = obj.transform.position.y;
 	
 			bool done = false;
 			while(!done) {
@@ -1148,7 +1149,9 @@ public class MyGameMgr : GameMgr {
 					
 					
 					float h;
-					if(MyGameMgr.getInstance().getWorldHeight(obj.transform.position, out h)) {
+					int layerHit;
+					float probeOffset = startY - obj.transform.position.y + 10f;
+					if(MyGameMgr.getInstance().getWorldHeight(probeOffset, obj.transform.position, probeOffset, layerMaskWorld, out h, out layerHit)) {
 						if(obj.transform.position.y < h-10.05f) {
 							obj.rigidbody.Sleep();
 							obj.transform.position = new Vector3(obj.transform.position.x, h-0.05f, obj.transform.position.z);
