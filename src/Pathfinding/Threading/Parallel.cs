@@ -60,7 +60,8 @@ namespace Pathfinding.Threading {
 		public static void For (int start, int stop, int stepLength, ForLoopBody loopBody, bool close) {
 			Parallel _this = new Parallel ();
 			_this.Initialize ();
-			_this.ForLoop (start, stop, stepLength, loopBody, close);
+			// The instance is not kept after this call, so its workers are always closed.
+			_this.ForLoop (start, stop, stepLength, loopBody, true);
 		}
 
 		public delegate void ForLoopBody (int i);
