@@ -132,7 +132,7 @@ public class RectLL
 			
 		}
 		// Compared with the cached upper-right before right and top change.
-		Vector2 mypt = this.getUpperRight();
+		Vector2 mypt = new Vector2(this.right,this.top);
 		if(ur.x > mypt.x)
 		{
 			
