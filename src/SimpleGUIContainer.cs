@@ -163,6 +163,7 @@ public class SimpleGUIContainer : SimpleGUIElement
 			{
 				// The new mesh starts at white so the first pulse lerp begins from a known color.
 				m_meshPulse.setColor(Color.white);
+				StopCoroutine("doPulse");
 				StartCoroutine("doPulse");
 			}
 		}
@@ -1052,7 +1053,10 @@ public class SimpleGUIContainer : SimpleGUIElement
 				}
 
 				if(containerListener != null)
+				{
+					onSelectionChangedInternal();
 					containerListener.selectionChanged(this);
+				}
 
 				runSelectionEffects();
 				playerSelectionAudioClip();
@@ -1620,11 +1624,14 @@ public class SimpleGUIContainer : SimpleGUIElement
 	public override bool processActiveContinued(Vector2 pos, Vector2 posDelta, int fingerId)
 	{
 		// container directly applies scroll behaviour itself
-		destPos = getWorldPointAnchor(pos) - grabPosOffset;
-		destPos = clampScrollPos(destPos);
+		if(scrollable)
+		{
+			destPos = getWorldPointAnchor(pos) - grabPosOffset;
+			destPos = clampScrollPos(destPos);
 
-		// interpolate destination
-		myTransform.position = Vector3.Lerp(myTransform.position, destPos, SimpleGUI.instance.timeDeltaReal * 7.0f);
+			// interpolate destination
+			myTransform.position = Vector3.Lerp(myTransform.position, destPos, SimpleGUI.instance.timeDeltaReal * 7.0f);
+		}
 
 		return true;
 	}
