@@ -12,6 +12,9 @@ public class StatusBarXP : StatusBar {
 	/// Reads xp directly as a percent; values outside 0 to 100 are clamped by the base class.
 	/// </summary>
 	public override int getPercent() {
+		if (GameActorPlayer.instance == null) {
+			return 0;
+		}
 		return (int)GameActorPlayer.instance.xp;
 	}
 }
