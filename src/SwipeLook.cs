@@ -506,6 +506,7 @@ public class SwipeLook : SimpleGUIElement
         lastTurnSpeed = 0f;
         angleUp = 0f;
         qPlayerTarget = Quaternion.Euler(0f, angleY, 0f);
+        qCamTarget = Quaternion.Euler(angleUp, 0f, 0f);
         // Snap the camera pivot at once so the ease does not swing over from the old pitch.
         tCamControl.localRotation = qCamTarget;
         if (autoMoveCamPos)
