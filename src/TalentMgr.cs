@@ -86,8 +86,11 @@ public class TalentMgr : MonoBehaviour, AttributeModifier
 		if (!this.hasTalent(id))
 		{
 			TalentDef def = TalentDefMgr.getTalentDef(id);
-			TalentInstance ti = new TalentInstance(def); 
-			talents.Add(ti); 
+			if (def != null)
+			{
+				TalentInstance ti = new TalentInstance(def); 
+				talents.Add(ti); 
+			}
 		}
 		return getTalentInstance(id); 
 	}
@@ -98,7 +101,8 @@ public class TalentMgr : MonoBehaviour, AttributeModifier
 			this.addTalent(id); 
 			
 		TalentInstance ti = getTalentInstance(id);
-		ti.rank++;
+		if (ti != null)
+			ti.rank++;
 	}
 	
 	/// <summary>
@@ -150,7 +154,8 @@ public class TalentMgr : MonoBehaviour, AttributeModifier
 			TalentInstance ti = this.addTalent(tid); 
 			// The saved rank overwrites whatever rank addTalent returned, so a talent already
 			// present takes the loaded value.
-			ti.rank = rank;
+			if (ti != null)
+				ti.rank = rank;
 		}
 	}
 }
