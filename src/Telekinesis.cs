@@ -70,7 +70,9 @@ public class Telekinesis : GameEffect {
             obj.rigidbody.useGravity = true;
         }
 
-        ObjectPoolMgr.instance.returnObject(spray.gameObject, 2, 1);
+        if (spray != null) {
+            ObjectPoolMgr.instance.returnObject(spray.gameObject, 2, 1);
+        }
 
     }
 
