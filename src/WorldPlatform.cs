@@ -123,7 +123,7 @@ public class WorldPlatform : GameBehaviourPersistent
 					// sign is flipped because deltaY is old minus new.
 					ga.asPlayer().getSwipeLook().modifyLookAngle(-deltaY);
 				} else {
-					ga.myTransform.RotateAround(Vector3.up, -deltaY);
+					ga.myTransform.RotateAround(Vector3.up, -deltaY*Mathf.Deg2Rad);
 				}
 			}
 		}

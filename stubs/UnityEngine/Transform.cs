@@ -81,9 +81,9 @@ namespace UnityEngine
 			position = point + q * (position - point);
 			rotation = q * rotation;
 		}
-		/// Old form: turns about a world axis through the object's own position (angle in degrees, as the callers pass it).
-		public void RotateAround(Vector3 axis, float angle) { Rotate(axis, angle, Space.World); }
-		public void RotateAroundLocal(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
+		/// Old forms: turn about a world (or local) axis through the object's own position; their angle is in radians.
+		public void RotateAround(Vector3 axis, float angle) { Rotate(axis, angle * Mathf.Rad2Deg, Space.World); }
+		public void RotateAroundLocal(Vector3 axis, float angle) { Rotate(axis, angle * Mathf.Rad2Deg, Space.Self); }
 
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
