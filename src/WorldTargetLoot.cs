@@ -12,14 +12,15 @@ public class WorldTargetLoot : WorldTargetListener
 	}
 	
 	/// <summary>
-	/// Spawns a pooled loot container at this collider's center. The prefab must contain a
+	/// Spawns a pooled loot container at this collider's center, or at this object's position
+	/// when it is already inactive. The prefab must contain a
 	/// LootContainer in its children.
 	/// </summary>
 	public override void onWorldTargetDestroy()
 	{
 		if (prefabLootContainer!=null) {
 			GameObject obj = ObjectPoolMgr.instance.retrieveAutoObject(prefabLootContainer);
-			obj.transform.position = collider.bounds.center;
+			obj.transform.position = gameObject.activeInHierarchy ? collider.bounds.center : transform.position;
 			LootContainer lootContainer = obj.GetComponentInChildren<LootContainer>();
 			lootContainer.lootId = lootId;
 			lootContainer.generateContents();
