@@ -27,9 +27,9 @@ public class BtnDifficultySlider : SimpleEventHandler
     public override void onShowElement(SimpleGUIElement elem)
     {
         // A difficulty never saved shows as 0.34 on the slider.
-        float volume = PlayerPrefs.GetFloat(MyGameMgr.OPTION_DIFFICULTY, 0.34f);
+        float difficulty = PlayerPrefs.GetFloat(MyGameMgr.OPTION_DIFFICULTY, 0.34f);
         SimpleSlider slider = (SimpleSlider) elem;
-        slider.updateSlider(volume);
+        slider.updateSlider(difficulty);
     }
 
     public void updateDifficulty(float fSlider) 

@@ -27,9 +27,9 @@ public class BtnSensitivitySlider : SimpleEventHandler
     public override void onShowElement(SimpleGUIElement elem)
     {
         // A sensitivity never saved shows as 0.3 on the slider.
-        float volume = PlayerPrefs.GetFloat(MyGameMgr.OPTION_SENSITIVITY, 0.3f);
+        float sensitivity = PlayerPrefs.GetFloat(MyGameMgr.OPTION_SENSITIVITY, 0.3f);
         SimpleSlider slider = (SimpleSlider) elem;
-        slider.updateSlider(volume);
+        slider.updateSlider(sensitivity);
     }
 
     public void updateSensitivity(float fSlider) 

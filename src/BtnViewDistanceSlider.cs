@@ -26,9 +26,9 @@ public class BtnViewDistanceSlider : SimpleEventHandler
     public override void onShowElement(SimpleGUIElement elem)
     {
         // A value never saved uses the game's default view distance.
-        float volume = PlayerPrefs.GetFloat(MyGameMgr.OPTION_VIEW_DISTANCE, MyGameMgr.getViewDistanceDefault());
+        float viewDistance = PlayerPrefs.GetFloat(MyGameMgr.OPTION_VIEW_DISTANCE, MyGameMgr.getViewDistanceDefault());
         SimpleSlider slider = (SimpleSlider) elem;
-        slider.updateSlider(volume);
+        slider.updateSlider(viewDistance);
     }
 
     public void updateViewDistance(float fSlider) 

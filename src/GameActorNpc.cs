@@ -221,15 +221,15 @@ public class GameActorNpc : GameActor
 		
 		List<ItemInstance> allItems = inventory.getAllItems();
 		ItemInstance bestRanged = null;
-		float bestMeleeStat = -9999;
+		float bestRangedStat = -9999;
 		foreach (ItemInstance item in allItems)
 		{
 			if (item.def.isWeapon() &&
 			    item.def.type == ItemDef.ItemType.WEAPON_RANGE &&
-			    item.def.power > bestMeleeStat)
+			    item.def.power > bestRangedStat)
 			{
 				bestRanged = item;
-				bestMeleeStat = item.def.power;
+				bestRangedStat = item.def.power;
 			}
 		}
 		
@@ -442,21 +442,21 @@ public class GameActorNpc : GameActor
 	{
 		if (hasBowEquipped())
 		{
-			StartCoroutine(doRangedttack(GameModel.ANIM_BOW_AIM, ItemDefWeapon.ANIM_GROUP_BOW));
+			StartCoroutine(doRangedAttack(GameModel.ANIM_BOW_AIM, ItemDefWeapon.ANIM_GROUP_BOW));
 		}
 		else if (hasCrossbowEquipped())
 		{
-			StartCoroutine(doRangedttack(GameModel.ANIM_CROSSBOW_AIM, ItemDefWeapon.ANIM_GROUP_CROSSBOW));
+			StartCoroutine(doRangedAttack(GameModel.ANIM_CROSSBOW_AIM, ItemDefWeapon.ANIM_GROUP_CROSSBOW));
 		}
 		else if (hasNaturalWeaponEquipped())
 		{
-			StartCoroutine(doRangedttack(null, ItemDefWeapon.ANIM_GROUP_RANGE_SPECIAL));
+			StartCoroutine(doRangedAttack(null, ItemDefWeapon.ANIM_GROUP_RANGE_SPECIAL));
 		}
 		
 		recordAttackTime();
 	}
 	
-	protected IEnumerator doRangedttack(string aimAnimName, string shootAnimGroupName)
+	protected IEnumerator doRangedAttack(string aimAnimName, string shootAnimGroupName)
 	{
 		// this code relies on the premise that we're playing the bow release immediately after aiming - is that true?
 		

@@ -273,14 +273,14 @@ public class GameConfig {
         string strTick = parts[2];
         int tick = int.Parse(strTick);
         // Ticks are divided by 30 and shown as minutes, for example 5400 ticks gives 180.
-        int tickSeconds = (int)(tick / 30f);
+        int tickMinutes = (int)(tick / 30f);
 
         if (GameConfig.getSceneInfo(sceneId) != null) {
             
-            return result + tickSeconds + " minutes\n" + GameConfig.getSceneInfo(sceneId).sceneDesc;
+            return result + tickMinutes + " minutes\n" + GameConfig.getSceneInfo(sceneId).sceneDesc;
         }
         else {
-            return result + tickSeconds + " minutes\nUnknown";
+            return result + tickMinutes + " minutes\nUnknown";
         }
     }
 

@@ -60,8 +60,8 @@ public class GameMgr : MonoBehaviour {
                     gb.onGameInit((GameBehaviour.InitLevel) i);
                 }
             }
-            foreach (GameBehaviour gMgr in listGbNeedInit) {
-                listGb.Add(gMgr);
+            foreach (GameBehaviour gb in listGbNeedInit) {
+                listGb.Add(gb);
             }
             listGbNeedInit.Clear();
         }

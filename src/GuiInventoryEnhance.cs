@@ -31,14 +31,14 @@ public class GuiInventoryEnhance : GuiInventory
 			return;
 		}
 		
-		ItemInstance iiTarget = (ItemInstance)currentSelection.getDataObject();
-		print("selected item ID: " + iiTarget.def.id);
+		ItemInstance iiGem = (ItemInstance)currentSelection.getDataObject();
+		print("selected item ID: " + iiGem.def.id);
 		
 		txtGemName.show(false);
-		txtGemName.setText(iiTarget.def.name);
+		txtGemName.setText(iiGem.def.name);
 		txtGemInfo.show(false);
 
-		txtGemInfo.setText(iiTarget.getOtherItemInfo("\n", "\n"));
+		txtGemInfo.setText(iiGem.getOtherItemInfo("\n", "\n"));
 		
 		
 		btnOK.setPositionScreenAbsolute(new Vector2(txtGemInfo.getTextElement().r.getCenter().x, txtGemInfo.getTextElement().r.getLowerLeft().y - btnOK.r.getHeight()));

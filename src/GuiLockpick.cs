@@ -317,31 +317,31 @@ public class GuiLockpick : SimpleGUIElement
 			if (activeFinger2 > -1)
 			{
 				Vector2 diff = swipeTouchInfo[activeFinger2].posDelta;
-				float degrees = 0;
+				float radians = 0;
 				if (swipeTouchInfo[activeFinger2].posCurrent.x > center.x)
 				{
-					degrees += diff.y * turnSpeed * Time.deltaTime;
+					radians += diff.y * turnSpeed * Time.deltaTime;
 				}
 				else
 				{
-					degrees -= diff.y * turnSpeed * Time.deltaTime;
+					radians -= diff.y * turnSpeed * Time.deltaTime;
 				}
 				
 				if (swipeTouchInfo[activeFinger2].posCurrent.y < center.y)
 				{
-					degrees +=  diff.x * turnSpeed * Time.deltaTime;
+					radians +=  diff.x * turnSpeed * Time.deltaTime;
 				}
 				else
 				{
-					degrees -= diff.x * turnSpeed * Time.deltaTime;
+					radians -= diff.x * turnSpeed * Time.deltaTime;
 				}
 				
-				if (Mathf.Abs(degrees) > 0)
+				if (Mathf.Abs(radians) > 0)
 				{
 					if (!objLock.audio.isPlaying)					
 						objLock.audio.Play();
 					
-					objLock.transform.RotateAround(Vector3.forward, degrees);
+					objLock.transform.RotateAround(Vector3.forward, radians);
 				}				
 				
 				if (checkUnlock())

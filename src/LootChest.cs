@@ -69,8 +69,8 @@ public class LootChest : GameBehaviourPersistent
 			for (int i = 0; i < ii.currentQuantity; ++i){
 				ItemInstance ii2 = inventory.addItemInstance(ii.def);
 				foreach (ItemEnhancement ie in ii.listEnhancements) {
-					string name = null;
-					ii2.addEnhancement(new ItemEnhancement(ie.defSrc, ie.currentCharges), out name);		// ignore toast message, should already have it
+					string msgFail = null;
+					ii2.addEnhancement(new ItemEnhancement(ie.defSrc, ie.currentCharges), out msgFail);		// ignore toast message, should already have it
 				}
 			}
 		}
@@ -89,8 +89,8 @@ public class LootChest : GameBehaviourPersistent
 				for (int i = 0; i < ii.currentQuantity; ++i){
 					ItemInstance ii2 = inventoryDest.addItemInstance(ii.def);
 					foreach (ItemEnhancement ie in ii.listEnhancements) {
-						string name = null;
-						ii2.addEnhancement(new ItemEnhancement(ie.defSrc, ie.currentCharges), out name);		// ignore toast message, should already have it
+						string msgFail = null;
+						ii2.addEnhancement(new ItemEnhancement(ie.defSrc, ie.currentCharges), out msgFail);		// ignore toast message, should already have it
 					}
 				}
 			}

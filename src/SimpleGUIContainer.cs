@@ -994,7 +994,7 @@ public class SimpleGUIContainer : SimpleGUIElement
 	/// <summary>
 	/// Plays the selection audioclip.
 	/// </summary>
-	protected void playerSelectionAudioClip()
+	protected void playSelectionAudioClip()
 	{
 		// Sounds are throttled so that at most one selection sound plays per 0.2 seconds of real
 		// time, even when selections change every frame.
@@ -1059,7 +1059,7 @@ public class SimpleGUIContainer : SimpleGUIElement
 				}
 
 				runSelectionEffects();
-				playerSelectionAudioClip();
+				playSelectionAudioClip();
 
 				return;
 			}
