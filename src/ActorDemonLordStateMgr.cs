@@ -203,7 +203,7 @@ public class ActorDemonLordStateMgr : ActorMeleeEnemyStateMgr
 			if (GameActorPlayer.instance.isSneaking)
 				return null;
 			
-			return GameActorPlayer.instance as GameActor;
+			return GameActorPlayer.instance;
 		}
 		return null;
 	}

@@ -76,7 +76,7 @@ public class ActorFriendlyStateMgr : ActorStateMgr
 		// a living actor.
 		if (GameActorPlayer.instance.isInCombat() && GameActorPlayer.instance.isInRangePosition(m_actor.myTransform.position, 10f) && GameActorPlayer.instance.actorTarget != null && !GameActorPlayer.instance.actorTarget.isDead())
 		{
-			return GameActorPlayer.instance.actorTarget as GameActor;
+			return GameActorPlayer.instance.actorTarget;
 		}
 		else
 		{

@@ -15,7 +15,7 @@ public class EnvironmentEffect : MonoBehaviour {
                 // Actor effects apply only when an id is set and the entering object has a
                 // GameActor.
                 if (gameEffectId != null && gameEffectId != string.Empty) {
-                    GameActor ga = other.gameObject.GetComponent<GameActor>() as GameActor;
+                    GameActor ga = other.gameObject.GetComponent<GameActor>();
                     if (ga != null) {
                         ga.createEffect(gameEffectId, 1);
                     }

@@ -10,7 +10,7 @@ public class EnvironmentEffectDamage : EnvironmentEffect {
 	void OnTriggerEnter(Collider other) {
         for (int i = 0; i < triggerLayers.Length; ++i) {
             if (other.gameObject.layer == triggerLayers[i]) {
-                GameActor ga = other.gameObject.GetComponent<GameActor>() as GameActor;
+                GameActor ga = other.gameObject.GetComponent<GameActor>();
                 if (ga != null) {
                     // Any hit or block breaks sneaking.
                     ga.isSneaking = false;

@@ -11,7 +11,7 @@ public class EnvironmentEffectDeathZone : EnvironmentEffect {
         }
         for (int i = 0; i < triggerLayers.Length; ++i) {
             if (other.gameObject.layer == triggerLayers[i]) {
-                GameActor ga = other.gameObject.GetComponent<GameActor>() as GameActor;
+                GameActor ga = other.gameObject.GetComponent<GameActor>();
                 if (ga != null) {
                     createEffect(other.transform.position);
                     // Removes more than the maximum health so the actor always drops below zero.

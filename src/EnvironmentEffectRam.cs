@@ -15,7 +15,7 @@ public class EnvironmentEffectRam : EnvironmentEffect {
 
         for (int i = 0; i < triggerLayers.Length; ++i) {
             if (other.gameObject.layer == triggerLayers[i]) {
-                GameActor ga = other.gameObject.GetComponent<GameActor>() as GameActor;
+                GameActor ga = other.gameObject.GetComponent<GameActor>();
                 if (ga != null) {
                     ga.isSneaking = false;
 

@@ -25,7 +25,7 @@ public class EnvironmentEffectWater : EnvironmentEffect {
                 createEffect(pos);
 
                 if (enableSwimming) {
-                    GameActor actor = other.GetComponent<GameActor>() as GameActor;
+                    GameActor actor = other.GetComponent<GameActor>();
                     if (actor != null) {
                         // Riding actors are dismounted before swimming starts.
                         if (actor.isRiding) {
@@ -51,7 +51,7 @@ public class EnvironmentEffectWater : EnvironmentEffect {
 
     protected IEnumerator trackWaterRing(GameObject objToTrack) {
         // The actor is looked up on the root, so child colliders still find their GameActor.
-        GameActor actor = (objToTrack.transform.root.gameObject as GameObject).GetComponent<GameActor>() as GameActor;
+        GameActor actor = objToTrack.transform.root.gameObject.GetComponent<GameActor>();
         GameObject objWaterRing;
         // The loop ends when the object is removed from the dictionary on exit.
         while (dictWaterRing.TryGetValue(objToTrack, out objWaterRing)) {
@@ -99,7 +99,7 @@ public class EnvironmentEffectWater : EnvironmentEffect {
         }
         dictWaterRing.Remove(other.gameObject);
 
-        GameActor actor = other.GetComponent<GameActor>() as GameActor;
+        GameActor actor = other.GetComponent<GameActor>();
         if (actor != null) {
             actor.isSwimming = false;
 

@@ -784,7 +784,7 @@ public class GameActor : Actor , InventoryListener
 			{
 				if ( getWeaponEffectLayerList().containsLayer(go.layer) )
 				{
-					targetHit = go.transform.root.gameObject.GetComponent<GameActor>() as GameActor;
+					targetHit = go.transform.root.gameObject.GetComponent<GameActor>();
 					if ( targetHit != null )
 					{
 						// listActorsHit stops one actor with several colliders from being hit
@@ -1590,7 +1590,7 @@ public class GameActor : Actor , InventoryListener
 			setCombatState(CombatState.NONE);
 			return;
 		}		
-		currentWeapon = objWeapon.GetComponent<ActorWeapon>() as ActorWeapon;
+		currentWeapon = objWeapon.GetComponent<ActorWeapon>();
 		// Range counts from the actor's centre, so the controller radius is added; every ranged
 		// weapon gets a fixed range of 100.
 		maxAttackRange = currentWeapon.getItemDefWeapon().range + controller.radius;
@@ -1809,7 +1809,7 @@ public class GameActor : Actor , InventoryListener
 			GameObject go = itemInstance.getPrefab();
 			if ( go != null)
 			{
-				ActorWeapon actorWeapon = go.GetComponent<ActorWeapon>() as ActorWeapon;
+				ActorWeapon actorWeapon = go.GetComponent<ActorWeapon>();
 				
 				actorWeapon.setItemInstanceWeapon( itemInstance, itemInstance.def as ItemDefWeapon);
 				setWeapon(itemInstance.getPrefab());
@@ -1937,7 +1937,7 @@ public class GameActor : Actor , InventoryListener
 		itemScratch = inventory.getEquippedItem(Inventory.EquipSlot.PRIMARY);
 		if ( itemScratch != null && itemScratch.def.type == ItemDef.ItemType.WEAPON_MELEE )
 		{
-			return (int)((float)itemScratch.def.power*0.5f* attMgr.getAttributeValueAsPercentFactor(Attribute.AttributeId.BLOCK_BONUS));
+			return (int)(itemScratch.def.power*0.5f* attMgr.getAttributeValueAsPercentFactor(Attribute.AttributeId.BLOCK_BONUS));
 		}
 		return 0;
 	}

@@ -36,7 +36,7 @@ public class GameActorNpc : GameActor
 		
 		maxAttackRange = 2.5f;
 		
-		stateMgr = (ActorStateMgr)GetComponent<ActorStateMgr>();
+		stateMgr = GetComponent<ActorStateMgr>();
 	}
 	
 	public string getUniqueNpcId()

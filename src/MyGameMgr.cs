@@ -671,12 +671,12 @@ public class MyGameMgr : GameMgr {
 	/// </summary>
 	public static int getMinValue(float baseVal, float variance) {
 		
-		return (int)((float)baseVal - variance * (float)baseVal);
+		return (int)(baseVal - variance * baseVal);
 		
 	}
 	
 	public static int getMaxValue(float baseVal, float variance) {
-		return (int)((float)baseVal + variance * (float)baseVal);
+		return (int)(baseVal + variance * baseVal);
 	}
 	
 	public void returnToMainMenu() {

@@ -238,7 +238,7 @@ public class QuadNode {
 		meshRenderer.enabled = false;
 		for (int mi=0; mi<numMaterials; mi++) {
 			int matIndex = listMatIndex[mi];
-			al.Add ((Material)mat[matIndex]);
+			al.Add (mat[matIndex]);
 		}
 		meshRenderer.sharedMaterials = (Material[])al.ToArray (typeof(Material));
 		meshRenderer.enabled = true;

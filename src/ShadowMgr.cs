@@ -42,7 +42,7 @@ public class ShadowMgr : MonoBehaviour {
         GameObject shadowGO = Instantiate(prefabShadowCaster) as GameObject;
         shadowGO.transform.position = transform.position;
 
-        cs = shadowGO.GetComponent<CharacterShadow>() as CharacterShadow;
+        cs = shadowGO.GetComponent<CharacterShadow>();
 
         // The shadow caster starts with no target; the first update below assigns the player.
         cs.setTarget(null);

@@ -89,7 +89,7 @@ public class SoundPoolMgr : MonoBehaviour
         // ContainsKey check makes harmless.
         GameObject go = (GameObject)Instantiate(Resources.Load(SoundPoolCombatSource.getPoolPrefabName(srcPoolId)) as GameObject);
         go.transform.parent = this.transform;
-        sc = go.GetComponent<SoundPoolCombatSource>() as SoundPoolCombatSource;
+        sc = go.GetComponent<SoundPoolCombatSource>();
         registerCombatSource(srcPoolId, sc);
         
         print("********created sound pool: " + go.name);
@@ -115,7 +115,7 @@ public class SoundPoolMgr : MonoBehaviour
         }
         // Loads the target prefab; it is registered later, through its own Start.
         GameObject go = (GameObject)Instantiate(Resources.Load(SoundPoolCombatTarget.getPoolPrefabName(srcPoolId)) as GameObject);
-        sc = go.GetComponent<SoundPoolCombatTarget>() as SoundPoolCombatTarget;
+        sc = go.GetComponent<SoundPoolCombatTarget>();
         print("created sound pool: " + go.name);
         return sc;
     }
