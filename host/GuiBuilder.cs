@@ -48,14 +48,12 @@ public static class GuiBuilder
 		Build.add<CutSceneArrest>(mgrObj, "CutSceneArrest");
 
 		GameObject gui = Build.obj("SimpleGUI", mgrObj);
-		Camera guiCam = gui.AddComponent<Camera>();
-		guiCam.orthographic = true;
+		gui.AddComponent<Camera>().orthographic = true;
 		gui.AddComponent<SimpleGUI>();
 
 		Build.elem<SimpleQuad>(gui, "BackgroundFade", "Untagged", 0.5f, 0.5f).gameObject.AddComponent<GuiFader>();
 		mgr.txtGameMessage = Build.text(gui, "TxtGameMessage", GAME, 0.5f, 0.3f);
-		GameEventLog log = Build.add<GameEventLog>(gui, "GameEventLog");
-		log.txtEvent = Build.text(gui, "TxtGameEvent", GAME, 0.5f, 0.2f);
+		Build.add<GameEventLog>(gui, "GameEventLog").txtEvent = Build.text(gui, "TxtGameEvent", GAME, 0.5f, 0.2f);
 
 		hud = new Hud();
 		SwipeLook look = Build.elem<SwipeLook>(gui, "SwipeLook", GAME, 0.5f, 0.5f);

@@ -13,8 +13,7 @@ public static class GuiStats
 		Build.elem<SimpleQuad>(gui, "StatusXP", GAME, 0.5f, 0.02f).gameObject.AddComponent<StatusBarXP>();
 		Build.elem<SimpleQuad>(gui, "StatusTargetHealth", GAME, 0.5f, 0.12f).gameObject.AddComponent<StatusBarTargetHealth>();
 
-		GameObject stats = Build.elem<SimpleGUIContainer>(gui, "GuiStatsPanel", STATS, 0.5f, 0.5f).gameObject;
-		stats.AddComponent<GuiStatsPanel>();
+		Build.elem<SimpleGUIContainer>(gui, "GuiStatsPanel", STATS, 0.5f, 0.5f).gameObject.AddComponent<GuiStatsPanel>();
 		Build.text(gui, "TxtLevel", STATS, 0.2f, 0.2f).gameObject.AddComponent<TxtLevel>();
 		Build.text(gui, "TxtHealth", STATS, 0.2f, 0.3f).gameObject.AddComponent<TxtHealth>();
 		Build.text(gui, "TxtMana", STATS, 0.2f, 0.4f).gameObject.AddComponent<TxtMana>();

@@ -13,8 +13,7 @@ public static class Scenes
 	{
 		EngineRunner.registerScene(LOGO, buildLogo);
 		foreach (string name in new[] { "StartGame", "StartGame_desktop", "StartGame_low", "StartGame_controller" }) {
-			string n = name;
-			EngineRunner.registerScene(name, () => buildStartGame(n));
+			EngineRunner.registerScene(name, () => buildStartGame(name));
 		}
 		EngineRunner.registerScene("MainMenu", buildMainMenu);
 		EngineRunner.registerScene("GameLoader", buildGameLoader);

@@ -76,7 +76,7 @@ public class ActorGulchStateMgr : ActorMeleeEnemyStateMgr
 		// began.
 		Vector3 targetPos = GameActorPlayer.instance.myTransform.position;
 		
-		AnimationState animState = m_actor.getGameModel().queueAnimation(animConfig.name);
+		m_actor.getGameModel().queueAnimation(animConfig.name);
 		// The meteors spawn only at the animation's release time.
 		yield return new WaitForSeconds(animConfig.releaseTime);
 		

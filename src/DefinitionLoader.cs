@@ -764,7 +764,6 @@ public class DefinitionLoader : MonoBehaviour
         XmlReader xmlReader = XmlReader.Create(stringReader);
 
         EffectDef curdef = null;
-        ParticleDef curparticledef = null;
 
         while (xmlReader.Read())
         {
@@ -782,8 +781,7 @@ public class DefinitionLoader : MonoBehaviour
                         EffectDefMgr.addEffectDef(curdef);
                         break;
                     case "Particle":
-                        curparticledef = parseParticleDef(xmlReader);
-                        curdef.listParticles.Add(curparticledef);
+                        curdef.listParticles.Add(parseParticleDef(xmlReader));
                         break;
                 }
             }

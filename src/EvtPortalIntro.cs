@@ -11,8 +11,7 @@ public class EvtPortalIntro : CutSceneEvent
 
 	public static EvtPortalIntro create()
 	{
-		EvtPortalIntro a = (EvtPortalIntro)ScriptableObject.CreateInstance(typeof(EvtPortalIntro));
-		return a;
+		return (EvtPortalIntro)ScriptableObject.CreateInstance(typeof(EvtPortalIntro));
 	}
 	
 	public override void onActivate(CutScene cs)

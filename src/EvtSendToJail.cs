@@ -8,8 +8,7 @@ public class EvtSendToJail : CutSceneEvent
 
 	public static EvtSendToJail create()
 	{
-		EvtSendToJail a = (EvtSendToJail)ScriptableObject.CreateInstance(typeof(EvtSendToJail));
-		return a;
+		return (EvtSendToJail)ScriptableObject.CreateInstance(typeof(EvtSendToJail));
 	}
 	
 	public override void onActivate(CutScene cs)

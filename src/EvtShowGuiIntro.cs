@@ -8,8 +8,7 @@ public class EvtShowGuiIntro : CutSceneEvent
 
 	public static EvtShowGuiIntro create()
 	{
-		EvtShowGuiIntro a = (EvtShowGuiIntro)ScriptableObject.CreateInstance(typeof(EvtShowGuiIntro));
-		return a;
+		return (EvtShowGuiIntro)ScriptableObject.CreateInstance(typeof(EvtShowGuiIntro));
 	}
 	
 	public override void onActivate(CutScene cs)

@@ -6,8 +6,7 @@ public class EvtWaitForPortalEffect : CutSceneEvent {
 	}
 	
 	public static EvtWaitForPortalEffect create() {
-		EvtWaitForPortalEffect evt = ScriptableObject.CreateInstance(typeof(EvtWaitForPortalEffect)) as EvtWaitForPortalEffect;
-		return evt;
+		return ScriptableObject.CreateInstance(typeof(EvtWaitForPortalEffect)) as EvtWaitForPortalEffect;
 	}
 	
 	public override void onActivate(CutScene cs) {

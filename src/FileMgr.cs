@@ -297,9 +297,7 @@ public class FileMgr {
 		MemoryStream m = new MemoryStream(bytes);	
 		BinaryReader rs = new BinaryReader(m);
 		
-		FileReadStream fileEntryFileStream = new FileReadStream(rs);
-		
-		return fileEntryFileStream;
+		return new FileReadStream(rs);
 	}//end getFileReadStream
 	
 	//FilerReadStream for temp files.
@@ -320,9 +318,7 @@ public class FileMgr {
 		MemoryStream m = new MemoryStream(bytes);	
 		BinaryReader rs = new BinaryReader(m);
 		
-		FileReadStream fileEntryFileStream = new FileReadStream(rs);
-		
-		return fileEntryFileStream;
+		return new FileReadStream(rs);
 	}//end getTempFileReadStream
 	
 	//gets a write stream for making a save game
@@ -330,9 +326,7 @@ public class FileMgr {
 		//setup memory stream
 		MemoryStream ws = new MemoryStream();
 		BinaryWriter bw = new BinaryWriter(ws);
-		FileWriteStream fws = new FileWriteStream(bw, ws);
-		
-		return fws;
+		return new FileWriteStream(bw, ws);
 	}
 	
 	//saves the memory stream to a temp file that will get copied by the cloud
@@ -353,9 +347,7 @@ public class FileMgr {
 		MemoryStream m = new MemoryStream(textAsset.bytes);	
 		BinaryReader rs = new BinaryReader(m);
 		
-		FileReadStream fileData = new FileReadStream(rs);
-		
-		return fileData;
+		return new FileReadStream(rs);
 	}//end getCoreDataStream
 	
 	//returns a string from the passed in Resource data name

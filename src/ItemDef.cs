@@ -219,8 +219,7 @@ public class ItemDef : DataDef {
 	}
 	
 	public virtual ItemInstance createItemInstance() {
-		ItemInstance iInst = new ItemInstanceMesh(this);
-		return iInst;
+		return new ItemInstanceMesh(this);
 	}
 	
 	/// <summary>

@@ -10,8 +10,7 @@ public class ItemDefArmor : ItemDef {
 	}
 	
 	public override ItemInstance createItemInstance() {
-		ItemInstance iInst = new ItemInstanceMesh(this);
-		return iInst;
+		return new ItemInstanceMesh(this);
 	}
 	
 	public override bool isArmor() {

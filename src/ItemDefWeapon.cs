@@ -94,7 +94,6 @@ public class ItemDefWeapon : ItemDef {
 	}
 	
 	public override ItemInstance createItemInstance() {
-		ItemInstance iInst = new ItemInstanceMesh(this);
-		return iInst;
+		return new ItemInstanceMesh(this);
 	}
 }

@@ -236,10 +236,8 @@ public class SwipeLook : SimpleGUIElement
             if (!GameActorPlayer.instance.isKnockedDown())
             {
                 xaggregate = 0f;
-                float[] array = xDeltas;
-                for (int i = 0; i < array.Length; i++)
+                foreach (float x in xDeltas)
                 {
-                    float x = array[i];
                     xaggregate += x;
                 }
                 if (InputHandler.controllerType == InputHandler.InputControllerType.MogaPro)
@@ -317,10 +315,8 @@ public class SwipeLook : SimpleGUIElement
         if (!GameActorPlayer.instance.isKnockedDown())
         {
             xaggregate = 0f;
-            float[] array = xDeltas;
-            for (int i = 0; i < array.Length; i++)
+            foreach (float x in xDeltas)
             {
-                float x = array[i];
                 xaggregate += x;
             }
             xaggregate = xaggregate / (float)SMOOTHING * sensitivity;
@@ -411,10 +407,8 @@ public class SwipeLook : SimpleGUIElement
         if (!GameActorPlayer.instance.isKnockedDown())
         {
             xaggregate = 0f;
-            float[] array = xDeltas;
-            for (int i = 0; i < array.Length; i++)
+            foreach (float x in xDeltas)
             {
-                float x = array[i];
                 xaggregate += x;
             }
             xaggregate = xaggregate / (float)SMOOTHING * sensitivity;
@@ -438,10 +432,8 @@ public class SwipeLook : SimpleGUIElement
             }
         }
         yaggregate = 0f;
-        float[] array2 = yDeltas;
-        for (int i = 0; i < array2.Length; i++)
+        foreach (float y in yDeltas)
         {
-            float y = array2[i];
             yaggregate += y;
         }
         yaggregate = yaggregate / (float)SMOOTHING * sensitivity;
@@ -494,7 +486,6 @@ public class SwipeLook : SimpleGUIElement
         // Set the target to camera height so only the yaw changes. force skips the riding and
         // auto-aim checks.
         vector.y = tCamMain.position.y;
-        Vector3 vector2 = vector - tCamMain.position;
         qPlayerTarget = Quaternion.LookRotation(vector - tCamControl.position);
         qPlayerTarget = Quaternion.Euler(0f, qPlayerTarget.eulerAngles.y, 0f);
         angleY = qPlayerTarget.eulerAngles.y;

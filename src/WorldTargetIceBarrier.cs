@@ -43,7 +43,6 @@ public class WorldTargetIceBarrier : WorldTargetListener
 		
 
 		WorldTarget wt = GetComponent<WorldTarget>();
-		List<WorldTargetHitInfo> hits = wt.getHits();
 		// force destruction
 		wt.forceDestroy(wt.getLastHitPos(), ItemDef.DamageType.FIRE);
 

@@ -357,8 +357,7 @@ public class BootMenuSaveTests
 		Assert.True(Game.runUntil(() => Application.loadedLevelName == "MainMenu" && Game.find<SimpleGUIElement>("BtnContinue").isEnabled), "menu not shown");
 		mark();
 		Game.tap("BtnContinue");
-		bool barShown = Game.runUntil(() => MyGameMgr.getInstance().progress.gameObject.activeSelf && Time.timeScale == 0f, 300);
-		Assert.True(barShown, "no progress bar while loading");
+		Assert.True(Game.runUntil(() => MyGameMgr.getInstance().progress.gameObject.activeSelf && Time.timeScale == 0f, 300), "no progress bar while loading");
 		enterLevel("aven_city_scaled");
 		Assert.False(MyGameMgr.getInstance().progress.gameObject.activeSelf);
 		Assert.Single(GameActorNpc.listAllNpc);

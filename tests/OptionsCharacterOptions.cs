@@ -249,8 +249,7 @@ public class OptionsCharacterOptions
 			Scenes.startFirstScene();
 			Assert.True(Game.runUntil(() => Application.loadedLevelName == "MainMenu"));
 			EngineRunner.step(3);
-			RavenswordDebug dbg = Game.any<RavenswordDebug>();
-			Assert.True(dbg.showDebugGui);
+			Assert.True(Game.any<RavenswordDebug>().showDebugGui);
 		} finally {
 			EngineRunner.setEditorForTest(false);
 		}

@@ -20,8 +20,7 @@ public class StoryWorldObjectsTests
 			go.layer = MyGameMgr.LAYER_WORLD_OBJECT;
 			go.AddComponent<BoxCollider>();
 			go.AddComponent<MeshRenderer>();
-			T t = go.AddComponent<T>();
-			setup(t);
+			setup(go.AddComponent<T>());
 		}).GetComponent<T>();
 	}
 
