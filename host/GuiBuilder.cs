@@ -213,8 +213,8 @@ public static class GuiBuilder
 		GameObject slots = Build.obj("SelectSlot", root);
 		panel.txtAction = Build.text(slots, "TxtAction", "GuiSelectSlot", 0.5f, 0.2f);
 		simplePanel.txtAction = panel.txtAction;
-		panel.elemGameSlots = new SimpleGUIElement[3];
-		for (int i = 0; i < 3; i++) {
+		panel.elemGameSlots = new SimpleGUIElement[FileMgr.NUM_SLOTS];
+		for (int i = 0; i < FileMgr.NUM_SLOTS; i++) {
 			SimplePushButton slot = Build.button(slots, "BtnSlot" + i, "GuiSelectSlot", 0.5f, 0.35f + 0.15f * i, "SelectSlot", root);
 			slot.elemInt = i;
 			panel.elemGameSlots[i] = slot;

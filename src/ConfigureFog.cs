@@ -64,7 +64,7 @@ public class ConfigureFog : MonoBehaviour {
 		// In the editor the shaders are always forced to generation 3, even after the device path
 		// has run.
 		if(Application.isEditor){
-			configureShaders(3);
+			configureShaders(DEFAULT_MIN_DEVICE_GEN_FOG);
 		}
 		
 	}

@@ -4,7 +4,7 @@ public class EnvironmentEffect : MonoBehaviour {
 	
 	public GameObject objEffectPrefab;
 	public float effectDuration = 2f;
-    public int[] triggerLayers = { 8 };
+    public int[] triggerLayers = { MyGameMgr.LAYER_PLAYER };
     public string gameEffectId = null;
 
 	void OnTriggerEnter(Collider other) {

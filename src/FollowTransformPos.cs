@@ -15,9 +15,9 @@ public class FollowTransformPos : MonoBehaviour
 	private bool initialized;
 
 	/// <summary>
-	/// Only bit 14 is set, so the ground ray hits layer 14 alone.
+	/// Only the LAYER_WORLD bit is set, so the ground ray hits the world layer alone.
 	/// </summary>
-	private int layerMaskWorld = (1<<14);
+	private int layerMaskWorld = (1<<MyGameMgr.LAYER_WORLD);
 	
 	public FollowTransformPos()
 	{

@@ -220,7 +220,7 @@ public class GuiInventoryLoot : GuiInventory
 
 	/// <summary>
 	/// Detection only counts when the detecting actor is on the friendly layer; that costs 100
-	/// reputation, applied through modifyReputationWithMax with 299.
+	/// reputation, applied through modifyReputationWithMax with HATED.
 	/// </summary>
 	protected bool checkPickpocketDetected(int numChecks) {
 		if(pickPocketTarget != null) {
@@ -231,7 +231,7 @@ public class GuiInventoryLoot : GuiInventory
 
 				if(detectedBy != null && detectedBy.gameObject.layer == MyGameMgr.LAYER_FRIENDLY) {
 					
-					GameActorPlayer.instance.modifyReputationWithMax(-100, 299);
+					GameActorPlayer.instance.modifyReputationWithMax(-100, Factions.FactionStandingId.HATED);
 					MyGameMgr.getInstance().showMessage("You were caught!");
 					return true;
 				}

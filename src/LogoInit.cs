@@ -9,7 +9,7 @@ public class LogoInit : MonoBehaviour {
         configureQualitySettings();
         // Must run before the movie check, which reads DEVICE_GEN.
         GameMgr.detectDeviceGen();                
-        ConfigureFog.configureShaders(3);
+        ConfigureFog.configureShaders(ConfigureFog.DEFAULT_MIN_DEVICE_GEN_FOG);
         FileMgr.initDirectories();
 
         // play startup movie        

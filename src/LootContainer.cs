@@ -19,8 +19,8 @@ public class LootContainer : GameBehaviour
 	
 	void Awake()
 	{
-		// Registered with 2 so onGameInit is called for level TWO, where autoCreate containers
-		// fill themselves.
+		// The 2 is the update interval in seconds; autoCreate containers fill themselves in
+		// onGameInit at level TWO.
 		GameMgr.registerGameBehaviour(this, 2);
 	}
 	public override void onGameInit(GameBehaviour.InitLevel level)

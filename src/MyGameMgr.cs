@@ -237,7 +237,7 @@ public class MyGameMgr : GameMgr {
 		layerMaskWorldPhysics =  1<<LAYER_WORLD_PHYSICS;
 		
 		// Bit 0 is the Default layer, so taps on plain geometry also cancel auto-move.
-		layerMaskCancelAutoMove = 1; //raycast default;
+		layerMaskCancelAutoMove = 1<<LAYER_DEFAULT; //raycast default;
 		layerMaskCancelAutoMove |= 1<<(LAYER_WORLD & 31);
 		layerMaskCancelAutoMove |= 1<<(LAYER_WORLD_OBJECT & 31);
 		layerMaskCancelAutoMove |= 1<<(LAYER_ENEMY & 31);

@@ -6,7 +6,7 @@ using UnityEngine;
 public class WorldActivatorPhysics : MonoBehaviour
 {
 	public GameObject objTarget;
-	public int[] triggerLayers = new int[]{8};
+	public int[] triggerLayers = new int[]{MyGameMgr.LAYER_PLAYER};
 	
 	void OnTriggerEnter(Collider other)
 	{

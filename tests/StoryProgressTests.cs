@@ -175,8 +175,8 @@ public class StoryProgressTests
 		GameActorPlayer player = Game.newGame();
 		player.modifyReputation(5000);
 		Assert.Equal(1000, player.getReputation());
-		player.modifyReputationWithMax(-100, 299); // a witnessed crime
-		Assert.Equal(299, player.getReputation());
+		player.modifyReputationWithMax(-100, Factions.FactionStandingId.HATED); // a witnessed crime
+		Assert.Equal(Factions.FactionStandingId.HATED, player.getReputation());
 		player.modifyReputation(-5000);
 		Assert.Equal(0, player.getReputation());
 		Game.noExceptions();
