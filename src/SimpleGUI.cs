@@ -280,8 +280,14 @@ public class SimpleGUI : MonoBehaviour
 	/** Shown input elements allowed by the modal state, highest layer first; in a layer children before their parents. */
 	protected List<SimpleGUIElement> getActiveInputElements()
 	{
-		return listInputElements.Where(e => e != null && e.isEnabled && (listModal.Count == 0 || listModal.Contains(e)))
+		return listInputElements.Where(e => e != null && e.isEnabled && allowedByModal(e))
 			.OrderByDescending(e => e.guiLayer).ThenByDescending(e => getDepth(e.transform)).ToList();
+	}
+
+	/** While a modal set is in force, only its elements take input. */
+	protected bool allowedByModal(SimpleGUIElement elem)
+	{
+		return listModal.Count == 0 || listModal.Contains(elem);
 	}
 
 	protected static int getDepth(Transform t)
@@ -400,7 +406,7 @@ public class SimpleGUI : MonoBehaviour
 	protected void processController()
 	{
 		List<SimpleGUIElement> elems = getActiveInputElements();
-		elems.AddRange(listSwipeElements.Where(e => e != null && !elems.Contains(e) && (listModal.Count == 0 || listModal.Contains(e))));
+		elems.AddRange(listSwipeElements.Where(e => e != null && !elems.Contains(e) && allowedByModal(e)));
 		foreach (SimpleGUIElement elem in elems)
 			elem.processController();
 	}
