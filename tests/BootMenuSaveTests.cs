@@ -72,13 +72,10 @@ public class BootMenuSaveTests
 		try {
 			Scenes.startFirstScene();
 			EngineRunner.step(10);
-			ControllerConfigure cc = Game.any<ControllerConfigure>();
-			Assert.True(cc.objNo.activeSelf);
+			Assert.True(Game.any<ControllerConfigure>().objNo.activeSelf);
 			EngineRunner.step(10);
 			Assert.Equal("", Application.loadedLevelName + "");
-			Input.setTouches(new Touch(0, cc.objNo.guiTexture.GetScreenRect(cc.guiTextureCam).center, TouchPhase.Began));
-			EngineRunner.step();
-			Input.setTouches();
+			Game.answerPad(false);
 			Assert.False(InputHandler.enableControllers);
 			Assert.True(Game.runUntil(() => Application.loadedLevelName == "StartGame_desktop", 20));
 			Game.noExceptions();
@@ -95,10 +92,7 @@ public class BootMenuSaveTests
 		try {
 			Scenes.startFirstScene();
 			EngineRunner.step(5);
-			ControllerConfigure cc = Game.any<ControllerConfigure>();
-			Input.setTouches(new Touch(0, cc.objYes.guiTexture.GetScreenRect(cc.guiTextureCam).center, TouchPhase.Began));
-			EngineRunner.step();
-			Input.setTouches();
+			Game.answerPad(true);
 			Assert.True(Game.runUntil(() => Application.loadedLevelName == "MainMenu"), "main menu not reached");
 			Assert.Equal(InputHandler.InputMode.MOUSE_AND_KEY, InputHandler.inputMode);
 			Game.noExceptions();

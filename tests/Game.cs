@@ -95,6 +95,15 @@ public static class Game
 
 	public static void tap(string objectName) { tap(find<SimpleGUIElement>(objectName)); }
 
+	/// A finger on the boot screen's answer to the pad question (Yes or No), lifted the frame after.
+	public static void answerPad(bool yes)
+	{
+		ControllerConfigure cc = any<ControllerConfigure>();
+		Input.setTouches(new Touch(0, (yes ? cc.objYes : cc.objNo).guiTexture.GetScreenRect(cc.guiTextureCam).center, TouchPhase.Began));
+		EngineRunner.step();
+		Input.setTouches();
+	}
+
 	/// A tap on the entry of a shown inventory screen's list that holds the item, once a finger has dragged the
 	/// list until the entry is in its area.
 	public static void tapItem(GuiInventory gui, ItemInstance item)

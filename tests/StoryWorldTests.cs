@@ -342,28 +342,19 @@ public class StoryWorldTests
 		Input.setJoystickNames(joystick);
 		Scenes.startFirstScene();
 		EngineRunner.step(5);
-		ControllerConfigure cc = Game.any<ControllerConfigure>();
-		Input.setTouches(new Touch(0, cc.objYes.guiTexture.GetScreenRect(cc.guiTextureCam).center, TouchPhase.Began));
-		EngineRunner.step();
-		Input.setTouches();
+		Game.answerPad(true);
 		try {
 			Assert.True(Game.runUntil(() => Application.loadedLevelName == "MainMenu"), "main menu not reached");
 			EngineRunner.step(3);
 			Assert.Equal(InputHandler.InputMode.CONTROLLER, InputHandler.inputMode);
 			Assert.Equal(type, InputHandler.controllerType);
-			for (int i = 0; i < 3; i++) { // down to Options, which B leaves
-				Input.setAxis("Vertical", -1f);
-				EngineRunner.step();
-				pad("Vertical", false);
-			}
+			for (int i = 0; i < 3; i++) flick(InputHandler.ControllerInput.LStickY, -1f); // down to Options, which B leaves
 			padPress(a);
 			Assert.True(Game.find<SimpleGUIElement>("BtnApplyOptions").isEnabled, "options not shown");
 			padPress(b);
 			Assert.True(Game.runUntil(() => Game.find<SimpleGUIElement>("BtnContinue").isEnabled, 10), "menu not back");
 			for (int i = 0; i < 2; i++) {
-				Input.setAxis("Vertical", -1f); // the stick down one entry
-				EngineRunner.step();
-				pad("Vertical", false);
+				flick(InputHandler.ControllerInput.LStickY, -1f); // the stick down one entry
 				padPress(a);
 			}
 			Assert.Equal("Overwrite existing game?", GuiConfirmDialog.instance.txtConfirmMsg.text);
