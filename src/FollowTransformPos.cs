@@ -37,13 +37,10 @@ public class FollowTransformPos : MonoBehaviour
 			if (tFollowName != null && tFollowName != string.Empty)
 			{
 				GameObject objBase = GameObject.Find("Player");
-				if (objBase != null)
+				GameObject found = objBase != null ? GameUtil.FindFromBase(objBase, tFollowName) : null;
+				if (found != null)
 				{
-					GameObject found = GameUtil.FindFromBase(objBase, tFollowName);
-					if (found != null)
-					{
-						tFollow = found.transform;
-					}
+					tFollow = found.transform;
 				}
 			}
 			

@@ -12,15 +12,15 @@ public class WorldTargetLoot : WorldTargetListener
 	}
 	
 	/// <summary>
-	/// Spawns a pooled loot container at this collider's center, or at this object's position
-	/// when it is already inactive. The prefab must contain a
-	/// LootContainer in its children.
+	/// Spawns a pooled loot container at this object's position: the target is already inactive
+	/// when its listeners hear of the destroy, so its collider has no bounds. The prefab must
+	/// contain a LootContainer in its children.
 	/// </summary>
 	public override void onWorldTargetDestroy()
 	{
 		if (prefabLootContainer!=null) {
 			GameObject obj = ObjectPoolMgr.instance.retrieveAutoObject(prefabLootContainer);
-			obj.transform.position = gameObject.activeInHierarchy ? collider.bounds.center : transform.position;
+			obj.transform.position = transform.position;
 			LootContainer lootContainer = obj.GetComponentInChildren<LootContainer>();
 			lootContainer.lootId = lootId;
 			lootContainer.generateContents();
