@@ -133,12 +133,14 @@ public class CutSceneArchery : CutScene
 	}
 
 	/// <summary>
-	/// Resets to WAITING so the tournament can be replayed; a total of 50 or more grants the
-	/// tournament achievement.
+	/// Resets to WAITING with emptied lists so the tournament can be replayed without repeating
+	/// events; a total of 50 or more grants the tournament achievement.
 	/// </summary>
 	protected override void onEndCutScene()
 	{
 		state = CutSceneState.WAITING;
+		listEvents.Clear();
+		listFinalEvents.Clear();
 		GameActorPlayer.instance.setMoveSpeedScaleImmediate( 1.0f );
 		showGameGui();
 

@@ -124,7 +124,7 @@ public class Gate : GameBehaviourPersistent
 			// Consumes every InInventory condition item still held, not only a KeyLock key.
 			if (consumeKey) {
 				for (int i = 0; i < unlockConditions.Length; ++i){
-					if (unlockConditions[i].type == ConditionDef.ConditionType.HAS_ITEM) {
+					if (unlockConditions[i] != null && unlockConditions[i].type == ConditionDef.ConditionType.HAS_ITEM) {
 						ItemInstance itemInstance = GameActorPlayer.instance.inventory.findItembyId(unlockConditions[i].sData);
 						if (itemInstance != null) {
 							print ("Consume key ID: " + unlockConditions[i].sData);

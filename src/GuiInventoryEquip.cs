@@ -181,6 +181,9 @@ public class GuiInventoryEquip : GuiInventory
 			pos += 1.5f * Vector3.up;
 				
 			GameObject go = MyGameMgr.createWorldItem(iiTarget.def, pos, Quaternion.identity);
+			WorldItem worldItem = go.GetComponent<WorldItem>();
+			worldItem.quantity = iiTarget.currentQuantity;
+			worldItem.listEnhancements = iiTarget.listEnhancements;
 			MountInfo.configureWorldIfExists(go);
 			MyGameMgr.dropWorld(go);
 			

@@ -1,13 +1,15 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
-/// Pickup placed in the world. It registers with WorldObjectStore so its id and placement are
-/// saved.
+/// Pickup placed in the world. It registers with WorldObjectStore so its id, quantity,
+/// enhancements and placement are saved.
 /// </summary>
 public class WorldItem : SimpleEventHandler 
 {
 	public string itemId;
 	public int quantity = 1;
+	public List<ItemEnhancement> listEnhancements = new List<ItemEnhancement>();
 
 	private void Awake()
 	{
@@ -60,10 +62,14 @@ public class WorldItem : SimpleEventHandler
 	public void takeItem() 
 	{
 		SoundPoolMgr.instance.playClip(GameActorPlayer.instance.gameObject, MyGameMgr.getInstance().clipTake);
-		// Adds quantity separate instances. A quantity of 0 or less adds nothing, but the object
-		// is still removed.
+		// Adds quantity separate instances, each with copies of the enhancements. A quantity of 0
+		// or less adds nothing, but the object is still removed.
 		for (int i=0;i<quantity;i++) {
-			GameActorPlayer.instance.inventory.addItemInstance(ItemDefMgr.getItemDef(itemId));
+			ItemInstance newItem = GameActorPlayer.instance.inventory.addItemInstance(ItemDefMgr.getItemDef(itemId));
+			foreach (ItemEnhancement iEnhance in listEnhancements) {
+				string msgFail = null;
+				newItem.addEnhancement(new ItemEnhancement(iEnhance.defSrc, iEnhance.currentCharges), out msgFail);
+			}
 		}
 		
         GameEventLog.instance.onGameEvent("Item: " + ItemDefMgr.getItemDef(itemId).name);

@@ -39,8 +39,8 @@ public class WorldTarget : GameBehaviourPersistent
 	private void Awake()
 	{
 		GameMgr.registerGameBehaviour(this);
-		// A target saved as destroyed is disabled right away and, through onGameInit, also skips
-		// restore.
+		// A target saved as destroyed is disabled right away; onGameInit then skips the restore of
+		// its pose but still tells listeners.
 		if (MyGameMgr.globalState==MyGameMgr.GlobalState.PLAY) {
 			// set default data
 			DataTable dataTable = getDataTable();
@@ -76,6 +76,11 @@ public class WorldTarget : GameBehaviourPersistent
 	public override void onGameInit(InitLevel initLevel) 
 	{
 		if (isDestroyed) {
+			if (initLevel==InitLevel.THREE) {
+				foreach (WorldTargetListener listener in listeners) {
+					listener.onWorldTargetRestore();
+				}
+			}
 			return;
 		}
 		

@@ -131,13 +131,30 @@ public class ItemsTradeTests
 		Assert.True(Game.any<GuiReadPanel>().GetComponent<SimpleGUIContainer>().isEnabled);
 
 		press(btn("TabInventory"));
+		give("Bread", "Bread");
 		ItemInstance bread = inv.findItembyId("Bread");
+		int loaves = bread.currentQuantity;
 		select(equip, bread);
 		Assert.False(equip.btnRead.isEnabled); // not a book
 		press(equip.btnDrop);
 		confirm();
 		Assert.False(inv.containsItemInstance(bread));
-		Assert.Contains(Object.FindObjectsOfType(typeof(WorldItem)), w => ((WorldItem)w).itemId == "Bread");
+		// the enchanted intro sword is dropped too; both lie in the level as they left, and so when the store saves them and builds them anew
+		string fail;
+		intro.addEnhancement(new ItemEnhancement(ItemDefMgr.getItemDef("FireGem"), 4), out fail);
+		select(equip, intro);
+		press(equip.btnDrop);
+		confirm();
+		System.Func<string, WorldItem> dropped = id => (WorldItem)System.Array.Find(Object.FindObjectsOfType(typeof(WorldItem)), w => ((WorldItem)w).itemId == id);
+		Assert.Equal(loaves, dropped("Bread").quantity);
+		WorldObjectStore.instance.onGameSave();
+		Object.Destroy(dropped("Bread").gameObject);
+		Object.Destroy(dropped("GemSwordIntro").gameObject);
+		EngineRunner.step();
+		WorldObjectStore.instance.onGameInit(GameBehaviour.InitLevel.THREE);
+		Assert.Equal(loaves, dropped("Bread").quantity);
+		dropped("GemSwordIntro").takeItem();
+		Assert.Equal(4, inv.findItembyId("GemSwordIntro").listEnhancements[0].currentCharges);
 		Game.noExceptions();
 	}
 

@@ -132,8 +132,16 @@ public class StoryWorldObjectsTests
 		{ "WorldTargetActivator", () => {
 			GameObject bridge = Build.obj("Bridge", null);
 			bridge.SetActive(false);
-			solid<WorldTarget>(t => { t.hitsToDestroy = 1; WorldTargetActivator a = t.gameObject.AddComponent<WorldTargetActivator>(); a.objToActivate = bridge; });
+			Action<WorldTarget> withBridge = t => { t.hitsToDestroy = 1; WorldTargetActivator a = t.gameObject.AddComponent<WorldTargetActivator>(); a.objToActivate = bridge; };
+			solid(withBridge);
 			swingUntil(() => bridge.activeSelf);
+			// saved as destroyed, the target of a reloaded level lowers its bridge again
+			GameState.saveGame(0);
+			GameConfig.loadGame(0, null);
+			bridge = Build.obj("Bridge", null);
+			bridge.SetActive(false);
+			solid(withBridge);
+			Assert.True(Game.runUntil(() => bridge.activeSelf, 5), "not restored");
 		} },
 		{ "WorldTargetIceBarrier", () => {
 			WorldTarget wt = solid<WorldTarget>(t => { t.hitsToDestroy = 10; t.gameObject.AddComponent<WorldTargetIceBarrier>(); });

@@ -249,12 +249,13 @@ public class StoryWorldTests
 		Game.noExceptions();
 	}
 
-	/// A gate (its closed piece and the open pose 3 m above) that a key item unlocks when the sealed flag is on.
+	/// A gate (its closed piece and the open pose 3 m above) that a key item unlocks when the sealed flag is on;
+	/// its conditions end in an empty inspector slot.
 	static Gate gateAt(Vector3 pos, string keyItemId = null)
 	{
 		return Game.gate(pos, go => {
 			Gate gate = go.GetComponent<Gate>();
-			if (keyItemId != null) gate.unlockConditions = new[] { new ConditionDef(ConditionDef.ConditionType.HAS_ITEM, keyItemId, null, 1) };
+			if (keyItemId != null) gate.unlockConditions = new[] { new ConditionDef(ConditionDef.ConditionType.HAS_ITEM, keyItemId, null, 1), null };
 			gate.consumeKey = true;
 		});
 	}
