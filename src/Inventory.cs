@@ -374,11 +374,7 @@ public class Inventory : MonoBehaviour, AttributeModifier {
 			dt.setInt(getDataId(i, "qty"), ii.currentQuantity);
 			dt.setBool(getDataId(i, "stolen"), ii.isStolen);
 			dt.setInt(getDataId(i, "slot"), (int)getEquippedSlot(ii));
-			dt.setInt(getDataId(i, "enhCount"), ii.listEnhancements.Count);
-			for(int e = 0; e < ii.listEnhancements.Count; e++) {
-				dt.setString(getDataId(i, "enh" + e + ".id"), ii.listEnhancements[e].defSrc.id);
-				dt.setInt(getDataId(i, "enh" + e + ".charges"), ii.listEnhancements[e].currentCharges);
-			}
+			ItemEnhancement.saveList(dt, getDataId(i, string.Empty), ii.listEnhancements);
 		}
 	}
 
@@ -398,13 +394,7 @@ public class Inventory : MonoBehaviour, AttributeModifier {
 			ItemInstance ii = def.createItemInstance();
 			ii.currentQuantity = dt.getInt(getDataId(i, "qty"), 1);
 			ii.isStolen = dt.getBool(getDataId(i, "stolen"), false);
-			int enhCount = dt.getInt(getDataId(i, "enhCount"), 0);
-			for(int e = 0; e < enhCount; e++) {
-				ItemDef defSrc = ItemDefMgr.getItemDef(dt.getString(getDataId(i, "enh" + e + ".id")));
-				if(defSrc != null) {
-					ii.listEnhancements.Add(new ItemEnhancement(defSrc, dt.getInt(getDataId(i, "enh" + e + ".charges"), defSrc.charges)));
-				}
-			}
+			ItemEnhancement.loadList(dt, getDataId(i, string.Empty), ii.listEnhancements);
 			items.Add(ii);
 			EquipSlot slot = (EquipSlot)dt.getInt(getDataId(i, "slot"), 0);
 			if(slot != EquipSlot.NONE) {

@@ -49,11 +49,7 @@ public class WorldObjectStore : GameBehaviourPersistent
 			Vector3 rot = dataTable.getVector3(getBaseDataId(i, "rot"));
 			WorldItem worldItem = MyGameMgr.createWorldItem(ItemDefMgr.getItemDef(id), pos, Quaternion.Euler(rot)).GetComponent<WorldItem>();
 			worldItem.quantity = dataTable.getInt(getBaseDataId(i, "qty"), 1);
-			int enhCount = dataTable.getInt(getBaseDataId(i, "enhCount"), 0);
-			for (int e=0;e<enhCount;e++) {
-				ItemDef defSrc = ItemDefMgr.getItemDef(dataTable.getString(getBaseDataId(i, "enh" + e + ".id"), string.Empty));
-				worldItem.listEnhancements.Add(new ItemEnhancement(defSrc, dataTable.getInt(getBaseDataId(i, "enh" + e + ".charges"), defSrc.charges)));
-			}
+			ItemEnhancement.loadList(dataTable, getBaseDataId(i, string.Empty), worldItem.listEnhancements);
 		}
 	}
 	
@@ -75,11 +71,7 @@ public class WorldObjectStore : GameBehaviourPersistent
 			dataTable.setVector3(getBaseDataId(count, "pos"), worldItem.transform.position);
 			dataTable.setVector3(getBaseDataId(count, "rot"), worldItem.transform.rotation.eulerAngles);
 			dataTable.setInt(getBaseDataId(count, "qty"), worldItem.quantity);
-			dataTable.setInt(getBaseDataId(count, "enhCount"), worldItem.listEnhancements.Count);
-			for (int e=0;e<worldItem.listEnhancements.Count;e++) {
-				dataTable.setString(getBaseDataId(count, "enh" + e + ".id"), worldItem.listEnhancements[e].defSrc.id);
-				dataTable.setInt(getBaseDataId(count, "enh" + e + ".charges"), worldItem.listEnhancements[e].currentCharges);
-			}
+			ItemEnhancement.saveList(dataTable, getBaseDataId(count, string.Empty), worldItem.listEnhancements);
 			count++;
 		}
 	}
